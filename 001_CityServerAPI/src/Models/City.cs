@@ -1,0 +1,9 @@
+namespace CityServer.API.Models
+{
+	/// <summary>
+	/// Only the base dictionary fields.
+	/// </summary>
+	public class City : BaseDictionaryEntity
+	{
+	}
+}

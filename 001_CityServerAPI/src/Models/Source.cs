@@ -1,0 +1,7 @@
+namespace CityServer.API.Models
+{
+	/// <summary>
+	/// Only the base dictionary fields.
+	/// </summary>
+	public class Source : BaseDictionaryEntity { }
+}

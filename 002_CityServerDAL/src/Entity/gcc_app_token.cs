@@ -1,0 +1,20 @@
+using System;
+
+namespace CityServer.DAL.Entity
+{
+    /// <summary>
+    /// Lookup with Russian and Ukrainian names; code is nullable, so rows may lack one.
+    /// </summary>
+    public class gcc_app_token : BaseEntity<Int32>
+    {
+
+        public override Int32 id { get; set; }
+        public System.String name { get; set; }
+        public System.String name_ukr { get; set; }
+        public System.String prefix { get; set; }
+        public Nullable<System.Int32> code { get; set; }
+    
+
+    }
+
+}
