@@ -6,13 +6,10 @@ using CityServer.API.Services;
 using System.IO;
 using AutoMapper;
 using CityServer.API.Core;
-using CityServer.API.Core.Exceptions;
-using CityServer.DAL.Core.Helpers;
-using CityServer.DAL.Core.Repository.DataService;
 using System.ServiceModel.Web;
 using System.ServiceModel;
-using CityServer.API.Core.Observers;
 using SwaggerWcf.Attributes;
+using CityServer.API.Services.Requests;
 
 namespace CityServer.API
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Web;
+using CityServer.API.Services.Requests;
 
 namespace CityServer.API
 {

@@ -6,6 +6,7 @@ using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using SwaggerWcf.Attributes;
+using CityServer.API.Services.Requests;
 
 namespace CityServer.API
 {

@@ -10,6 +10,7 @@ namespace CityServer.API
     using System.ServiceModel;
     using System.ServiceModel.Web;
     using System.Net;
+    using CityServer.API.Services.Requests;
 
     /// <summary>
     /// Every operation returns a raw Stream, so WCF writes the body as given and does not serialize

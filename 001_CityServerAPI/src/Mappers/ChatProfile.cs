@@ -8,8 +8,8 @@ namespace CityServer.API.Mappers
         {
             CreateMap<DAL.Entity.chatroom, DAL.ChatRoomModel>();
             CreateMap<DAL.ChatRoomModel, DAL.Entity.chatroom>();
-            CreateMap<API.Services.ChatRoomRequest, DAL.Entity.chatroom>();
-            CreateMap<API.Services.CheckChatRequest, DAL.CheckChatModel>().IgnoreAllUnmapped();
+            CreateMap<API.Services.Requests.ChatRoomRequest, DAL.Entity.chatroom>();
+            CreateMap<API.Services.Requests.CheckChatRequest, DAL.CheckChatModel>().IgnoreAllUnmapped();
 
             CreateMap<DAL.Entity.chatroom, API.Services.RoomLine>();
             CreateMap<DAL.Entity.chat, DAL.ChatModel>();

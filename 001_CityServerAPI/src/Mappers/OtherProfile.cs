@@ -2,6 +2,7 @@ using AutoMapper;
 using CityServer.API.Services;
 using CityServer.DAL;
 using CityServer.DAL.Entity;
+using CityServer.API.Services.Requests;
 
 namespace CityServer.API.Mappers
 {

@@ -8,6 +8,7 @@ using CityServer.DAL.Code;
 using CityServer.DAL.Entity;
 using Newtonsoft.Json;
 using SwaggerWcf.Attributes;
+using CityServer.API.Services.Requests;
 
 namespace CityServer.API.Services
 {

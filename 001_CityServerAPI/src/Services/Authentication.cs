@@ -11,13 +11,13 @@ using AutoMapper;
 using CityServer.API.Core;
 using CityServer.BLL;
 using CityServer.BLL.Core;
-using CityServer.BLL.Mapping;
 using CityServer.DAL;
 using CityServer.DAL.Code;
 using CityServer.DAL.Entity;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
 using SwaggerWcf.Attributes;
+using CityServer.API.Services.Requests;
 using clients = CityServer.DAL.Entity.clients;
 using not_confirmed_clients = CityServer.DAL.Entity.not_confirmed_clients;
 
@@ -79,7 +79,7 @@ namespace CityServer.API.Services
             var signUpResp = userHelper.PreSignup(signUpRequest, out code);
             switch (signUpResp.Status)
             {
-                case SignUpStatus.Succeeded:
+                case SignUpStatus.Success:
                     var user = signUpResp.User;
 
                     var profile = GetApiUser(user);
@@ -109,10 +109,10 @@ namespace CityServer.API.Services
 
                     return BadRequest(ErrorCode.OperationFailed, messerr);
 
-                case SignUpStatus.EmailAlreadyExists: return BadRequest(ErrorCode.ElementNotFound, "Email вже зареєстровано");
-                case SignUpStatus.UserAlreadyExists: return BadRequest(ErrorCode.ElementNotFound, "Такий користувач вже зареєстрований");
+                case SignUpStatus.EmailExists: return BadRequest(ErrorCode.ElementNotFound, "Email вже зареєстровано");
+                case SignUpStatus.UsernameExists: return BadRequest(ErrorCode.ElementNotFound, "Такий користувач вже зареєстрований");
                 case SignUpStatus.Failed: return BadRequest(ErrorCode.ElementNotFound, "Помилка реєстрації");
-                case SignUpStatus.NoLastName: return BadRequest(ErrorCode.InvalidParameters, "Не вказано прізвище");
+                case SignUpStatus.SurnameIsNull: return BadRequest(ErrorCode.InvalidParameters, "Не вказано прізвище");
                 default:
                     return BadRequest(ErrorCode.InvalidParameters, "Невірний логін чи пароль");
             }
@@ -152,17 +152,17 @@ namespace CityServer.API.Services
             var signUpResp = userHelper.SignUp(signUpRequest, facebook);
             switch (signUpResp.Status)
             {
-                case SignUpStatus.Succeeded:
+                case SignUpStatus.Success:
                     var user = signUpResp.User;
 
                     var profile = GetApiUser(user);
 
                     return Success(profile, ResponseType.Json);
 
-                case SignUpStatus.EmailAlreadyExists: return BadRequest(ErrorCode.ElementNotFound, "Email вже зареєстровано");
-                case SignUpStatus.UserAlreadyExists: return BadRequest(ErrorCode.ElementNotFound, "Такий користувач вже зареєстрований");
+                case SignUpStatus.EmailExists: return BadRequest(ErrorCode.ElementNotFound, "Email вже зареєстровано");
+                case SignUpStatus.UsernameExists: return BadRequest(ErrorCode.ElementNotFound, "Такий користувач вже зареєстрований");
                 case SignUpStatus.Failed: return BadRequest(ErrorCode.ElementNotFound, "Помилка реєстрації");
-                case SignUpStatus.NoLastName: return BadRequest(ErrorCode.InvalidParameters, "Не вказано прізвище");
+                case SignUpStatus.SurnameIsNull: return BadRequest(ErrorCode.InvalidParameters, "Не вказано прізвище");
                 default:
                     return BadRequest(ErrorCode.InvalidParameters, "Невірний логін чи пароль");
             }
@@ -298,11 +298,11 @@ namespace CityServer.API.Services
                     response = Unauthorized(ErrorCode.AuthenticationFailed, "Wrong Password");
                     break;
 
-                case AuthStatus.NoUser:
+                case AuthStatus.DoesNotExist:
                     response = Unauthorized(ErrorCode.AuthenticationFailed, "User Does Not Exist");
                     break;
-                case AuthStatus.Succeeded:
-                case AuthStatus.NotVerified:
+                case AuthStatus.Success:
+                case AuthStatus.NotValidated:
                     if (authResp.User == null)
                     {
                         response = Unauthorized(ErrorCode.AuthenticationFailed, "User Could Not Retrived");
@@ -338,11 +338,11 @@ namespace CityServer.API.Services
                     response = Unauthorized(ErrorCode.AuthenticationFailed, "Wrong Password");
                     break;
 
-                case AuthStatus.NoUser:
+                case AuthStatus.DoesNotExist:
                     response = Unauthorized(ErrorCode.AuthenticationFailed, "User Does Not Exist");
                     break;
-                case AuthStatus.Succeeded:
-                case AuthStatus.NotVerified:
+                case AuthStatus.Success:
+                case AuthStatus.NotValidated:
                     if (authResp.User == null)
                     {
                         response = Unauthorized(ErrorCode.AuthenticationFailed, "User Could Not Retrived");
@@ -433,7 +433,7 @@ namespace CityServer.API.Services
             BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": ChangeEmail(request) - 2 \r\n");
             switch (signUpResp.Status)
             {
-                case SignUpStatus.Succeeded:
+                case SignUpStatus.Success:
                     var user = signUpResp.User;
 
                     var profile = GetApiUser(user);
@@ -463,10 +463,10 @@ namespace CityServer.API.Services
 
                     return BadRequest(ErrorCode.OperationFailed, messerr);
 
-                case SignUpStatus.EmailAlreadyExists: return BadRequest(ErrorCode.ElementNotFound, "Email вже зареєстровано");
-                case SignUpStatus.UserAlreadyExists: return BadRequest(ErrorCode.ElementNotFound, "Такий користувач вже зареєстрований");
+                case SignUpStatus.EmailExists: return BadRequest(ErrorCode.ElementNotFound, "Email вже зареєстровано");
+                case SignUpStatus.UsernameExists: return BadRequest(ErrorCode.ElementNotFound, "Такий користувач вже зареєстрований");
                 case SignUpStatus.Failed: return BadRequest(ErrorCode.ElementNotFound, "Помилка реєстрації");
-                case SignUpStatus.NoLastName: return BadRequest(ErrorCode.InvalidParameters, "Не вказано прізвище");
+                case SignUpStatus.SurnameIsNull: return BadRequest(ErrorCode.InvalidParameters, "Не вказано прізвище");
                 default:
                     return BadRequest(ErrorCode.InvalidParameters, "Невірний логін чи пароль");
             }

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using CityServer.API.Services.Requests;
 
 namespace CityServer.API.Services
 {

@@ -12,7 +12,6 @@ using System.Web;
 using System.Xml;
 using AutoMapper;
 using CityServer.API.Core;
-using CityServer.API.Services.Exceptions;
 using CityServer.API.Services.Requests;
 using CityServer.API.Services.Response;
 using CityServer.BLL.Core;
@@ -955,10 +954,10 @@ namespace CityServer.API.Services {
 			try {
 				var bot = (Messengers) Enum.Parse(typeof(Messengers), request.Platform);
 				switch (bot) {
-					case Messengers.Viber:
+					case Messengers.viber:
 						ConfigHelper.Set("ChatBotViberApiKey", request.ApiKey);
 						break;
-					case Messengers.Telegram:
+					case Messengers.telegram:
 						ConfigHelper.Set("ChatBotTelegramApiKey", request.ApiKey);
 						break;
 				}

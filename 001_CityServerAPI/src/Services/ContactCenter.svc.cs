@@ -1,15 +1,11 @@
 using AutoMapper;
 using CityServer.API.Core;
-using CityServer.API.Core.Validators;
-using CityServer.API.GeoAddressService;
-using CityServer.API.Helpers;
 using CityServer.API.Models;
 using CityServer.BLL.Core;
 using CityServer.DAL;
 using CityServer.DAL.Code;
 using CityServer.DAL.Core;
 using CityServer.DAL.Entity;
-using CityServer.DAL.Enums;
 using CityServer.DAL.Helpers;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -22,6 +18,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Web;
+using CityServer.API.Services.Requests;
 
 
 namespace CityServer.API.Services

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SwaggerWcf.Attributes;
-using CityServer.DAL.Enum;
 using Newtonsoft.Json;
 using System.Collections;
 using System.Security.Cryptography;

@@ -1658,6 +1658,60 @@ namespace CityServer.API.Services
         }
 
 
+        [SwaggerWcfTag("DorlaTroLink")]
+        public Stream SearchStreets(Requests.BotSearchStreetsRequest request)
+        {
+            if (!Authorized)
+                return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
+            try
+            {
+                var json = JsonConvert.SerializeObject(request);
+                Logger.TraceLogST("SearchStreets(BotSearchStreetsRequest request)");
+                Logger.TraceLogST(json);
+            }
+            catch
+            {
+                //ignore
+            }
+
+            if (string.IsNullOrWhiteSpace(request.Search))
+                return BadRequest(Core.ErrorCode.InvalidParameters, "Search string is empty");
+
+            try
+            {
+                var search = request.Search.Trim().ToLower();
+                var ru = request.Lang == "ru";
+                var query = from street in ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
+                            join type in ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable() on street.type equals type.id
+                            join distr in ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable() on street.distr equals distr.id
+                            join city in ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable() on distr.city_id equals city.id
+                            where street.deleted != 1 && (ru ? street.name : street.name_ukr).ToLower().Contains(search)
+                            orderby (ru ? street.name : street.name_ukr)
+                            select new Response.Street
+                            {
+                                Id = street.id,
+                                Name = ru ? street.name : street.name_ukr,
+                                TypeId = type.id,
+                                Type = ru ? type.name_short : type.name_short_ukr,
+                                DistrictId = distr.id,
+                                District = ru ? distr.name : distr.name_ukr,
+                                CityId = city.id,
+                                City = ru ? city.name : city.name_ukr
+                            };
+                return Success(new Response.BotSearchStreetsResponse()
+                {
+                    Streets = query.ToList(),
+                    Status = StatusOk
+                });
+            }
+            catch (Exception e)
+            {
+                Logger.TraceLogST("SearchStreets");
+                Logger.TraceLogST(e.Message + "\r\n" + e.InnerException + "\r\n" + e.StackTrace);
+                return BadRequest(Core.ErrorCode.OperationFailed, e.Message);
+            }
+        }
+
         public bool isUniqUser(Requests.DorlaTroGetClientRequest request)
         {
             var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();

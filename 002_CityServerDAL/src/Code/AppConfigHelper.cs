@@ -31,12 +31,10 @@ namespace CityServer.DAL.Code
             app_config _app_config = ((UnitOfWork)unitOfWork).app_configRepository.AsQueryable().Where(x => x.valid == true).OrderByDescending(x => x.id).FirstOrDefault();
             return _app_config;
         }
-        public void getemailsettings()
+        public app_config getemailsettings()
         {
             app_config _app_config_values = ((UnitOfWork)unitOfWork).app_configRepository.AsQueryable().Where(x => x.valid == true).OrderByDescending(x => x.id).FirstOrDefault();
-            if (_app_config_values != null)
-            {
-            }
+            return _app_config_values;
         }
         public static void initcclists()
         {

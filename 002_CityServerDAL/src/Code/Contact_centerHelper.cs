@@ -1,6 +1,4 @@
-using CityServer.BLL.Code;
 using CityServer.BLL.Core;
-using CityServer.BLL.Interfaces;
 using CityServer.DAL.Contracts;
 using CityServer.DAL.Core;
 using CityServer.DAL.Entity;
@@ -524,11 +522,11 @@ namespace CityServer.DAL.Code
                             // This is overwritten on every pass through the loop. Callers get the
                             // web path of the last size tried, even if saving that size failed.
                             imagePath = @"/images/gallery/" + cc.temp_folder + "/before/" + Path.GetFileName(fn);
-                            // The Orig size is re-encoded at its own width and height and not
+                            // The Original size is re-encoded at its own width and height and not
                             // resized. Each size is also copied into a thumbs subfolder, and both
                             // slash styles are checked so the copy is made whatever separator
                             // getimg_file_name uses.
-                            if (imageFormat.Key == ImageFormats.Orig)
+                            if (imageFormat.Key == ImageFormats.Original)
                             {
                                 var newImg = MiscHelper.Resize(img, img.Width, img.Height);
                                 if (newImg != null)

@@ -1,4 +1,3 @@
-using CityServer.BLL.BusinessModels;
 using CityServer.DAL.Contracts;
 using CityServer.DAL.Core;
 using CityServer.DAL.Entity;

@@ -8,7 +8,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Web;
 using MySql.Data.MySqlClient;
-using CityServer.BLL.BusinessModels;
 
 
 

@@ -9,21 +9,6 @@ using CityServer.DAL.Core;
 namespace CityServer.DAL.Code
 {
     /// <summary>
-    /// Result of a sign-in check.
-    /// </summary>
-    public enum AuthStatus
-    {
-        /// Auth fail
-        Fail,
-        /// Auth Success
-        Success,
-        /// Auth NotConfirmed
-        NotConfirmed,
-        // Пользователь не найден
-        NotFound
-    }
-
-    /// <summary>
     /// AutologinHash and User go with the Status; which are filled depends on the caller.
     /// </summary>
     public class AuthResponse
@@ -31,22 +16,6 @@ namespace CityServer.DAL.Code
         public AuthStatus Status { get; set; }
         public clients User { get; set; }
         public string AutologinHash { get; set; }
-    }
-
-    /// <summary>
-    /// Sign-up results; the numbered errors are told apart only by their code, with the text in
-    /// Description.
-    /// </summary>
-    public enum SignUpStatus
-    {
-        Error101,
-        Error102,
-        Error103,
-        Error104,
-        Error105,
-        Error106,
-        Error107,
-        Success
     }
 
     public class SignUpResponse
