@@ -1,0 +1,23 @@
+#!/bin/bash
+# Starts the program on http://127.0.0.1:${PORT:-8080}/ : MariaDB (loaded), the API built into
+# 001_CityServerAPI/bin, mono-fastcgi-server4 on 127.0.0.1:${FASTCGI_PORT:-9000} and nginx in front.
+# Run again to restart after a build.
+set -e
+cd "$(dirname "$0")/.."
+ROOT=$(pwd)
+PORT=${PORT:-8080}
+FASTCGI_PORT=${FASTCGI_PORT:-9000}
+export MONO_IOMAP=all
+bash scripts/db.sh
+dotnet build 001_CityServerAPI/CityServer.API.csproj -v q -nologo $BUILD_FLAGS
+bash scripts/stop.sh
+mkdir -p /tmp/cityserver-nginx
+(cd 001_CityServerAPI && nohup fastcgi-mono-server4 /applications=/:"$ROOT/001_CityServerAPI/" \
+  /socket=tcp:127.0.0.1:$FASTCGI_PORT </dev/null > /tmp/cityserver-fastcgi.log 2>&1 & echo $! > /tmp/cityserver-fastcgi.pid)
+sed -e "s|@PORT@|$PORT|; s|@FASTCGI_PORT@|$FASTCGI_PORT|; s|@WEBROOT@|$ROOT/001_CityServerAPI|" deploy/nginx.conf > /tmp/cityserver-nginx/nginx.conf
+nginx -c /tmp/cityserver-nginx/nginx.conf </dev/null >/dev/null 2>&1
+for i in $(seq 1 60); do
+  curl -s -o /dev/null "http://127.0.0.1:$PORT/Services/Dictionary.svc/json/getcities" && break
+  sleep 1
+done
+echo "CityServer API on http://127.0.0.1:$PORT/"
