@@ -17,7 +17,9 @@ mkdir -p /tmp/cityserver-nginx
 sed -e "s|@PORT@|$PORT|; s|@FASTCGI_PORT@|$FASTCGI_PORT|; s|@WEBROOT@|$ROOT/001_CityServerAPI|" deploy/nginx.conf > /tmp/cityserver-nginx/nginx.conf
 nginx -c /tmp/cityserver-nginx/nginx.conf </dev/null >/dev/null 2>&1
 for i in $(seq 1 60); do
-  curl -s -o /dev/null "http://127.0.0.1:$PORT/Services/Dictionary.svc/json/getcities" && break
+  code=$(curl -s -m 60 -o /dev/null -w '%{http_code}' -X POST -H "Content-Type: application/json" -d '{}' \
+    "http://127.0.0.1:$PORT/Services/Dictionary.svc/json/getcities")
+  [ "$code" = 200 ] && break
   sleep 1
 done
 echo "CityServer API on http://127.0.0.1:$PORT/"

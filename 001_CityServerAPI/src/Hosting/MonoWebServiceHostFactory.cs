@@ -66,6 +66,95 @@ namespace CityServer.API.Hosting
 
         public void Validate(ServiceDescription description, ServiceHostBase host)
         {
+            foreach (var endpoint in description.Endpoints)
+                foreach (var operation in endpoint.Contract.Operations)
+                    if (operation.Behaviors.Find<JsonErrorBehavior>() == null)
+                        operation.Behaviors.Add(new JsonErrorBehavior());
+        }
+    }
+
+    /// <summary>
+    /// Mono never asks an IErrorHandler for the fault, so errors are answered here, around the
+    /// operation: a body that can't be read gets 400 and an exception 500, each with an ErrorDetail.
+    /// </summary>
+    internal class JsonErrorBehavior : IOperationBehavior, IDispatchMessageFormatter, IOperationInvoker
+    {
+        private IDispatchMessageFormatter formatter;
+        private IOperationInvoker invoker;
+        [ThreadStatic] private static Exception badRequest;
+
+        public void AddBindingParameters(OperationDescription operation, BindingParameterCollection parameters) { }
+        public void ApplyClientBehavior(OperationDescription operation, ClientOperation client) { }
+        public void Validate(OperationDescription operation) { }
+
+        public void ApplyDispatchBehavior(OperationDescription operation, DispatchOperation dispatch)
+        {
+            var wrapper = new JsonErrorBehavior { formatter = dispatch.Formatter, invoker = dispatch.Invoker };
+            dispatch.Formatter = wrapper;
+            dispatch.Invoker = wrapper;
+        }
+
+        public void DeserializeRequest(Message message, object[] parameters)
+        {
+            badRequest = null;
+            try
+            {
+                formatter.DeserializeRequest(message, parameters);
+            }
+            catch (Exception ex)
+            {
+                badRequest = ex;
+            }
+        }
+
+        public Message SerializeReply(MessageVersion version, object[] parameters, object result)
+        {
+            return formatter.SerializeReply(version, parameters, result);
+        }
+
+        public object[] AllocateInputs()
+        {
+            return invoker.AllocateInputs();
+        }
+
+        public object Invoke(object instance, object[] inputs, out object[] outputs)
+        {
+            outputs = new object[0];
+            if (badRequest != null)
+                return Error(HttpStatusCode.BadRequest, ErrorCode.InvalidParameters, badRequest);
+            try
+            {
+                return invoker.Invoke(instance, inputs, out outputs);
+            }
+            catch (Exception ex)
+            {
+                return Error(HttpStatusCode.InternalServerError, ErrorCode.OperationFailed, ex);
+            }
+        }
+
+        public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state)
+        {
+            return invoker.InvokeBegin(instance, inputs, callback, state);
+        }
+
+        public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
+        {
+            return invoker.InvokeEnd(instance, out outputs, result);
+        }
+
+        public bool IsSynchronous
+        {
+            get { return invoker.IsSynchronous; }
+        }
+
+        private static Stream Error(HttpStatusCode status, ErrorCode code, Exception ex)
+        {
+            var error = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+            Logger.TraceLogST("Error answer " + (int)status + ": " + error);
+            var response = WebOperationContext.Current.OutgoingResponse;
+            response.StatusCode = status;
+            response.ContentType = "application/json";
+            return Newtonsoft.Json.JsonConvert.SerializeObject(new ErrorDetail(code, error.Message)).ToStream();
         }
     }
 
@@ -97,8 +186,7 @@ namespace CityServer.API.Hosting
     }
 
     /// <summary>
-    /// An exception in an operation (or a body that can't be read) is answered with status 500 (400
-    /// for an unreadable body) and an ErrorDetail, built by hand: no WebOperationContext exists here.
+    /// Logs what reaches WCF's own error path; returning false keeps WCF from ending the host.
     /// </summary>
     internal class JsonErrorHandler : IErrorHandler
     {
@@ -110,24 +198,6 @@ namespace CityServer.API.Hosting
 
         public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
         {
-            try
-            {
-                var badBody = error is System.Runtime.Serialization.SerializationException || error is System.Xml.XmlException
-                    || error is CommunicationException;
-                var detail = new ErrorDetail(badBody ? ErrorCode.InvalidParameters : ErrorCode.OperationFailed, error.Message);
-                fault = Message.CreateMessage(version, "", detail, new DataContractJsonSerializer(typeof(ErrorDetail)));
-                fault.Properties.Add(WebBodyFormatMessageProperty.Name, new WebBodyFormatMessageProperty(WebContentFormat.Json));
-                var http = new HttpResponseMessageProperty
-                {
-                    StatusCode = badBody ? HttpStatusCode.BadRequest : HttpStatusCode.InternalServerError
-                };
-                http.Headers[HttpResponseHeader.ContentType] = "application/json";
-                fault.Properties.Add(HttpResponseMessageProperty.Name, http);
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLogST("ProvideFault: " + ex);
-            }
         }
     }
 }
