@@ -1,21 +1,23 @@
 #!/bin/bash
 # Starts the program on http://127.0.0.1:${PORT:-8080}/ : MariaDB (loaded), the API built into
 # 001_CityServerAPI/bin, mono-fastcgi-server4 on 127.0.0.1:${FASTCGI_PORT:-9000} and nginx in front.
-# Run again to restart after a build.
+# Logs and pid files go to ${CITYSERVER_RUN:-/tmp/cityserver}. Run again to restart after a build.
 set -e
 cd "$(dirname "$0")/.."
 ROOT=$(pwd)
 PORT=${PORT:-8080}
 FASTCGI_PORT=${FASTCGI_PORT:-9000}
+RUN=${CITYSERVER_RUN:-/tmp/cityserver}
 export MONO_IOMAP=all
 bash scripts/db.sh
 dotnet build 001_CityServerAPI/CityServer.API.csproj -v q -nologo $BUILD_FLAGS
 bash scripts/stop.sh
-mkdir -p /tmp/cityserver-nginx
-(cd 001_CityServerAPI && nohup fastcgi-mono-server4 /applications=/:"$ROOT/001_CityServerAPI/" \
-  /socket=tcp:127.0.0.1:$FASTCGI_PORT </dev/null > /tmp/cityserver-fastcgi.log 2>&1 & echo $! > /tmp/cityserver-fastcgi.pid)
-sed -e "s|@PORT@|$PORT|; s|@FASTCGI_PORT@|$FASTCGI_PORT|; s|@WEBROOT@|$ROOT/001_CityServerAPI|" deploy/nginx.conf > /tmp/cityserver-nginx/nginx.conf
-nginx -c /tmp/cityserver-nginx/nginx.conf </dev/null >/dev/null 2>&1
+mkdir -p "$RUN"
+(cd 001_CityServerAPI; nohup fastcgi-mono-server4 /applications=/:"$ROOT/001_CityServerAPI/" \
+  /socket=tcp:127.0.0.1:$FASTCGI_PORT </dev/null > "$RUN/fastcgi.log" 2>&1 & echo $! > "$RUN/fastcgi.pid")
+sed -e "s|@PORT@|$PORT|; s|@FASTCGI_PORT@|$FASTCGI_PORT|; s|@WEBROOT@|$ROOT/001_CityServerAPI|; s|@RUN@|$RUN|g" \
+  deploy/nginx.conf > "$RUN/nginx.conf"
+nginx -c "$RUN/nginx.conf" </dev/null >/dev/null 2>&1
 for i in $(seq 1 60); do
   code=$(curl -s -m 60 -o /dev/null -w '%{http_code}' -X POST -H "Content-Type: application/json" -d '{}' \
     "http://127.0.0.1:$PORT/Services/Dictionary.svc/json/getcities")

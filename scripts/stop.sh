@@ -1,7 +1,7 @@
 #!/bin/bash
-# Stops what scripts/start.sh started (MariaDB stays up).
-[ -f /tmp/cityserver-nginx/nginx.pid ] && kill "$(cat /tmp/cityserver-nginx/nginx.pid)" 2>/dev/null
-[ -f /tmp/cityserver-fastcgi.pid ] && kill "$(cat /tmp/cityserver-fastcgi.pid)" 2>/dev/null
-pkill -f "fastcgi-mono-server4.exe /applications=/:$(cd "$(dirname "$0")/.." && pwd)/001_CityServerAPI/" 2>/dev/null
+# Stops what scripts/start.sh started with the same CITYSERVER_RUN (MariaDB stays up).
+RUN=${CITYSERVER_RUN:-/tmp/cityserver}
+[ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null
+[ -f "$RUN/fastcgi.pid" ] && kill "$(cat "$RUN/fastcgi.pid")" 2>/dev/null
 sleep 1
 exit 0
