@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using CityServer.DAL.Code;
+using CityServer.DAL.Core;
+using CityServer.DAL.Entity;
+using CityServer.DAL.Helpers;
+using Xunit;
+
+namespace CityServer.Tests
+{
+    /// <summary>
+    /// The DAL on MariaDB, called as the services call it.
+    /// </summary>
+    public class DalTests
+    {
+        private const long Day = 86400000;
+
+        [Fact]
+        public void ConfigHelper_StoresDefaultsAndReportsValuesThatDontConvert()
+        {
+            var key = Api.Unique("dal-test-");
+            Assert.Equal(7, ConfigHelper.Get(key, 7));
+            Assert.Equal("7", Api.Scalar("SELECT value FROM config WHERE `key` = @k", ("@k", key)));
+
+            ConfigHelper.Set(key, " ");
+            Assert.Equal(9, ConfigHelper.Get(key, 9));
+            Assert.Equal("9", Api.Scalar("SELECT value FROM config WHERE `key` = @k", ("@k", key)));
+
+            ConfigHelper.Set(key, "seven");
+            var error = Assert.Throws<Exception>(() => ConfigHelper.Get(key, 0));
+            Assert.Contains(key, error.Message);
+            ConfigHelper.Remove(key);
+            Assert.Null(Api.Scalar("SELECT value FROM config WHERE `key` = @k", ("@k", key)));
+        }
+
+        [Fact]
+        public void ApiSession_IsReusedWhileFreshAndDroppedOnLogout()
+        {
+            using (var uow = new UnitOfWork())
+            {
+                var client = new clients { email = Api.Unique("sess") + "@example.com", password = "secret1", datecreate = DateTime.Now };
+                uow.clientsRepository.Insert(client);
+                uow.Commit();
+                Assert.True(client.id > 0);
+
+                var helper = new ApiSessHelper(uow);
+                var session = helper.SetApiSess(client, Day);
+                Assert.Equal(session.token, helper.GetApiSess(client, Day).token);
+                Assert.Equal(client.id, helper.GetApiSess(session.token, session.apikey, Day).userid);
+
+                session.timesess = DateTime.Now.AddDays(-3);
+                uow.Commit();
+                Assert.Null(helper.GetApiSess(client, Day));
+
+                Assert.True(helper.RemoveAPISession(session.token, session.apikey));
+                Assert.Null(helper.GetApiSess(session.token, session.apikey, Day));
+            }
+        }
+
+        [Fact]
+        public void Repository_GeneratesKeysKeepsUkrainianTextAndComparesNullsAsTheDatabaseDoes()
+        {
+            long id;
+            using (var uow = new UnitOfWork())
+            {
+                var cc = new contact_center { note = "Прорив труби на вулиці Соборності", create_date = DateTime.Now, city_id = null };
+                uow.contact_centerRepository.Insert(cc);
+                Assert.Equal(1, uow.Commit());
+                id = cc.id;
+                Assert.True(id > 0);
+            }
+            using (var uow = new UnitOfWork())
+            {
+                var cc = uow.contact_centerRepository.GetBoth(id);
+                Assert.Equal("Прорив труби на вулиці Соборності", cc.note);
+                int? noCity = null;
+                Assert.False(uow.contact_centerRepository.AsQueryable().Any(x => x.id == id && x.city_id == noCity));
+                Assert.True(uow.contact_centerRepository.AsQueryable().Any(x => x.id == id && x.city_id == null));
+                uow.contact_centerRepository.Delete(id);
+                uow.Commit();
+                Assert.Null(uow.contact_centerRepository.GetBoth(id));
+            }
+        }
+    }
+}
