@@ -187,3 +187,10 @@ INSERT IGNORE INTO `survey_field` (`id`, `name`, `about`, `template_id`, `type_i
 INSERT IGNORE INTO `survey_variant` (`id`, `name`, `about`, `field_id`) VALUES
   (1, 'Добре', NULL, 1),
   (2, 'Погано', NULL, 1);
+
+-- ---------------------------------------------------------------------------------------------
+-- ChatBot (ids 6000-6999): a city the bots' city search lists (SearchCities shows only cities with
+-- IsOsm = 1), in the seeded region.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `dir_city` (`id`, `name`, `name_ukr`, `deleted`, `IsOsm`, `area_id`, `id_visicom`) VALUES
+  (6000, 'Кременчуг', 'Кременчук', 0, 1, 1, NULL);
