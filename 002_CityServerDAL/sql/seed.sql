@@ -187,3 +187,13 @@ INSERT IGNORE INTO `survey_field` (`id`, `name`, `about`, `template_id`, `type_i
 INSERT IGNORE INTO `survey_variant` (`id`, `name`, `about`, `field_id`) VALUES
   (1, 'Добре', NULL, 1),
   (2, 'Погано', NULL, 1);
+
+-- ---------------------------------------------------------------------------------------------
+-- Outside servers (ids 2000-2999): base URLs of the SMS gateway (SmsSender: {sms_Url}/sms/2/text/
+-- advanced) and of the geocoders that UserHelper calls (VisicomUrl, GoogleUrl), all answered by the
+-- stand-in stubs/outside/server.py on 127.0.0.1:8089.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
+  (2000, 'sms_Url',    'http://127.0.0.1:8089'),
+  (2001, 'VisicomUrl', 'http://127.0.0.1:8089'),
+  (2002, 'GoogleUrl',  'http://127.0.0.1:8089');

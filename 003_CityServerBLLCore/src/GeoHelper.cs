@@ -80,7 +80,8 @@ namespace CityServer.BLL.Core
         }
 
         /// <summary>
-        /// The nearest address as one line: settlement, street, house ("" when nothing is found).
+        /// The nearest address as one line: settlement, street type and street, house ("" when nothing
+        /// is found), e.g. "Полтава, вул. Соборності, 10".
         /// </summary>
         public static string GetLanrabexAddress(double lat, double lng, bool log)
         {
@@ -91,7 +92,7 @@ namespace CityServer.BLL.Core
                 var properties = JObject.Parse(json)["properties"];
                 if (properties == null)
                     return string.Empty;
-                return string.Join(", ", new[] { (string)properties["settlement"], (string)properties["street"], (string)properties["name"] }
+                return string.Join(", ", new[] { (string)properties["settlement"], ((string)properties["street_type"] + " " + (string)properties["street"]).Trim(), (string)properties["name"] }
                     .Where(p => !string.IsNullOrWhiteSpace(p)));
             }
             catch (Exception ex)

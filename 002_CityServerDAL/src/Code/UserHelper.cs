@@ -652,7 +652,7 @@ namespace CityServer.DAL.Code
                                         var distr = this.unitOfWork.dir_distrRepository.Get(str.distr.GetValueOrDefault());
                                         var city = this.unitOfWork.dir_cityRepository.Get((distr?.city_id).GetValueOrDefault());
                                         string street = city?.name_ukr + ", " + sttype?.name_short_ukr + " " + str.name_ukr + ", " + data.House;
-                                        string UriAddress = $"https://api.visicom.ua/data-api/4.0/uk/search/adr_address.json" +
+                                        string UriAddress = $"{ConfigHelper.Get("VisicomUrl", "https://api.visicom.ua")}/data-api/4.0/uk/search/adr_address.json" +
                                             $"?text={street}&key={ConfigHelper.Get<string>("VisicomKey", "VISICOM_API_KEY")}&country=UA&limit=1";
                                         try
                                         {
@@ -672,7 +672,7 @@ namespace CityServer.DAL.Code
                                             {
                                                 using (var WCGoogle = new System.Net.WebClient())
                                                 {
-                                                    var Url = $@"https://maps.googleapis.com/maps/api/geocode/json" +
+                                                    var Url = $@"{ConfigHelper.Get("GoogleUrl", "https://maps.googleapis.com")}/maps/api/geocode/json" +
                                                         $"?address={street}&key={ConfigHelper.Get<string>("GoogleKey", "GOOGLE_API_KEY")}&language=uk";
                                                     var Data = WCGoogle.DownloadString(Url);
                                                     System.Text.RegularExpressions.Regex reLoc = new System.Text.RegularExpressions.Regex("(?<=location\" : \\{).*?(?=\\})");
@@ -903,7 +903,7 @@ namespace CityServer.DAL.Code
             double[] result = new double[2];
             try
             {
-                string Url = $@"https://api.visicom.ua/data-api/3.0/uk/search/adr_address.json?key=VISICOM_API_KEY&country=UA&limit=1&text=" + Uri.EscapeDataString(Address);
+                string Url = $@"{ConfigHelper.Get("VisicomUrl", "https://api.visicom.ua")}/data-api/3.0/uk/search/adr_address.json?key=VISICOM_API_KEY&country=UA&limit=1&text=" + Uri.EscapeDataString(Address);
                 System.Net.WebRequest request = System.Net.WebRequest.Create(Url);
                 System.Net.WebResponse response = request.GetResponse();
                 string Data;
