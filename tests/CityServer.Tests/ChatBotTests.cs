@@ -13,6 +13,7 @@ namespace CityServer.Tests
     public class ChatBotTests
     {
         private const string Password = "Bot-pass1";
+        private static readonly Random random = new Random();
 
         private static Api.Reply Bot(string method, object body, string token)
             => Api.Post("/Services/ChatBot.svc/" + method, body,
@@ -49,7 +50,7 @@ namespace CityServer.Tests
         private static int NewClient(out string email, out string phone)
         {
             email = Api.Unique("cb") + "@example.com";
-            phone = ("067" + new Random().Next(1000000, 9999999)).Replace("380", "381");
+            phone = ("067" + random.Next(1000000, 9999999)).Replace("380", "381");
             return Convert.ToInt32(Api.Scalar("INSERT INTO clients (email, password, surname, name, city_id, mobtel, datecreate) VALUES (@e, 'secret1', 'Шевченко', 'Тарас', 1, @m, NOW()); SELECT LAST_INSERT_ID();",
                 ("@e", email), ("@m", phone)));
         }
@@ -132,7 +133,7 @@ namespace CityServer.Tests
         {
             var token = Token();
             var email = Api.Unique("cb") + "@example.com";
-            var phone = ("063" + new Random().Next(1000000, 9999999)).Replace("380", "381");
+            var phone = ("063" + random.Next(1000000, 9999999)).Replace("380", "381");
             Assert.True((bool)Ok(Bot("ValidateNumber", new { phoneNumber = phone }, token))["IsUniq"]);
             Assert.True((bool)Ok(Bot("ValidateName", new { Name = "Олена" }, token))["IsValid"]);
 
@@ -211,7 +212,7 @@ namespace CityServer.Tests
 
             Fails(Bot("Register", new
             {
-                FirstName = "olena", LastName = "Петренко", Phone = "063" + new Random().Next(1000000, 9999999),
+                FirstName = "olena", LastName = "Петренко", Phone = "063" + random.Next(1000000, 9999999),
                 Password = "Secret1!", Email = Api.Unique("cb") + "@example.com"
             }, token), 106, "Name or Surname incorrect format");
         }
