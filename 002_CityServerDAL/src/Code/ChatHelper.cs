@@ -49,7 +49,7 @@ namespace CityServer.DAL.Code
                     room.chat_id = globalChat.id;
                     room.is_closed = 0;
                     room.is_public = room.is_public;
-                    room.moderator = room.moderator;
+                    room.moderator = xcc.id;
                     room.create_date = DateTime.Now;
                     room.lm_date = DateTime.Now;
                     if (room.about == null) { room.about = ""; }
