@@ -166,8 +166,7 @@ namespace CityServer.API.Hosting
     {
         public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
         {
-            if (HttpContext.Current == null)
-                HttpContext.Current = Member(Member(OperationContext.Current?.RequestContext, "Context"), "Source") as HttpContext;
+            HttpContext.Current = Member(Member(OperationContext.Current?.RequestContext, "Context"), "Source") as HttpContext ?? HttpContext.Current;
             return null;
         }
 
