@@ -1026,7 +1026,7 @@ namespace CityServer.API.Services
                 return Unauthorized(uacode, uamess);
 
             var ccid = Int64.Parse(id);
-            var result = cchelper.getreview(ccid);
+            var result = cchelper.getccresult(ccid);
             LLine line = new LLine() { id = ccid, text = result };
             var elapsedtime = DateTime.Now - dts;
             line.elapsedtime = elapsedtime.ToString();
@@ -1058,7 +1058,7 @@ namespace CityServer.API.Services
             {
             }
 
-            var result = cchelper.getscorecomment(CurrentLoggedUser.UserId.Value, ccid);
+            var result = cchelper.getscorecomment(ccid, CurrentLoggedUser.UserId.Value);
             if (result == null)
                 return BadRequest(ErrorCode.ElementNotFound, "Entity with id=" + id + " Not Found");
 
@@ -1190,7 +1190,7 @@ namespace CityServer.API.Services
             {
             }
 
-            var result = cchelper.getccresult(ccid);
+            var result = cchelper.getreview(ccid);
             LLine line = new LLine() { id = ccid, text = result };
             var elapsedtime = DateTime.Now - dts;
             line.elapsedtime = elapsedtime.ToString();

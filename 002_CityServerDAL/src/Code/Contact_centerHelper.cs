@@ -456,9 +456,7 @@ namespace CityServer.DAL.Code
             string f_name = MiscHelper.getimg_folder_name(folder, "before");
             list = Directory.GetFiles(f_name, "*" + sfx + ".*");
 
-            // Only the backslash is split on, so the names come out bare only when paths use
-            // Windows separators.
-            char[] delimiterChars = { '\\' };
+            char[] delimiterChars = { '\\', '/' };
             for (int i = 0; i < list.Length; i++)
             {
                 string[] ss = list[i].Split(delimiterChars);
@@ -478,7 +476,7 @@ namespace CityServer.DAL.Code
             string f_name = MiscHelper.getimg_folder_name(folder, "after");
             list = Directory.GetFiles(f_name, "*" + sfx + ".*");
 
-            char[] delimiterChars = { '\\' };
+            char[] delimiterChars = { '\\', '/' };
             for (int i = 0; i < list.Length; i++)
             {
                 string[] ss = list[i].Split(delimiterChars);
