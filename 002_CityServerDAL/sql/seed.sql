@@ -187,3 +187,17 @@ INSERT IGNORE INTO `survey_field` (`id`, `name`, `about`, `template_id`, `type_i
 INSERT IGNORE INTO `survey_variant` (`id`, `name`, `about`, `field_id`) VALUES
   (1, 'Добре', NULL, 1),
   (2, 'Погано', NULL, 1);
+
+-- ---------------------------------------------------------------------------------------------
+-- Contact centre (tests of the statistics' city filter): a second city with one district and one
+-- street. The city is marked deleted so the dictionaries' city lists stay as they are; the
+-- statistics SQL joins dir_city without looking at deleted.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `dir_city` (`id`, `name`, `name_ukr`, `deleted`, `IsOsm`, `area_id`, `id_visicom`) VALUES
+  (4000, 'Тестовый город', 'Тестове місто', 1, 0, 1, NULL);
+
+INSERT IGNORE INTO `dir_distr` (`id`, `name`, `name_ukr`, `city_id`, `short_name`, `prefix`, `deleted`) VALUES
+  (4000, 'Тестовый район', 'Тестовий район', 4000, 'Тест.', 4000, 0);
+
+INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `deleted`, `new_id`) VALUES
+  (4000, 'Тестовая', 'Тестова', 1, 4000, 0, NULL);
