@@ -189,7 +189,17 @@ INSERT IGNORE INTO `survey_variant` (`id`, `name`, `about`, `field_id`) VALUES
   (2, 'Погано', NULL, 1);
 
 -- ---------------------------------------------------------------------------------------------
--- Contact centre (tests of the statistics' city filter): a second city with one district and one
+-- Outside servers (ids 2000-2999): base URLs of the SMS gateway (SmsSender: {sms_Url}/sms/2/text/
+-- advanced) and of the geocoders that UserHelper calls (VisicomUrl, GoogleUrl), all answered by the
+-- stand-in stubs/outside/server.py on 127.0.0.1:8089.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
+  (2000, 'sms_Url',    'http://127.0.0.1:8089'),
+  (2001, 'VisicomUrl', 'http://127.0.0.1:8089'),
+  (2002, 'GoogleUrl',  'http://127.0.0.1:8089');
+
+-- ---------------------------------------------------------------------------------------------
+-- Contact centre (ids 4000-4999; tests of the statistics' city filter): a second city with one district and one
 -- street. The city is marked deleted so the dictionaries' city lists stay as they are; the
 -- statistics SQL joins dir_city without looking at deleted.
 -- ---------------------------------------------------------------------------------------------
