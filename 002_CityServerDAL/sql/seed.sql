@@ -199,9 +199,9 @@ INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
   (2002, 'GoogleUrl',  'http://127.0.0.1:8089');
 
 -- ---------------------------------------------------------------------------------------------
--- Contact centre (ids 4000-4999; tests of the statistics' city filter): a second city with one district and one
--- street. The city is marked deleted so the dictionaries' city lists stay as they are; the
--- statistics SQL joins dir_city without looking at deleted.
+-- Contact centre (ids 4000-4999; tests of the statistics' city filter): a second city with one
+-- district and one street. The city is marked deleted so the dictionaries' city lists stay as they
+-- are; the statistics SQL joins dir_city without looking at deleted.
 -- ---------------------------------------------------------------------------------------------
 INSERT IGNORE INTO `dir_city` (`id`, `name`, `name_ukr`, `deleted`, `IsOsm`, `area_id`, `id_visicom`) VALUES
   (4000, 'Тестовый город', 'Тестове місто', 1, 0, 1, NULL);
