@@ -187,3 +187,11 @@ INSERT IGNORE INTO `survey_field` (`id`, `name`, `about`, `template_id`, `type_i
 INSERT IGNORE INTO `survey_variant` (`id`, `name`, `about`, `field_id`) VALUES
   (1, 'Добре', NULL, 1),
   (2, 'Погано', NULL, 1);
+
+-- ---------------------------------------------------------------------------------------------
+-- DorlaTroLink (link API for an outside request system): the API keys that GetToken accepts
+-- (comma separated) and the secret its service tokens are signed with.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
+  (7000, 'DorlaTroApiKeys',     'local-dorlatro-key,local-dorlatro-key2'),
+  (7001, 'DorlaTroTokenSecret', 'local-dorlatro-token-secret');

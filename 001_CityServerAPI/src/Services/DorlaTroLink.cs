@@ -1173,17 +1173,17 @@ namespace CityServer.API.Services
 
                     if (request.Approved.HasValue)
                     {
-                        query = query.Where(r => r.approved.Equals(1));
+                        query = query.Where(r => r.approved == 1);
                     }
 
                     if (request.Blocked.HasValue)
                     {
-                        query = query.Where(r => r.blocked.Equals(1));
+                        query = query.Where(r => r.blocked == 1);
                     }
 
                     if (request.Closed.HasValue)
                     {
-                        query = query.Where(r => r.close_offer.Equals(1));
+                        query = query.Where(r => r.close_offer == 1);
                     }
 
                     if (request.ProblemId.HasValue)
@@ -1226,37 +1226,37 @@ namespace CityServer.API.Services
 
                     if (request.StartDate.HasValue)
                     {
-                        count = query.Count(r => r.create_date >= request.StartDate.Value);
+                        query = query.Where(r => r.create_date >= request.StartDate.Value);
                     }
 
                     if (request.EndDate.HasValue)
                     {
-                        count = query.Count(r => r.create_date <= request.EndDate.Value);
+                        query = query.Where(r => r.create_date <= request.EndDate.Value);
                     }
 
                     if (request.Approved.HasValue)
                     {
-                        count = query.Count(r => r.approved.Equals(1));
+                        query = query.Where(r => r.approved == 1);
                     }
 
                     if (request.Blocked.HasValue)
                     {
-                        count = query.Count(r => r.blocked.Equals(1));
+                        query = query.Where(r => r.blocked == 1);
                     }
 
                     if (request.Closed.HasValue)
                     {
-                        count = query.Count(r => r.close_offer.Equals(1));
+                        query = query.Where(r => r.close_offer == 1);
                     }
 
                     if (request.ProblemId.HasValue)
                     {
-                        count = query.Count(r => r.problem_id == request.ProblemId.Value);
+                        query = query.Where(r => r.problem_id == request.ProblemId.Value);
                     }
 
-                    var result = queryContact.ToList();
+                    count = query.Count();
 
-                    return Success(result);
+                    return Success(count);
                 }
                 catch (Exception SQLex)
                 {
