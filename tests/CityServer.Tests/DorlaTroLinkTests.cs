@@ -172,6 +172,7 @@ namespace CityServer.Tests
             Assert.Equal("улица Соборности;вулиця Соборності", Api.Scalar("SELECT address FROM contact_center WHERE id = @id", ("@id", id)));
             Assert.Equal(1, Convert.ToInt32(Api.Scalar("SELECT exec_id FROM contact_center WHERE id = @id", ("@id", id))));
             Assert.Equal("Заявку прийнято", Api.Scalar("SELECT text FROM cc_comment WHERE cc_id = @id", ("@id", id)));
+            Assert.Equal("49.5893|34.5505", Api.Scalar("SELECT CONCAT_WS('|', lat, lng) FROM contact_center WHERE id = @id", ("@id", id)));
 
             var folder = (string)Api.Scalar("SELECT temp_folder FROM contact_center WHERE id = @id", ("@id", id));
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
@@ -186,6 +187,30 @@ namespace CityServer.Tests
         }
 
         [Fact]
+        public void CreateRequest_WithAKnownAcbboIdUpdatesThatRequest()
+        {
+            var client = NewClient(UniquePhone());
+            var acbboId = new Random(Guid.NewGuid().GetHashCode()).Next(100000000, int.MaxValue);
+            var first = Ok(Call("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = 1, StreetId = 1, House = "1", Comment = "Перше", AcbboId = acbboId }));
+            var second = Ok(Call("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = 1, StreetId = 2, House = "1", Comment = "Друге", AcbboId = acbboId }));
+            Assert.Equal((long)first["Id"], (long)second["Id"]);
+            Assert.Equal("Заявка обновлена (по acbboId)", (string)second["Msg"]);
+            Assert.Equal("2|Друге", Api.Scalar("SELECT CONCAT_WS('|', street_id, note) FROM contact_center WHERE acbboId = @a", ("@a", acbboId)));
+        }
+
+        [Fact]
+        public void CreateRequest_RefusesIncompleteOrUnknownInput()
+        {
+            var client = NewClient(UniquePhone());
+            Refused(Call("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = 1, StreetId = 1, House = "1" }), 100);
+            Refused(Call("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = 1, Comment = "Без вулиці" }), 100);
+            Refused(Call("CreateRequest", new { UserId = int.MaxValue, ProblemId = 1, ReasonId = 1, StreetId = 1, House = "1", Comment = "Хто?" }), 104);
+            Refused(Call("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = 1, StreetId = int.MaxValue, House = "1", Comment = "Де?" }), 106);
+            Refused(Call("CreateRequest", new { UserId = client, ProblemId = int.MaxValue, ReasonId = 1, StreetId = 1, House = "1", Comment = "Що?" }), 104);
+            Refused(Call("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = int.MaxValue, StreetId = 1, House = "1", Comment = "Чому?" }), 104);
+        }
+
+        [Fact]
         public void UpdateRequest_ChangesTheAddressProblemAndComment()
         {
             var client = NewClient(UniquePhone());
@@ -193,6 +218,8 @@ namespace CityServer.Tests
             var json = Ok(Call("UpdateRequest", new { RequestId = id, UserId = client, ProblemId = 1, ReasonId = 1, CityId = 1, StreetId = 2, House = "3", Flat = "7", Comment = "Оновлено", ShowOnSite = false, IsMobileApp = 0, IsChatBot = 0 }));
             Assert.Equal(id, (long)json["Id"]);
             Assert.Equal("2|3|7|Оновлено|0|0", Api.Scalar("SELECT CONCAT_WS('|', street_id, house, flat, note, is_public, approved) FROM contact_center WHERE id = @id", ("@id", id)));
+
+            Refused(Call("UpdateRequest", new { RequestId = int.MaxValue, UserId = client, ProblemId = 1, ReasonId = 1, CityId = 1, StreetId = 2, House = "3", Comment = "Немає" }), 104);
         }
 
         [Fact]
