@@ -218,3 +218,11 @@ INSERT IGNORE INTO `dir_distr` (`id`, `name`, `name_ukr`, `city_id`, `short_name
 
 INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `deleted`, `new_id`) VALUES
   (4000, 'Тестовая', 'Тестова', 1, 4000, 0, NULL);
+
+-- ---------------------------------------------------------------------------------------------
+-- DorlaTroLink (link API for an outside request system): the API keys that GetToken accepts
+-- (comma separated) and the secret its service tokens are signed with.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
+  (7000, 'DorlaTroApiKeys',     'local-dorlatro-key,local-dorlatro-key2'),
+  (7001, 'DorlaTroTokenSecret', 'local-dorlatro-token-secret');
