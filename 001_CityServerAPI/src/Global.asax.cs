@@ -22,5 +22,16 @@ namespace CityServer.API
             DALModule.Register();
             AppConfigHelper.initcclists();
         }
+
+        /// <summary>
+        /// Mono's WCF can't read a request body that is empty or has no content type, and the
+        /// exception ends the host: such a body is handed on as raw bytes instead, which an operation
+        /// without parameters ignores and one with a parameter answers with a JSON error.
+        /// </summary>
+        protected void Application_BeginRequest(object sender, EventArgs e)
+        {
+            if (Request.HttpMethod != "GET" && (Request.ContentLength == 0 || string.IsNullOrEmpty(Request.ContentType)))
+                Request.ContentType = "application/octet-stream";
+        }
     }
 }
