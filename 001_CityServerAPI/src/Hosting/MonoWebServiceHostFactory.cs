@@ -160,14 +160,14 @@ namespace CityServer.API.Hosting
 
     /// <summary>
     /// Mono runs the operation on another thread than the ASP.NET request: the inspector, which runs
-    /// on the operation's thread, puts the request's HttpContext back.
+    /// on the operation's thread, puts the request's HttpContext back (always: the thread may carry
+    /// an earlier request's).
     /// </summary>
     internal class HttpContextInspector : IDispatchMessageInspector
     {
         public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
         {
-            if (HttpContext.Current == null)
-                HttpContext.Current = Member(Member(OperationContext.Current?.RequestContext, "Context"), "Source") as HttpContext;
+            HttpContext.Current = Member(Member(OperationContext.Current?.RequestContext, "Context"), "Source") as HttpContext;
             return null;
         }
 
