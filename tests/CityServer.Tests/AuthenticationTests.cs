@@ -29,9 +29,10 @@ namespace CityServer.Tests
         private static string ConfirmationCode(JToken mail)
             => Regex.Match((string)mail["body"], "EmailConfirm/([0-9a-f]{32})").Groups[1].Value;
 
-        private static int NewClient(string email, string password, string extraColumns = "", string extraValues = "")
-            => Convert.ToInt32(Api.Scalar("INSERT INTO clients (email, password, surname, name, city_id, datecreate" + extraColumns
-                + ") VALUES (@e, @p, 'Тест', 'Клієнт', 1, NOW()" + extraValues + "); SELECT LAST_INSERT_ID();", ("@e", email), ("@p", password)));
+        private static int NewClient(string email, string password, string mobtel = null, int? fromSms = null, int? smsVerified = null)
+            => Convert.ToInt32(Api.Scalar("INSERT INTO clients (email, password, surname, name, city_id, datecreate, mobtel, from_sms, is_sms_verified)"
+                + " VALUES (@e, @p, 'Тест', 'Клієнт', 1, NOW(), @m, @f, @v); SELECT LAST_INSERT_ID();",
+                ("@e", email), ("@p", password), ("@m", mobtel), ("@f", fromSms), ("@v", smsVerified)));
 
         [Fact]
         public void SignUp_SendsConfirmationMail_AndTheConfirmedUserSignsIn()
@@ -149,7 +150,7 @@ namespace CityServer.Tests
         {
             var email = Api.Unique("check") + "@example.com";
             var phone = "0" + (DateTime.Now.Ticks % 1000000000).ToString("D9");
-            NewClient(email, "secret1", ", mobtel", ", '" + phone + "'");
+            NewClient(email, "secret1", mobtel: phone);
 
             Assert.Equal("Email in use", (string)Api.Post(Svc + "checkemail", new { email }).Json["message"]);
             Assert.Equal("Email not found", (string)Api.Post(Svc + "checkemail", new { email = Api.Unique("free") + "@example.com" }).Json["message"]);
@@ -220,7 +221,7 @@ namespace CityServer.Tests
             Assert.Equal("Wrong Password", (string)wrong.Json["message"]);
 
             var smsEmail = Api.Unique("sms") + "@example.com";
-            NewClient(smsEmail, "secret1", ", from_sms, is_sms_verified", ", 1, 0");
+            NewClient(smsEmail, "secret1", fromSms: 1, smsVerified: 0);
             var session = SignIn(smsEmail, "secret1");
             Assert.Equal(200, session.Status);
             var unverified = Api.Get(Svc + "verifycredentials", TokenHeaders(session.Json));
