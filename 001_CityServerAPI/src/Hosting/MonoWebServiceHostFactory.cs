@@ -160,7 +160,8 @@ namespace CityServer.API.Hosting
 
     /// <summary>
     /// Mono runs the operation on another thread than the ASP.NET request: the inspector, which runs
-    /// on the operation's thread, puts the request's HttpContext back.
+    /// on the operation's thread, puts the request's HttpContext back (always: the thread may carry
+    /// an earlier request's).
     /// </summary>
     internal class HttpContextInspector : IDispatchMessageInspector
     {
