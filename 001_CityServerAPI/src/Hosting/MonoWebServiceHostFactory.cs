@@ -167,7 +167,7 @@ namespace CityServer.API.Hosting
     {
         public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
         {
-            HttpContext.Current = Member(Member(OperationContext.Current?.RequestContext, "Context"), "Source") as HttpContext ?? HttpContext.Current;
+            HttpContext.Current = Member(Member(OperationContext.Current?.RequestContext, "Context"), "Source") as HttpContext;
             return null;
         }
 
