@@ -124,7 +124,12 @@ namespace CityServer.API.Hosting
                 return Error(HttpStatusCode.BadRequest, ErrorCode.InvalidParameters, badRequest);
             try
             {
-                return invoker.Invoke(instance, inputs, out outputs);
+                var result = invoker.Invoke(instance, inputs, out outputs);
+                // Mono can't write an empty body (its reply ends the host): the answer goes without one.
+                var stream = result as Stream;
+                if (stream != null && stream.CanSeek && stream.Length == 0)
+                    WebOperationContext.Current.OutgoingResponse.SuppressEntityBody = true;
+                return result;
             }
             catch (Exception ex)
             {
