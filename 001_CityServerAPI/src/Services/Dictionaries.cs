@@ -430,7 +430,8 @@ namespace CityServer.API.Services
                     // Попробуем искать которое начинается с cкобки начала списка
                     if (list1 == null || (list1 != null && list1.Count <= 0))
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains($"({request.startwithfilter}")).OrderBy(x => x.name).ToList<dir_street>(); 
+                        string bracketfilter = $"({request.startwithfilter}";
+                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains(bracketfilter)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                 }
                 else if (request.startwithfilter == "")
