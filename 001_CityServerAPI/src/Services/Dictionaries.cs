@@ -285,12 +285,13 @@ namespace CityServer.API.Services
         }
 
         /// <summary>
-        /// A city id is required in intent. Districts of every other city are skipped in the loop.
+        /// A city id is required: without one the answer is 400. Districts of every other city are
+        /// skipped in the loop.
         /// </summary>
         [SwaggerWcfTag("Dictionary")]
         public Stream GetDistricts(DictionaryRequest request)
         {
-            if (request.cityid <= 0) BadRequest(Core.ErrorCode.InvalidParameters, "City Id not defined");
+            if (request.cityid <= 0) return BadRequest(Core.ErrorCode.InvalidParameters, "City Id not defined");
             if (request.name == null) request.name = "";
             if (request.startwithfilter == null) request.startwithfilter = "";
             if (request.likefilter == null) request.likefilter = "";
