@@ -197,3 +197,15 @@ INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
   (2000, 'sms_Url',    'http://127.0.0.1:8089'),
   (2001, 'VisicomUrl', 'http://127.0.0.1:8089'),
   (2002, 'GoogleUrl',  'http://127.0.0.1:8089');
+
+-- ---------------------------------------------------------------------------------------------
+-- Guest bot (ids 1000-1999): the bot's account, whose sid the bot sends as the header "Token"
+-- (GuestBot.Authorized), and a street stored without a district (distr 0).
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `users`
+  (`id`, `login`, `surname`, `name`, `password`, `sid`, `role_id`, `is_work`, `deleted`, `wrong_login_tries`)
+VALUES
+  (1000, 'guestbot', 'Бот', 'Гостьовий', NULL, 'guestbot-token-1000', NULL, 1, 0, 0);
+
+INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `deleted`, `new_id`) VALUES
+  (1000, 'Безрайонная', 'Безрайонна', 1, 0, 0, NULL);
