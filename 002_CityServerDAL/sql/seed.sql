@@ -226,3 +226,15 @@ INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `del
 INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
   (7000, 'DorlaTroApiKeys',     'local-dorlatro-key,local-dorlatro-key2'),
   (7001, 'DorlaTroTokenSecret', 'local-dorlatro-token-secret');
+
+-- ---------------------------------------------------------------------------------------------
+-- Guest bot (ids 1000-1999): the bot's account, whose sid the bot sends as the header "Token"
+-- (GuestBot.Authorized), and a street stored without a district (distr 0).
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO `users`
+  (`id`, `login`, `surname`, `name`, `password`, `sid`, `role_id`, `is_work`, `deleted`, `wrong_login_tries`)
+VALUES
+  (1000, 'guestbot', 'Бот', 'Гостьовий', NULL, 'guestbot-token-1000', NULL, 1, 0, 0);
+
+INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `deleted`, `new_id`) VALUES
+  (1000, 'Безрайонная', 'Безрайонна', 1, 0, 0, NULL);

@@ -285,12 +285,13 @@ namespace CityServer.API.Services
         }
 
         /// <summary>
-        /// A city id is required in intent. Districts of every other city are skipped in the loop.
+        /// A city id is required: without one the answer is 400. Districts of every other city are
+        /// skipped in the loop.
         /// </summary>
         [SwaggerWcfTag("Dictionary")]
         public Stream GetDistricts(DictionaryRequest request)
         {
-            if (request.cityid <= 0) BadRequest(Core.ErrorCode.InvalidParameters, "City Id not defined");
+            if (request.cityid <= 0) return BadRequest(Core.ErrorCode.InvalidParameters, "City Id not defined");
             if (request.name == null) request.name = "";
             if (request.startwithfilter == null) request.startwithfilter = "";
             if (request.likefilter == null) request.likefilter = "";
@@ -430,7 +431,8 @@ namespace CityServer.API.Services
                     // Попробуем искать которое начинается с cкобки начала списка
                     if (list1 == null || (list1 != null && list1.Count <= 0))
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains($"({request.startwithfilter}")).OrderBy(x => x.name).ToList<dir_street>(); 
+                        string bracketfilter = $"({request.startwithfilter}";
+                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains(bracketfilter)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                 }
                 else if (request.startwithfilter == "")
