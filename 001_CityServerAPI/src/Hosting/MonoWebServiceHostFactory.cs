@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Runtime.Serialization.Json;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Channels;
@@ -58,7 +57,7 @@ namespace CityServer.API.Hosting
         {
             foreach (ChannelDispatcher channel in host.ChannelDispatchers)
             {
-                channel.ErrorHandlers.Add(new JsonErrorHandler());
+                channel.ErrorHandlers.Add(new LoggingErrorHandler());
                 foreach (var endpoint in channel.Endpoints)
                     endpoint.DispatchRuntime.MessageInspectors.Add(new HttpContextInspector());
             }
@@ -193,7 +192,7 @@ namespace CityServer.API.Hosting
     /// <summary>
     /// Logs what reaches WCF's own error path; returning false keeps WCF from ending the host.
     /// </summary>
-    internal class JsonErrorHandler : IErrorHandler
+    internal class LoggingErrorHandler : IErrorHandler
     {
         public bool HandleError(Exception error)
         {
