@@ -78,10 +78,11 @@ namespace CityServer.Tests
         public void FacebookSignUp_ThenSignInWithTheAccountUrl()
         {
             var facebook = "https://www.facebook.com/app_scoped_user_id/" + Api.Unique("fb") + "/";
-            var reply = Api.Post(Svc + "fbsignup", new { name = "Олег" }, new Dictionary<string, string> { ["FACEBOOK"] = facebook });
+            var reply = Api.Post(Svc + "fbsignup", new { name = "Олег", gmlat = 49.59, gmlng = 34.55 }, new Dictionary<string, string> { ["FACEBOOK"] = facebook });
             Assert.True(reply.Status == 200, reply.ToString());
             var id = (int)reply.Json["Id"];
             Assert.Equal("FaceBook User", Api.Scalar("SELECT surname FROM clients WHERE id = @id AND social_login = @f", ("@id", id), ("@f", facebook)));
+            Assert.Equal("49.59 34.55", Api.Scalar("SELECT CONCAT(gmlat, ' ', gmlng) FROM clients WHERE id = @id", ("@id", id)));
 
             var again = Api.Post(Svc + "fbsignup", new { name = "Олег" }, new Dictionary<string, string> { ["FACEBOOK"] = facebook });
             Assert.Equal(id, (int)again.Json["Id"]);
@@ -109,6 +110,12 @@ namespace CityServer.Tests
             Assert.Equal("Тест", (string)profile["surname"]);
             Assert.Equal(phone, (string)profile["mobtel"]);
             Assert.Equal("12", (string)profile["house"]);
+            Assert.Equal(new DateTime(1990, 5, 1), (DateTime)profile["birthday"]);
+
+            var badBirthday = Api.Post(Svc + "updatemyprofile", new { house = "14", birthday = "31.02.1990" }, headers);
+            Assert.True(badBirthday.Status == 200, badBirthday.ToString());
+            profile = Api.Get(Svc + "getmyprofile", headers).Json;
+            Assert.Equal("14", (string)profile["house"]);
             Assert.Equal(new DateTime(1990, 5, 1), (DateTime)profile["birthday"]);
         }
 

@@ -46,14 +46,17 @@ namespace CityServer.Tests
         private static string Token()
             => (string)Ok(Bot("GetToken", new { UserName = NewAccount("cb"), Password }, null))["Token"];
 
-        // Phones without "380" inside: Register turns every "380" of a phone into "0".
         private static int NewClient(out string email, out string phone)
         {
             email = Api.Unique("cb") + "@example.com";
-            phone = ("067" + random.Next(1000000, 9999999)).Replace("380", "381");
+            phone = "067" + random.Next(1000000, 9999999);
             return Convert.ToInt32(Api.Scalar("INSERT INTO clients (email, password, surname, name, city_id, mobtel, datecreate) VALUES (@e, 'secret1', 'Шевченко', 'Тарас', 1, @m, NOW()); SELECT LAST_INSERT_ID();",
                 ("@e", email), ("@m", phone)));
         }
+
+        /// <summary>A city that the geocoder's stand-in can't place (deleted: the city lists stay as they are).</summary>
+        private static int NewPlacelessCity()
+            => Convert.ToInt32(Api.Scalar("INSERT INTO dir_city (name, name_ukr, deleted, IsOsm, area_id) VALUES (@n, @n, 1, 0, 1); SELECT LAST_INSERT_ID();", ("@n", Api.Unique("Місто "))));
 
         private static JObject LastMailTo(string to)
             => Api.Records("mail").OfType<JObject>().LastOrDefault(m => m["to"].Any(t => (string)t == to));
@@ -126,6 +129,11 @@ namespace CityServer.Tests
             Assert.Equal("Європейська", (string)user["Street"]);
             Assert.Equal("10", (string)user["House"]);
             Assert.NotNull(Api.Scalar("SELECT gmlat FROM clients WHERE id = @i AND gmlat <> 0", ("@i", id)));
+
+            // no stored point and a city the geocoder can't place: the settings' point
+            var placeless = NewClient(out _, out _);
+            Ok(Bot("UpdateUserParams", new { UserId = placeless, Phone = "0671112234", CityId = NewPlacelessCity(), StreetId = 2, FirstName = "Іван", LastName = "Коваль" }, token));
+            Assert.Equal("49.5883 34.5514", Api.Scalar("SELECT CONCAT(gmlat, ' ', gmlng) FROM clients WHERE id = @i", ("@i", placeless)));
         }
 
         [Fact]
@@ -133,7 +141,7 @@ namespace CityServer.Tests
         {
             var token = Token();
             var email = Api.Unique("cb") + "@example.com";
-            var phone = ("063" + random.Next(1000000, 9999999)).Replace("380", "381");
+            var phone = "063380" + random.Next(1000, 9999);
             Assert.True((bool)Ok(Bot("ValidateNumber", new { phoneNumber = phone }, token))["IsUniq"]);
             Assert.True((bool)Ok(Bot("ValidateName", new { Name = "Олена" }, token))["IsValid"]);
 
@@ -143,6 +151,7 @@ namespace CityServer.Tests
                 CityId = 1, StreetId = 1, House = "1", Flat = "2", Password = "Secret1!", Email = email, Platform = "telegram"
             }, token))["UserId"];
             Assert.Equal(email, Api.Scalar("SELECT email FROM not_confirmed_clients WHERE id = @i", ("@i", id)));
+            Assert.Contains("\"Phone\":\"" + phone + "\"", (string)Api.Scalar("SELECT SignUpJson FROM not_confirmed_clients WHERE id = @i", ("@i", id)));
             var guid = (string)Api.Scalar("SELECT email_confirmation_guid FROM not_confirmed_clients WHERE id = @i", ("@i", id));
             var mail = LastMailTo(email);
             Assert.StartsWith("Пiдтвердження адреси", (string)mail["subject"]);
@@ -233,6 +242,8 @@ namespace CityServer.Tests
             Assert.Equal("1|1|1|1|1", Api.Scalar("SELECT CONCAT_WS('|', problem_id, cause_id, street_id, is_chatbot, exec_id) FROM contact_center WHERE id = @i AND client_id = @c", ("@i", id), ("@c", client)));
             Assert.Contains(Api.Records("sms"), s => (string)s["text"] == $"Ваше звернення №{id} прийнято в роботу" && ((string)s["to"]).EndsWith(phone.Substring(1)));
             Assert.Contains($"№{id}", (string)LastMailTo(email)["body"]);
+            var placeless = (int)Ok(Bot("CreateRequest", new { UserId = client, ProblemId = 1, ReasonId = 1, CityId = NewPlacelessCity(), StreetId = 1, Comment = "Яма" }, token))["RequestId"];
+            Assert.Equal("49.5883 34.5514", Api.Scalar("SELECT CONCAT(lat, ' ', lng) FROM contact_center WHERE id = @i", ("@i", placeless)));
 
             var url = (string)Ok(Bot("SaveImage", new { RequestId = id, Url = Api.OutsideUrl + "/photos/photo.png" }, token))["NewUrl"];
             var image = Api.Get(new Uri(url).PathAndQuery);

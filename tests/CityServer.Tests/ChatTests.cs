@@ -59,6 +59,7 @@ namespace CityServer.Tests
 
             Assert.Equal(200, reply.Status);
             Assert.Equal(me, Convert.ToInt32(Api.Scalar("SELECT client_id FROM chat WHERE id = @id", ("@id", (long)reply.Json["id"]))));
+            Assert.Equal((long)reply.Json["id"], (long)Api.Post(Chat + "connecttochatroom", new { room_id = room }, h).Json["id"]);
         }
 
         [Fact]

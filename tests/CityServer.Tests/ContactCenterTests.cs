@@ -104,6 +104,10 @@ namespace CityServer.Tests
             Assert.Equal(400, Api.Post(Cc + "verifycredentials", new { PhoneNumber = phone, Password = "wrong1" }).Status);
             Assert.Equal(400, Api.Post(Cc + "smsregister", new { PhoneNumber = phone, Password = "pass123" }).Status);
             Assert.Equal(400, Api.Post(Cc + "getuserbyphone", new { PhoneNumber = "" }).Status);
+
+            var noStreet = Api.Post(Cc + "smsregister", new { PhoneNumber = NewPhone(), Password = "pass123", streetid = 999999999 });
+            Assert.Equal(400, noStreet.Status);
+            Assert.Equal("Street not found", (string)noStreet.Json["message"]);
         }
 
         [Fact]

@@ -274,10 +274,12 @@ namespace CityServer.Tests
             var from = DateTime.Today.AddDays(-1);
             var alarm = NewAlert(city, type, true, from, from.AddMonths(1));
             var simple = NewAlert(city, type, false, from, from.AddMonths(1));
+            var typeless = NewAlert(city, null, true, from, from.AddMonths(1));
             var reply = Api.Post(Alert + "getlistalarmalerts", new { city_id = city, type_id = type });
             Assert.Contains(alarm, Ids(reply));
             Assert.DoesNotContain(simple, Ids(reply));
             Assert.Equal("Тип " + u, (string)List(reply).Single(l => (int)l["id"] == alarm)["type"]);
+            Assert.DoesNotContain(typeless, Ids(reply));
         }
 
         [Fact]
@@ -289,9 +291,11 @@ namespace CityServer.Tests
             var from = DateTime.Today.AddDays(-1);
             var alarm = NewAlert(city, type, true, from, from.AddMonths(1));
             var simple = NewAlert(city, type, false, from, from.AddMonths(1));
+            var typeless = NewAlert(city, null, false, from, from.AddMonths(1));
             var reply = Api.Post(Alert + "getlistsimplealerts", new { city_id = city, type_id = type });
             Assert.Contains(simple, Ids(reply));
             Assert.DoesNotContain(alarm, Ids(reply));
+            Assert.DoesNotContain(typeless, Ids(reply));
         }
 
         [Fact]
@@ -570,7 +574,7 @@ namespace CityServer.Tests
         [Fact]
         public void Host_AnswersARequestItCantReadWithJsonAndStaysUp()
         {
-            var notJson = Api.Post(Dictionary + "getcities", "not json");
+            var notJson = Api.Post(Dictionary + "getcities", "{x");
             Assert.Equal(400, notJson.Status);
             Assert.Equal(100, (int)notJson.Json["code"]);
 

@@ -123,7 +123,7 @@ namespace CityServer.Tests
             Assert.Equal(email, Api.Scalar("SELECT email FROM clients WHERE id = @id", ("@id", id)));
             Assert.NotNull(Api.Scalar("SELECT sid FROM clients WHERE id = @id", ("@id", id)) as string);
 
-            var again = Call("CreateUser", new { surname = "Коваленко", name = "Ольга", tel = phone, mobtel = phone, street_id = 1 });
+            var again = Call("CreateUser", new { surname = "Коваленко", name = "Ольга", tel = phone, mobtel = "+380" + phone, street_id = 1 });
             Refused(again, 106);
             Assert.Equal("User Exist", (string)again.Json["Message"]);
         }
@@ -215,9 +215,9 @@ namespace CityServer.Tests
         {
             var client = NewClient(UniquePhone());
             var id = NewRequest(client);
-            var json = Ok(Call("UpdateRequest", new { RequestId = id, UserId = client, ProblemId = 1, ReasonId = 1, CityId = 1, StreetId = 2, House = "3", Flat = "7", Comment = "Оновлено", ShowOnSite = false, IsMobileApp = 0, IsChatBot = 0 }));
+            var json = Ok(Call("UpdateRequest", new { RequestId = id, UserId = client, ProblemId = 1, ReasonId = 1, StreetId = 2, House = "3", Flat = "7", Comment = "Оновлено", ShowOnSite = false, IsMobileApp = 0, IsChatBot = 0 }));
             Assert.Equal(id, (long)json["Id"]);
-            Assert.Equal("2|3|7|Оновлено|0|0", Api.Scalar("SELECT CONCAT_WS('|', street_id, house, flat, note, is_public, approved) FROM contact_center WHERE id = @id", ("@id", id)));
+            Assert.Equal("1|2|3|7|Оновлено|0|0", Api.Scalar("SELECT CONCAT_WS('|', city_id, street_id, house, flat, note, is_public, approved) FROM contact_center WHERE id = @id", ("@id", id)));
 
             Refused(Call("UpdateRequest", new { RequestId = int.MaxValue, UserId = client, ProblemId = 1, ReasonId = 1, CityId = 1, StreetId = 2, House = "3", Comment = "Немає" }), 104);
         }

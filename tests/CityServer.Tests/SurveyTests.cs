@@ -165,7 +165,7 @@ namespace CityServer.Tests
         [Fact]
         public void GetListSurveys_FiltersByCityAndLanguageAndPages()
         {
-            var h = Api.SignedInClient(out _, out _);
+            var h = Api.SignedInClient(out int me, out _);
             int city = UnusedCity();
             long survey = NewCitySurvey(city)[0];
             Func<object, JToken> ids = request => Api.Post(Survey + "getlistsurveys", request, h).Json["surveys"];
@@ -175,6 +175,8 @@ namespace CityServer.Tests
             Assert.DoesNotContain(ids(new { city_id = city, culture = "en" }), s => (long)s["id"] == survey);
             Assert.DoesNotContain(ids(new { city_id = city + 1 }), s => (long)s["id"] == survey);
             Assert.DoesNotContain(ids(new { }), s => (long)s["id"] == survey);
+            Api.Scalar("UPDATE clients SET city_id = @c WHERE id = @id", ("@c", city), ("@id", me));
+            Assert.Contains(ids(new { }), s => (long)s["id"] == survey);
 
             Assert.Single(ids(new { city_id = city, pagesize = 1 }));
             Assert.Equal((long)ids(new { city_id = city, page = 2, pagesize = 1 })[0]["id"], (long)ids(new { city_id = city })[1]["id"]);

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using AutoMapper;
+using CityServer.API.Services.Requests;
 using CityServer.BLL.Core;
 using CityServer.DAL.Code;
 using CityServer.DAL.Entity;
 using Newtonsoft.Json;
 using SwaggerWcf.Attributes;
-using CityServer.API.Services.Requests;
 
 namespace CityServer.API.Services
 {
@@ -166,9 +166,9 @@ namespace CityServer.API.Services
             AlertsResponse result = new AlertsResponse();
             foreach (alert ai in lst)
             {
-                if (ai == null) continue;
-                // This list, unlike GetListOfAllAlerts, neither skips rows with a null type_id nor
-                // sets city or forcity. Its text is returned without the src rewrite.
+                if ((ai == null) || (ai.type_id == null)) continue;
+                // This list, unlike GetListOfAllAlerts, sets neither city nor forcity. Its text is
+                // returned without the src rewrite.
                 alert_type at = aahelper.GetAlert_Type(ai.type_id.Value);
                 string tname = "";
                 if (at != null) tname = at.name;
@@ -209,7 +209,7 @@ namespace CityServer.API.Services
             AlertsResponse result = new AlertsResponse();
             foreach (alert ai in lst)
             {
-                if (ai == null) continue;
+                if ((ai == null) || (ai.type_id == null)) continue;
                 alert_type at = aahelper.GetAlert_Type(ai.type_id.Value);
                 string tname = "";
                 if (at != null) tname = at.name;

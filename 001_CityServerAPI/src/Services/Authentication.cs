@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using AutoMapper;
 using CityServer.API.Core;
+using CityServer.API.Services.Requests;
 using CityServer.BLL;
 using CityServer.BLL.Core;
 using CityServer.DAL;
@@ -17,7 +18,6 @@ using CityServer.DAL.Entity;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
 using SwaggerWcf.Attributes;
-using CityServer.API.Services.Requests;
 using clients = CityServer.DAL.Entity.clients;
 using not_confirmed_clients = CityServer.DAL.Entity.not_confirmed_clients;
 
@@ -705,6 +705,7 @@ namespace CityServer.API.Services
                 {
                     BLL.Core.Logger.TraceLogST(profile.birthday);
                     BLL.Core.Logger.TraceLogST(err.ToString());
+                    profile.birthday = null;
                 }
             }
 

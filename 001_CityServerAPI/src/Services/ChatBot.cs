@@ -264,7 +264,7 @@ namespace CityServer.API.Services {
 					coord[0] = ds[0];
 					coord[1] = ds[1];
 					if (coord[0] == 0 || coord[1] == 0) {
-						coord = new double?[] {user.gmlat.Value, user.gmlng.Value};
+						coord = new double?[] {user.gmlat, user.gmlng};
 						if (!coord[0].HasValue || !coord[1].HasValue || coord[0] == 0 || coord[1] == 0)
 							coord = new double?[] {ConfigHelper.Get<double?>("lat", 0.0), ConfigHelper.Get<double?>("lng", 0.0)};
 					}
@@ -379,8 +379,8 @@ namespace CityServer.API.Services {
 				Logger.TraceLogST(logged.ToString(Newtonsoft.Json.Formatting.None));
 			} catch { }
 
-			request.Phone = request.Phone?.Replace("+380", "0");
-			request.Phone = request.Phone?.Replace("380", "0");
+			request.Phone = request.Phone?.StartsWith("+380") == true ? request.Phone.Remove(0, 3) : request.Phone;
+			request.Phone = request.Phone?.StartsWith("380") == true ? request.Phone.Remove(0, 2) : request.Phone;
 			req = JsonConvert.SerializeObject(request);
 
 			try {
@@ -425,8 +425,8 @@ namespace CityServer.API.Services {
 				}
 
 				var userHelper = new UserHelper(unitOfWork);
-				request.Phone = request.Phone?.Replace("+380", "0");
-				request.Phone = request.Phone?.Replace("380", "0");
+				request.Phone = request.Phone?.StartsWith("+380") == true ? request.Phone.Remove(0, 3) : request.Phone;
+				request.Phone = request.Phone?.StartsWith("380") == true ? request.Phone.Remove(0, 2) : request.Phone;
 
 				var cityId = city?.id;
 				var districtId = distr?.id;
@@ -664,7 +664,7 @@ namespace CityServer.API.Services {
 					coord[0] = ds[0];
 					coord[1] = ds[1];
 					if (coord[0] == 0 || coord[1] == 0) {
-						coord = new double?[] {client.gmlat.Value, client.gmlng.Value};
+						coord = new double?[] {client.gmlat, client.gmlng};
 						if (!coord[0].HasValue || !coord[1].HasValue || coord[0] == 0 || coord[1] == 0)
 							coord = new double?[] {ConfigHelper.Get<double?>("lat", 0.0), ConfigHelper.Get<double?>("lng", 0.0)};
 					}

@@ -1,6 +1,7 @@
 using AutoMapper;
 using CityServer.API.Core;
 using CityServer.API.Models;
+using CityServer.API.Services.Requests;
 using CityServer.BLL.Core;
 using CityServer.DAL;
 using CityServer.DAL.Code;
@@ -18,7 +19,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Web;
-using CityServer.API.Services.Requests;
 
 
 namespace CityServer.API.Services
@@ -382,7 +382,7 @@ namespace CityServer.API.Services
             var cln = new_client;
             if (cln.street_id > 0)
             {
-                var street = unitOfWork.dir_streetRepository.Get(cln.street_id.Value);
+                var street = unitOfWork.dir_streetRepository.GetBoth(cln.street_id.Value);
                 if (street == null)
                 {
                     return BadRequest(ErrorCode.OperationFailed, "Street not found");

@@ -375,6 +375,9 @@ namespace CityServer.API.Services
                 return BadRequest(Core.ErrorCode.OperationFailed, "Request cant be null.");
             }
 
+            if (request.mobtel.StartsWith("+380"))
+                request.mobtel = request.mobtel.Substring(4);
+
             if (!isUniqUser(new Requests.DorlaTroGetClientRequest
             {
                 Middlename = request.middle_name,
@@ -399,8 +402,6 @@ namespace CityServer.API.Services
             if (city == null)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street city id='{distr.city_id}' not found");
 
-            if (request.mobtel.StartsWith("+380"))
-                request.mobtel = request.mobtel.Substring(4);
 
 
             if (request.tel.StartsWith("+380"))
@@ -1050,7 +1051,7 @@ namespace CityServer.API.Services
 
                     if (request.Flat == "0")
                         request.Flat = null;
-                    bps_application.city_id = request.CityId;
+                    bps_application.city_id = city.id;
                     bps_application.street_id = request.StreetId;
                     bps_application.house = request.House;
                     bps_application.flat = request.Flat;

@@ -86,6 +86,7 @@ namespace CityServer.API.Services
             if (lReq.page < 0) lReq.page = 0;
             // Zero or negative page sizes fall back to the default of 10.
             if (lReq.pagesize <= 0) lReq.pagesize = 10;
+            if (lReq.city_id == null || lReq.city_id < 1) lReq.city_id = cl.city_id;
 
             List<survey_template> lst = sshelper.GetSurveyListPg(cl, lReq.city_id, lReq.page.Value, lReq.pagesize.Value, lReq.culture);
 

@@ -101,6 +101,7 @@ namespace CityServer.DAL.Code
                     xchat.create_date = DateTime.Now;
                     xchat.lr_date = DateTime.Now;                    
                     xchat.client_id = xcc.id;
+                    xchat.is_closed = 0;
 
                     unitOfWork.chatRepository.Insert(xchat);
 
@@ -138,6 +139,7 @@ namespace CityServer.DAL.Code
                     xchat.create_date = DateTime.Now;
                     xchat.lr_date = DateTime.Now;
                     xchat.client_id = xcc.id;
+                    xchat.is_closed = 0;
 
                     unitOfWork.chatRepository.Insert(xchat);
 

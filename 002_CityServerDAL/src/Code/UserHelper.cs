@@ -333,7 +333,7 @@ namespace CityServer.DAL.Code
                 }
 
 
-                double[] coords = new double[2];
+                double[] coords = new double[2] { data.gmlat.GetValueOrDefault(), data.gmlng.GetValueOrDefault() };
                 if (data.gmlat <= 0 || data.gmlng <= 0)
                 {
                     coords = GetGeoCoords(
@@ -777,7 +777,7 @@ namespace CityServer.DAL.Code
                         }
                     }
 
-                    double[] coords = new double[2];
+                    double[] coords = new double[2] { data.gmlat.GetValueOrDefault(), data.gmlng.GetValueOrDefault() };
                     if (data.gmlat <= 0 || data.gmlng <= 0)
                     {
                         int q = data.cityid.GetValueOrDefault() > 0 ? data.cityid.GetValueOrDefault() : this.unitOfWork.dir_cityRepository.GetAll()
