@@ -28,4 +28,5 @@ for i in $(seq 1 60); do
   [ "$code" = 200 ] && break
   sleep 1
 done
+[ "$code" = 200 ] || { echo "CityServer API did not answer on http://127.0.0.1:$PORT/ (see $RUN)" >&2; exit 1; }
 echo "CityServer API on http://127.0.0.1:$PORT/"

@@ -6,10 +6,10 @@ using CityServer.API.Services;
 using System.IO;
 using AutoMapper;
 using CityServer.API.Core;
+using CityServer.API.Services.Requests;
 using System.ServiceModel.Web;
 using System.ServiceModel;
 using SwaggerWcf.Attributes;
-using CityServer.API.Services.Requests;
 
 namespace CityServer.API
 {

@@ -1,11 +1,11 @@
 using CityServer.API.Core;
 using CityServer.API.Services;
+using CityServer.API.Services.Requests;
 using SwaggerWcf.Attributes;
 using System.IO;
 using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Web;
-using CityServer.API.Services.Requests;
 
 namespace CityServer.API
 {

@@ -1,12 +1,12 @@
 using CityServer.API.Core;
 using CityServer.API.Services;
+using CityServer.API.Services.Requests;
 using CityServer.DAL;
 using System.IO;
 using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using SwaggerWcf.Attributes;
-using CityServer.API.Services.Requests;
 
 namespace CityServer.API
 {

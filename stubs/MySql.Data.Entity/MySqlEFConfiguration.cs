@@ -19,39 +19,17 @@ namespace MySql.Data.Entity
             SetProviderFactory(ProviderName, MySqlClientFactory.Instance);
             SetProviderServices(ProviderName, MySqlProviderServices.Instance);
             SetDefaultConnectionFactory(new MySqlConnectionFactory());
-            SetManifestTokenResolver(new MySqlManifestTokenResolver());
-            // Mono's DbProviderFactories.GetFactory(DbConnection) is not relied on: the factory is known.
-            SetProviderFactoryResolver(new MySqlProviderFactoryResolver());
             // No database creation, migrations-history or model-hash check, for every context type.
             AddDependencyResolver(new NullInitializerResolver());
         }
     }
 
-    /// <summary>Makes a MySqlConnection from a plain connection string (a bare name is taken as the database).</summary>
+    /// <summary>Makes a MySqlConnection from the connection string that CityContext passes.</summary>
     public class MySqlConnectionFactory : IDbConnectionFactory
     {
         public DbConnection CreateConnection(string nameOrConnectionString)
         {
-            return new MySqlConnection(nameOrConnectionString.Contains("=")
-                ? nameOrConnectionString : "Database=" + nameOrConnectionString);
-        }
-    }
-
-    /// <summary>Answers the manifest token without opening the connection.</summary>
-    public class MySqlManifestTokenResolver : IManifestTokenResolver
-    {
-        public string ResolveManifestToken(DbConnection connection)
-        {
-            return MySqlProviderServices.ManifestToken;
-        }
-    }
-
-    public class MySqlProviderFactoryResolver : IDbProviderFactoryResolver
-    {
-        public DbProviderFactory ResolveProviderFactory(DbConnection connection)
-        {
-            if (connection is MySqlConnection) return MySqlClientFactory.Instance;
-            return DbProviderFactories.GetFactory(connection);
+            return new MySqlConnection(nameOrConnectionString);
         }
     }
 

@@ -16,18 +16,10 @@ namespace MySql.Data.Entity
   <Types>
     <Type Name=""bool"" PrimitiveTypeKind=""Boolean"" />
     <Type Name=""tinyint"" PrimitiveTypeKind=""SByte"" />
-    <Type Name=""utinyint"" PrimitiveTypeKind=""Byte"" />
-    <Type Name=""smallint"" PrimitiveTypeKind=""Int16"" />
     <Type Name=""int"" PrimitiveTypeKind=""Int32"" />
     <Type Name=""bigint"" PrimitiveTypeKind=""Int64"" />
     <Type Name=""float"" PrimitiveTypeKind=""Single"" />
     <Type Name=""double"" PrimitiveTypeKind=""Double"" />
-    <Type Name=""decimal"" PrimitiveTypeKind=""Decimal"">
-      <FacetDescriptions>
-        <Precision Minimum=""1"" Maximum=""65"" DefaultValue=""18"" Constant=""false"" />
-        <Scale Minimum=""0"" Maximum=""30"" DefaultValue=""2"" Constant=""false"" />
-      </FacetDescriptions>
-    </Type>
     <Type Name=""datetime"" PrimitiveTypeKind=""DateTime"">
       <FacetDescriptions>
         <Precision Minimum=""0"" Maximum=""6"" DefaultValue=""0"" Constant=""false"" />
@@ -38,7 +30,6 @@ namespace MySql.Data.Entity
         <Precision Minimum=""0"" Maximum=""6"" DefaultValue=""0"" Constant=""false"" />
       </FacetDescriptions>
     </Type>
-    <Type Name=""guid"" PrimitiveTypeKind=""Guid"" />
     <Type Name=""varchar"" PrimitiveTypeKind=""String"">
       <FacetDescriptions>
         <MaxLength Minimum=""1"" Maximum=""16383"" DefaultValue=""255"" Constant=""false"" />
@@ -50,18 +41,6 @@ namespace MySql.Data.Entity
       <FacetDescriptions>
         <MaxLength DefaultValue=""1073741823"" Constant=""true"" />
         <Unicode DefaultValue=""true"" Constant=""true"" />
-        <FixedLength DefaultValue=""false"" Constant=""true"" />
-      </FacetDescriptions>
-    </Type>
-    <Type Name=""varbinary"" PrimitiveTypeKind=""Binary"">
-      <FacetDescriptions>
-        <MaxLength Minimum=""1"" Maximum=""65535"" DefaultValue=""255"" Constant=""false"" />
-        <FixedLength DefaultValue=""false"" Constant=""true"" />
-      </FacetDescriptions>
-    </Type>
-    <Type Name=""longblob"" PrimitiveTypeKind=""Binary"">
-      <FacetDescriptions>
-        <MaxLength DefaultValue=""2147483647"" Constant=""true"" />
         <FixedLength DefaultValue=""false"" Constant=""true"" />
       </FacetDescriptions>
     </Type>
@@ -101,24 +80,11 @@ namespace MySql.Data.Entity
             var kind = ((PrimitiveType)storeType.EdmType).PrimitiveTypeKind;
             var edm = PrimitiveType.GetEdmPrimitiveType(kind);
             var maxLength = MaxLength(storeType);
-            switch (kind)
-            {
-                case PrimitiveTypeKind.String:
-                    return maxLength.HasValue
-                        ? TypeUsage.CreateStringTypeUsage(edm, true, false, maxLength.Value)
-                        : TypeUsage.CreateStringTypeUsage(edm, true, false);
-                case PrimitiveTypeKind.Binary:
-                    return maxLength.HasValue
-                        ? TypeUsage.CreateBinaryTypeUsage(edm, false, maxLength.Value)
-                        : TypeUsage.CreateBinaryTypeUsage(edm, false);
-                case PrimitiveTypeKind.Decimal:
-                    byte precision, scale;
-                    return storeType.TryGetPrecisionScale(out precision, out scale)
-                        ? TypeUsage.CreateDecimalTypeUsage(edm, precision, scale)
-                        : TypeUsage.CreateDecimalTypeUsage(edm);
-                default:
-                    return TypeUsage.CreateDefaultTypeUsage(edm);
-            }
+            if (kind != PrimitiveTypeKind.String)
+                return TypeUsage.CreateDefaultTypeUsage(edm);
+            return maxLength.HasValue
+                ? TypeUsage.CreateStringTypeUsage(edm, true, false, maxLength.Value)
+                : TypeUsage.CreateStringTypeUsage(edm, true, false);
         }
 
         public override TypeUsage GetStoreType(TypeUsage edmType)
@@ -131,27 +97,16 @@ namespace MySql.Data.Entity
             {
                 case PrimitiveTypeKind.Boolean: return Store("bool");
                 case PrimitiveTypeKind.SByte: return Store("tinyint");
-                case PrimitiveTypeKind.Byte: return Store("utinyint");
-                case PrimitiveTypeKind.Int16: return Store("smallint");
                 case PrimitiveTypeKind.Int32: return Store("int");
                 case PrimitiveTypeKind.Int64: return Store("bigint");
                 case PrimitiveTypeKind.Single: return Store("float");
                 case PrimitiveTypeKind.Double: return Store("double");
                 case PrimitiveTypeKind.DateTime: return Store("datetime");
                 case PrimitiveTypeKind.Time: return Store("time");
-                case PrimitiveTypeKind.Guid: return Store("guid");
-                case PrimitiveTypeKind.Decimal:
-                    byte precision, scale;
-                    if (!edmType.TryGetPrecisionScale(out precision, out scale)) { precision = 18; scale = 2; }
-                    return TypeUsage.CreateDecimalTypeUsage(StoreTypeNameToStorePrimitiveType["decimal"], precision, scale);
                 case PrimitiveTypeKind.String:
                     return maxLength.HasValue && maxLength.Value <= 16383
                         ? TypeUsage.CreateStringTypeUsage(StoreTypeNameToStorePrimitiveType["varchar"], true, false, maxLength.Value)
                         : TypeUsage.CreateStringTypeUsage(StoreTypeNameToStorePrimitiveType["longtext"], true, false);
-                case PrimitiveTypeKind.Binary:
-                    return maxLength.HasValue && maxLength.Value <= 65535
-                        ? TypeUsage.CreateBinaryTypeUsage(StoreTypeNameToStorePrimitiveType["varbinary"], false, maxLength.Value)
-                        : TypeUsage.CreateBinaryTypeUsage(StoreTypeNameToStorePrimitiveType["longblob"], false);
                 default:
                     throw new NotSupportedException("MySQL provider stand-in: no store type for " + primitive.PrimitiveTypeKind);
             }
@@ -174,20 +129,6 @@ namespace MySql.Data.Entity
             if (type.Facets.TryGetValue("MaxLength", false, out facet) && !facet.IsUnbounded && facet.Value != null)
                 return (int)facet.Value;
             return null;
-        }
-    }
-
-    static class TypeUsageExtensions
-    {
-        internal static bool TryGetPrecisionScale(this TypeUsage type, out byte precision, out byte scale)
-        {
-            Facet p, s;
-            precision = scale = 0;
-            if (!type.Facets.TryGetValue("Precision", false, out p) || p.IsUnbounded || p.Value == null) return false;
-            if (!type.Facets.TryGetValue("Scale", false, out s) || s.IsUnbounded || s.Value == null) return false;
-            precision = (byte)p.Value;
-            scale = (byte)s.Value;
-            return true;
         }
     }
 }

@@ -55,19 +55,14 @@ namespace MySql.Data.Entity
             switch (kind)
             {
                 case PrimitiveTypeKind.Boolean: return DbType.Boolean;
-                case PrimitiveTypeKind.Byte: return DbType.Byte;
                 case PrimitiveTypeKind.SByte: return DbType.SByte;
-                case PrimitiveTypeKind.Int16: return DbType.Int16;
                 case PrimitiveTypeKind.Int32: return DbType.Int32;
                 case PrimitiveTypeKind.Int64: return DbType.Int64;
-                case PrimitiveTypeKind.Decimal: return DbType.Decimal;
                 case PrimitiveTypeKind.Double: return DbType.Double;
                 case PrimitiveTypeKind.Single: return DbType.Single;
                 case PrimitiveTypeKind.DateTime: return DbType.DateTime;
                 case PrimitiveTypeKind.Time: return DbType.Time;
-                case PrimitiveTypeKind.Guid: return DbType.Guid;
                 case PrimitiveTypeKind.String: return DbType.String;
-                case PrimitiveTypeKind.Binary: return DbType.Binary;
                 default: throw new NotSupportedException("MySQL provider stand-in: no parameter type for " + kind);
             }
         }

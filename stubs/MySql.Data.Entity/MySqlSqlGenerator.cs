@@ -464,8 +464,7 @@ namespace MySql.Data.Entity
             if (p == null) return false;
             switch (p.PrimitiveTypeKind)
             {
-                case PrimitiveTypeKind.Byte: case PrimitiveTypeKind.SByte: case PrimitiveTypeKind.Int16:
-                case PrimitiveTypeKind.Int32: case PrimitiveTypeKind.Int64: return true;
+                case PrimitiveTypeKind.SByte: case PrimitiveTypeKind.Int32: case PrimitiveTypeKind.Int64: return true;
                 default: return false;
             }
         }
@@ -477,20 +476,12 @@ namespace MySql.Data.Entity
             string target;
             switch (p.PrimitiveTypeKind)
             {
-                case PrimitiveTypeKind.Boolean: case PrimitiveTypeKind.SByte: case PrimitiveTypeKind.Int16:
+                case PrimitiveTypeKind.Boolean: case PrimitiveTypeKind.SByte:
                 case PrimitiveTypeKind.Int32: case PrimitiveTypeKind.Int64: target = "SIGNED"; break;
-                case PrimitiveTypeKind.Byte: target = "UNSIGNED"; break;
-                case PrimitiveTypeKind.Decimal:
-                    byte precision, scale;
-                    target = type.TryGetPrecisionScale(out precision, out scale)
-                        ? "DECIMAL(" + precision.ToString(Inv) + ", " + scale.ToString(Inv) + ")" : "DECIMAL(65, 30)";
-                    break;
                 case PrimitiveTypeKind.Single: case PrimitiveTypeKind.Double: target = "DOUBLE"; break;
                 case PrimitiveTypeKind.String: target = "CHAR"; break;
                 case PrimitiveTypeKind.DateTime: target = "DATETIME(6)"; break;
                 case PrimitiveTypeKind.Time: target = "TIME(6)"; break;
-                case PrimitiveTypeKind.Guid: target = "CHAR(36)"; break;
-                case PrimitiveTypeKind.Binary: target = "BINARY"; break;
                 default: throw new NotSupportedException("MySQL provider stand-in: cast to " + p.PrimitiveTypeKind);
             }
             return "CAST(" + Expr(argument) + " AS " + target + ")";
@@ -508,16 +499,13 @@ namespace MySql.Data.Entity
                 var text = (t < TimeSpan.Zero ? "-" : "") + ((long)Math.Abs(t.TotalHours)).ToString(Inv) + t.ToString("\\:mm\\:ss\\.ffffff", Inv);
                 return "CAST('" + text + "' AS TIME(6))";
             }
-            if (value is Guid) return "'" + value + "'";
-            var bytes = value as byte[];
-            if (bytes != null) return bytes.Length == 0 ? "X''" : "0x" + BitConverter.ToString(bytes).Replace("-", "");
             if (value is double || value is float)
             {
                 var d = Convert.ToDouble(value, Inv);
                 if (double.IsNaN(d) || double.IsInfinity(d)) throw new NotSupportedException("MySQL provider stand-in: constant " + d);
                 return d.ToString("R", Inv);
             }
-            if (value is decimal || value is byte || value is sbyte || value is short || value is int || value is long)
+            if (value is sbyte || value is int || value is long)
                 return Convert.ToString(value, Inv);
             throw new NotSupportedException("MySQL provider stand-in: constant of type " + value.GetType());
         }
@@ -542,18 +530,7 @@ namespace MySql.Data.Entity
 
         static readonly Dictionary<string, string> SameFunctions = new Dictionary<string, string>
         {
-            { "ToLower", "LOWER" }, { "ToUpper", "UPPER" }, { "Trim", "TRIM" }, { "LTrim", "LTRIM" }, { "RTrim", "RTRIM" },
-            { "Length", "CHAR_LENGTH" }, { "Substring", "SUBSTRING" }, { "Concat", "CONCAT" }, { "Replace", "REPLACE" },
-            { "Left", "LEFT" }, { "Right", "RIGHT" }, { "Reverse", "REVERSE" },
-            { "Year", "YEAR" }, { "Month", "MONTH" }, { "Day", "DAYOFMONTH" }, { "Hour", "HOUR" }, { "Minute", "MINUTE" },
-            { "Second", "SECOND" }, { "DayOfYear", "DAYOFYEAR" }, { "TruncateTime", "DATE" },
-            { "Abs", "ABS" }, { "Round", "ROUND" }, { "Floor", "FLOOR" }, { "Ceiling", "CEILING" }, { "Power", "POWER" },
-            { "Truncate", "TRUNCATE" }, { "CurrentDateTime", "NOW" }, { "CurrentUtcDateTime", "UTC_TIMESTAMP" },
-        };
-
-        static readonly Dictionary<string, string> Intervals = new Dictionary<string, string>
-        {
-            { "Years", "YEAR" }, { "Months", "MONTH" }, { "Days", "DAY" }, { "Hours", "HOUR" }, { "Minutes", "MINUTE" }, { "Seconds", "SECOND" },
+            { "ToLower", "LOWER" }, { "Length", "CHAR_LENGTH" }, { "Replace", "REPLACE" },
         };
 
         string Function(DbFunctionExpression e)
@@ -565,20 +542,8 @@ namespace MySql.Data.Entity
             string sqlName;
             if (SameFunctions.TryGetValue(f.Name, out sqlName))
                 return sqlName + "(" + string.Join(", ", args) + ")";
-            string unit;
-            if (f.Name.StartsWith("Add") && Intervals.TryGetValue(f.Name.Substring(3), out unit))
-                return "DATE_ADD(" + args[0] + ", INTERVAL " + args[1] + " " + unit + ")";
-            if (f.Name == "DiffDays")
-                return "DATEDIFF(" + args[1] + ", " + args[0] + ")";
-            if (f.Name.StartsWith("Diff") && Intervals.TryGetValue(f.Name.Substring(4), out unit))
-                return "TIMESTAMPDIFF(" + unit + ", " + args[0] + ", " + args[1] + ")";
-            switch (f.Name)
-            {
-                case "IndexOf": return "LOCATE(" + args[0] + ", " + args[1] + ")";
-                case "Contains": return "(LOCATE(" + args[1] + ", " + args[0] + ") > 0)";
-                case "StartsWith": return "(LOCATE(" + args[1] + ", " + args[0] + ") = 1)";
-                case "EndsWith": return "(RIGHT(" + args[0] + ", CHAR_LENGTH(" + args[1] + ")) = " + args[1] + ")";
-            }
+            if (f.Name == "IndexOf")
+                return "LOCATE(" + args[0] + ", " + args[1] + ")";
             throw new NotSupportedException("MySQL provider stand-in: function " + f.FullName);
         }
     }

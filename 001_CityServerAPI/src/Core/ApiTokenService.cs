@@ -11,22 +11,19 @@ namespace CityServer.API.Core
 {
     /// <summary>
     /// Service tokens of the link API: an API key listed in the setting "DorlaTroApiKeys" (comma
-    /// separated) gets a JWT signed with the setting "DorlaTroTokenSecret" (or a key of this process
-    /// when unset), valid for one day.
+    /// separated) gets a JWT signed with the setting "DorlaTroTokenSecret", valid for one day.
     /// </summary>
     public static class ApiTokenService
     {
         private const string Issuer = "CityServer";
         private static readonly TimeSpan Lifetime = TimeSpan.FromDays(1);
-        private static readonly byte[] processKey = NewKey();
 
         private static SymmetricSecurityKey SigningKey
         {
             get
             {
                 var secret = ConfigHelper.Get("DorlaTroTokenSecret", string.Empty);
-                var key = string.IsNullOrEmpty(secret) ? processKey : SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(secret));
-                return new SymmetricSecurityKey(key);
+                return new SymmetricSecurityKey(SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(secret)));
             }
         }
 
@@ -67,14 +64,6 @@ namespace CityServer.API.Core
             {
                 return false;
             }
-        }
-
-        private static byte[] NewKey()
-        {
-            var key = new byte[32];
-            using (var rng = RandomNumberGenerator.Create())
-                rng.GetBytes(key);
-            return key;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace CityServer.API.Core
             success = false;
             try
             {
-                var settings = new AppConfigHelper().getemailsettings();
+                var settings = new AppConfigHelper().getappconfig();
                 if (settings == null || string.IsNullOrEmpty(settings.smtpHost))
                 {
                     error = "Mail settings are not set";

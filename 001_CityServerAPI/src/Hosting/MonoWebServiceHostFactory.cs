@@ -40,7 +40,6 @@ namespace CityServer.API.Hosting
             var host = base.CreateServiceHost(serviceType, baseAddresses);
             var behavior = host.Description.Behaviors.Find<ServiceBehaviorAttribute>();
             behavior.InstanceContextMode = InstanceContextMode.PerCall;
-            behavior.IncludeExceptionDetailInFaults = false;
             host.Description.Behaviors.Add(new RequestContextBehavior());
             return host;
         }
@@ -57,7 +56,6 @@ namespace CityServer.API.Hosting
         {
             foreach (ChannelDispatcher channel in host.ChannelDispatchers)
             {
-                channel.ErrorHandlers.Add(new LoggingErrorHandler());
                 foreach (var endpoint in channel.Endpoints)
                     endpoint.DispatchRuntime.MessageInspectors.Add(new HttpContextInspector());
             }
@@ -186,22 +184,6 @@ namespace CityServer.API.Hosting
         private static object Member(object target, string name)
         {
             return target?.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(target);
-        }
-    }
-
-    /// <summary>
-    /// Logs what reaches WCF's own error path; returning false keeps WCF from ending the host.
-    /// </summary>
-    internal class LoggingErrorHandler : IErrorHandler
-    {
-        public bool HandleError(Exception error)
-        {
-            Logger.TraceLogST("Unhandled: " + error);
-            return false;
-        }
-
-        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
-        {
         }
     }
 }

@@ -1,8 +1,8 @@
 using AutoMapper;
 using CityServer.API.Services;
+using CityServer.API.Services.Requests;
 using CityServer.DAL;
 using CityServer.DAL.Entity;
-using CityServer.API.Services.Requests;
 
 namespace CityServer.API.Mappers
 {

@@ -1,5 +1,6 @@
 using AutoMapper;
 using CityServer.API.Core;
+using CityServer.API.Services.Requests;
 using CityServer.DAL;
 using CityServer.DAL.Code;
 using CityServer.DAL.Core;
@@ -10,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CityServer.API.Services.Requests;
 
 namespace CityServer.API.Services
 {

@@ -31,10 +31,12 @@ namespace CityServer.DAL.Code
             app_config _app_config = ((UnitOfWork)unitOfWork).app_configRepository.AsQueryable().Where(x => x.valid == true).OrderByDescending(x => x.id).FirstOrDefault();
             return _app_config;
         }
-        public app_config getemailsettings()
+        public void getemailsettings()
         {
             app_config _app_config_values = ((UnitOfWork)unitOfWork).app_configRepository.AsQueryable().Where(x => x.valid == true).OrderByDescending(x => x.id).FirstOrDefault();
-            return _app_config_values;
+            if (_app_config_values != null)
+            {
+            }
         }
         public static void initcclists()
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Linq.Expressions;
 using CityServer.DAL.Core;
 using CityServer.DAL.Entity;
 
@@ -41,15 +40,5 @@ namespace CityServer.DAL.Contracts
         IRepository<guest, int> guestRepository { get; }
 
         int Commit();
-        /// <summary>
-        /// Evict and LoadNavigationProperty need TType stated explicitly, since it cannot be
-        /// inferred from the entity argument.
-        /// </summary>
-        void Evict<TEntity, TType>(TEntity entity) where TEntity : BaseEntity<TType>;
-
-        void LoadNavigationProperty<TEntity, TType, TProperty>(
-            TEntity entity, Expression<Func<TEntity, TProperty>> navigationProperty)
-            where TEntity : BaseEntity<TType>
-            where TProperty : class;
     }
 }
