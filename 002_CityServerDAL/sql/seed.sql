@@ -199,42 +199,18 @@ INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
   (2002, 'GoogleUrl',  'http://127.0.0.1:8089');
 
 -- ---------------------------------------------------------------------------------------------
--- ChatBot (ids 6000-6999): a city the bots' city search lists (SearchCities shows only cities with
--- IsOsm = 1), in the seeded region.
--- ---------------------------------------------------------------------------------------------
-INSERT IGNORE INTO `dir_city` (`id`, `name`, `name_ukr`, `deleted`, `IsOsm`, `area_id`, `id_visicom`) VALUES
-  (6000, 'Кременчуг', 'Кременчук', 0, 1, 1, NULL);
-
--- ---------------------------------------------------------------------------------------------
--- Contact centre (ids 4000-4999; tests of the statistics' city filter): a second city with one
--- district and one street. The city is marked deleted so the dictionaries' city lists stay as they
--- are; the statistics SQL joins dir_city without looking at deleted.
--- ---------------------------------------------------------------------------------------------
-INSERT IGNORE INTO `dir_city` (`id`, `name`, `name_ukr`, `deleted`, `IsOsm`, `area_id`, `id_visicom`) VALUES
-  (4000, 'Тестовый город', 'Тестове місто', 1, 0, 1, NULL);
-
-INSERT IGNORE INTO `dir_distr` (`id`, `name`, `name_ukr`, `city_id`, `short_name`, `prefix`, `deleted`) VALUES
-  (4000, 'Тестовый район', 'Тестовий район', 4000, 'Тест.', 4000, 0);
-
-INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `deleted`, `new_id`) VALUES
-  (4000, 'Тестовая', 'Тестова', 1, 4000, 0, NULL);
-
--- ---------------------------------------------------------------------------------------------
 -- DorlaTroLink (link API for an outside request system): the API keys that GetToken accepts
 -- (comma separated) and the secret its service tokens are signed with.
 -- ---------------------------------------------------------------------------------------------
 INSERT IGNORE INTO `config` (`id`, `key`, `value`) VALUES
-  (7000, 'DorlaTroApiKeys',     'local-dorlatro-key,local-dorlatro-key2'),
+  (7000, 'DorlaTroApiKeys',     'local-dorlatro-key'),
   (7001, 'DorlaTroTokenSecret', 'local-dorlatro-token-secret');
 
 -- ---------------------------------------------------------------------------------------------
 -- Guest bot (ids 1000-1999): the bot's account, whose sid the bot sends as the header "Token"
--- (GuestBot.Authorized), and a street stored without a district (distr 0).
+-- (GuestBot.Authorized).
 -- ---------------------------------------------------------------------------------------------
 INSERT IGNORE INTO `users`
   (`id`, `login`, `surname`, `name`, `password`, `sid`, `role_id`, `is_work`, `deleted`, `wrong_login_tries`)
 VALUES
   (1000, 'guestbot', 'Бот', 'Гостьовий', NULL, 'guestbot-token-1000', NULL, 1, 0, 0);
-
-INSERT IGNORE INTO `dir_street` (`id`, `name`, `name_ukr`, `type`, `distr`, `deleted`, `new_id`) VALUES
-  (1000, 'Безрайонная', 'Безрайонна', 1, 0, 0, NULL);

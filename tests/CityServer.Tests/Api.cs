@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -64,19 +68,44 @@ namespace CityServer.Tests
         public static Dictionary<string, string> SignedInClient(out int clientId, out string email)
         {
             email = Unique("client") + "@example.com";
-            clientId = Convert.ToInt32(Scalar("INSERT INTO clients (email, password, surname, name, city_id, datecreate) VALUES (@e, 'secret1', 'Тест', 'Клієнт', 1, NOW()); SELECT LAST_INSERT_ID();", ("@e", email)));
+            clientId = NewClient(new { email, password = "secret1", surname = "Тест", name = "Клієнт", city_id = 1 });
             var reply = Get("/Services/Authentication.svc/json/verifycredentials", new Dictionary<string, string> { ["Authorization"] = Basic(email, "secret1") });
-            var json = reply.Json;
-            if (reply.Status != 200 || json?["token"] == null)
+            if (reply.Status != 200 || reply.Json?["token"] == null)
                 throw new InvalidOperationException("sign-in failed: " + reply);
-            return new Dictionary<string, string>
+            return TokenHeaders(reply.Json);
+        }
+
+        /// <summary>The headers that authenticated calls carry, from the answer of verifycredentials.</summary>
+        public static Dictionary<string, string> TokenHeaders(JToken signIn) => new Dictionary<string, string>
+        {
+            ["Authorization"] = "BASIC " + Convert.ToBase64String(Encoding.UTF8.GetBytes((string)signIn["token"] + ":")),
+            ["API-KEY"] = (string)signIn["apikey"]
+        };
+
+        /// <summary>A clients row with the columns given (named as the properties of columns) and datecreate now; its id.</summary>
+        public static int NewClient(object columns)
+        {
+            var properties = columns.GetType().GetProperties();
+            return Insert("INSERT INTO clients (datecreate, " + string.Join(", ", properties.Select(p => p.Name)) + ") VALUES (NOW(), "
+                + string.Join(", ", properties.Select(p => "@" + p.Name)) + ")", properties.Select(p => ("@" + p.Name, p.GetValue(columns))).ToArray());
+        }
+
+        /// <summary>A PNG picture of the given size, in base64 as the clients send photos.</summary>
+        public static string Base64Png(int width, int height)
+        {
+            using (var bmp = new Bitmap(width, height))
+            using (var stream = new MemoryStream())
             {
-                ["Authorization"] = "BASIC " + Convert.ToBase64String(Encoding.UTF8.GetBytes((string)json["token"] + ":")),
-                ["API-KEY"] = (string)json["apikey"]
-            };
+                bmp.Save(stream, ImageFormat.Png);
+                return Convert.ToBase64String(stream.ToArray());
+            }
         }
 
         public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+
+        /// <summary>Runs an INSERT; the id it generated.</summary>
+        public static int Insert(string sql, params (string, object)[] parameters)
+            => Convert.ToInt32(Scalar(sql + "; SELECT LAST_INSERT_ID();", parameters));
 
         public static object Scalar(string sql, params (string, object)[] parameters)
         {

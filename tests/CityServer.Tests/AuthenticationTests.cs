@@ -16,12 +16,6 @@ namespace CityServer.Tests
         private static Api.Reply SignIn(string login, string password)
             => Api.Get(Svc + "verifycredentials", new Dictionary<string, string> { ["Authorization"] = Api.Basic(login, password) });
 
-        private static Dictionary<string, string> TokenHeaders(JToken signIn) => new Dictionary<string, string>
-        {
-            ["Authorization"] = "BASIC " + Convert.ToBase64String(Encoding.UTF8.GetBytes((string)signIn["token"] + ":")),
-            ["API-KEY"] = (string)signIn["apikey"]
-        };
-
         private static JToken MailTo(string email)
             => Api.Records("mail").LastOrDefault(m => m["to"].Values<string>().Contains(email));
 
@@ -30,9 +24,7 @@ namespace CityServer.Tests
             => Regex.Match((string)mail["body"], "EmailConfirm/([0-9a-f]{32})").Groups[1].Value;
 
         private static int NewClient(string email, string password, string mobtel = null, int? fromSms = null, int? smsVerified = null)
-            => Convert.ToInt32(Api.Scalar("INSERT INTO clients (email, password, surname, name, city_id, datecreate, mobtel, from_sms, is_sms_verified)"
-                + " VALUES (@e, @p, 'Тест', 'Клієнт', 1, NOW(), @m, @f, @v); SELECT LAST_INSERT_ID();",
-                ("@e", email), ("@p", password), ("@m", mobtel), ("@f", fromSms), ("@v", smsVerified)));
+            => Api.NewClient(new { email, password, surname = "Тест", name = "Клієнт", city_id = 1, mobtel, from_sms = fromSms, is_sms_verified = smsVerified });
 
         [Fact]
         public void SignUp_SendsConfirmationMail_AndTheConfirmedUserSignsIn()
@@ -69,7 +61,7 @@ namespace CityServer.Tests
             Assert.Equal(id, (int)reply.Json["Id"]);
             Assert.Equal("clients", (string)reply.Json["verify"]);
 
-            var profile = Api.Get(Svc + "getmyprofile", TokenHeaders(reply.Json));
+            var profile = Api.Get(Svc + "getmyprofile", Api.TokenHeaders(reply.Json));
             Assert.True(profile.Status == 200, profile.ToString());
             Assert.Equal(email, (string)profile.Json["email"]);
         }
@@ -165,7 +157,7 @@ namespace CityServer.Tests
 
             Assert.Equal("Phone in use", (string)Api.Post(Svc + "checkphone", new { phone }).Json["message"]);
             Assert.Equal("Phone not found", (string)Api.Post(Svc + "checkphone", new { phone = phone.Substring(0, 9) + "x" }).Json["message"]);
-            var own = TokenHeaders(SignIn(email, "secret1").Json);
+            var own = Api.TokenHeaders(SignIn(email, "secret1").Json);
             Assert.Equal("Phone not found", (string)Api.Post(Svc + "checkphone", new { phone }, own).Json["message"]);
         }
 
@@ -231,7 +223,7 @@ namespace CityServer.Tests
             NewClient(smsEmail, "secret1", fromSms: 1, smsVerified: 0);
             var session = SignIn(smsEmail, "secret1");
             Assert.Equal(200, session.Status);
-            var unverified = Api.Get(Svc + "verifycredentials", TokenHeaders(session.Json));
+            var unverified = Api.Get(Svc + "verifycredentials", Api.TokenHeaders(session.Json));
             Assert.Equal(404, unverified.Status);
             Assert.Equal("User Not Found", (string)unverified.Json["message"]);
         }

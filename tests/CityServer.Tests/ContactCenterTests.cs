@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
@@ -47,19 +44,8 @@ namespace CityServer.Tests
         private static string NewSmsClient(string password, int fromSms = 1)
         {
             var phone = NewPhone();
-            Api.Scalar("INSERT INTO clients (mobtel, tel, password, name, surname, from_sms, is_sms_verified, datecreate) VALUES (@m, @m, @p, 'Олена', 'Тест', @f, 1, NOW())",
-                ("@m", phone), ("@p", password), ("@f", fromSms));
+            Api.NewClient(new { mobtel = phone, tel = phone, password, name = "Олена", surname = "Тест", from_sms = fromSms, is_sms_verified = 1 });
             return phone;
-        }
-
-        private static string Png(int width, int height)
-        {
-            using (var stream = new MemoryStream())
-            using (var bmp = new Bitmap(width, height))
-            {
-                bmp.Save(stream, ImageFormat.Png);
-                return Convert.ToBase64String(stream.ToArray());
-            }
         }
 
         // ---------------------------------------------------------------- SMS accounts
@@ -215,7 +201,7 @@ namespace CityServer.Tests
             var headers = Api.SignedInClient(out int clientId, out _);
             var id = NewAppeal(clientId);
 
-            var set = Api.Post(Cc + "setnewimage", new { parentid = id, FileName = "photo.png", ContentBase64 = Png(40, 30) }, headers);
+            var set = Api.Post(Cc + "setnewimage", new { parentid = id, FileName = "photo.png", ContentBase64 = Api.Base64Png(40, 30) }, headers);
             Assert.Equal(200, set.Status);
             Assert.Equal(3, (long)set.Json["id"]); // four sizes saved, minus one
 
@@ -237,10 +223,10 @@ namespace CityServer.Tests
             Assert.Equal(-1, (long)text.Json["id"]);
             Assert.Equal(0, (int)Api.Get(Cc + "getimagesbyid/" + id, headers).Json["count"]);
 
-            Assert.Equal(-1, (long)Api.Post(Cc + "setnewimage", new { parentid = 999999999999L, FileName = "photo.png", ContentBase64 = Png(4, 3) }, headers).Json["id"]);
+            Assert.Equal(-1, (long)Api.Post(Cc + "setnewimage", new { parentid = 999999999999L, FileName = "photo.png", ContentBase64 = Api.Base64Png(4, 3) }, headers).Json["id"]);
 
             // a picture without a name is kept under a generated .png name
-            Assert.Equal(3, (long)Api.Post(Cc + "setnewimage", new { parentid = id, ContentBase64 = Png(4, 3) }, headers).Json["id"]);
+            Assert.Equal(3, (long)Api.Post(Cc + "setnewimage", new { parentid = id, ContentBase64 = Api.Base64Png(4, 3) }, headers).Json["id"]);
             Assert.All(Api.Get(Cc + "getimagesbyid/" + id, headers).Json["list"], i => Assert.EndsWith(".png", (string)i["FileName"]));
         }
 
@@ -301,18 +287,23 @@ namespace CityServer.Tests
         // ---------------------------------------------------------------- statistics
 
         /// <summary>
-        /// Appeals on a random day long ago: two in the test city 4000 (district 4000), one there 40
-        /// days later and one in city 1 on the day. Deleted again by the caller.
+        /// Appeals on a random day long ago: two in a city, district and street of their own, one there
+        /// 40 days later and one in city 1 on the day. The city is marked deleted, so the dictionaries'
+        /// city lists stay as they are (the statistics SQL doesn't look at deleted). The appeals are
+        /// deleted again by the caller.
         /// </summary>
-        private static long[] StatisticsAppeals(out DateTime day)
+        private static long[] StatisticsAppeals(out DateTime day, out int city, out int distr)
         {
+            city = Api.Insert("INSERT INTO dir_city (name, name_ukr, deleted, IsOsm, area_id) VALUES ('Тестовый город', 'Тестове місто', 1, 0, 1)");
+            distr = Api.Insert("INSERT INTO dir_distr (name, name_ukr, city_id, short_name, deleted) VALUES ('Тестовый район', 'Тестовий район', @c, 'Тест.', 0)", ("@c", city));
+            var street = Api.Insert("INSERT INTO dir_street (name, name_ukr, type, distr, deleted) VALUES ('Тестовая', 'Тестова', 1, @d, 0)", ("@d", distr));
             day = new DateTime(1995, 1, 1).AddDays(random.Next(0, 4000));
             var d = day;
             string At(DateTime t, int hour) => t.AddHours(hour).ToString("yyyy-MM-dd HH:mm:ss");
             return new[]
             {
-                NewAppeal(0, 4000, 4000, At(d, 10)), NewAppeal(0, 4000, 4000, At(d, 12)),
-                NewAppeal(0, 4000, 4000, At(d.AddDays(40), 10)), NewAppeal(0, 1, 1, At(d, 11)),
+                NewAppeal(0, city, street, At(d, 10)), NewAppeal(0, city, street, At(d, 12)),
+                NewAppeal(0, city, street, At(d.AddDays(40), 10)), NewAppeal(0, 1, 1, At(d, 11)),
             };
         }
 
@@ -328,20 +319,20 @@ namespace CityServer.Tests
         [Fact]
         public void Statistics_CountAppealsPerCauseCityDistrictAndDay()
         {
-            var ids = StatisticsAppeals(out DateTime day);
+            var ids = StatisticsAppeals(out DateTime day, out int city, out int distr);
             try
             {
-                var range = new { culture = "ua", incity = true, city_id = 4000, datefrom = day.AddDays(-1).ToString("yyyy-MM-dd"), dateto = day.AddDays(1).ToString("yyyy-MM-dd") };
+                var range = new { culture = "ua", incity = true, city_id = city, datefrom = day.AddDays(-1).ToString("yyyy-MM-dd"), dateto = day.AddDays(1).ToString("yyyy-MM-dd") };
 
-                var perCause = Line(Api.Post(Cc + "getstatistics", range), l => (int)l["cityid"] == 4000);
+                var perCause = Line(Api.Post(Cc + "getstatistics", range), l => (int)l["cityid"] == city);
                 Assert.Equal(2, (int)perCause["count"]);
                 Assert.Equal("Тестове місто", (string)perCause["city"]);
                 Assert.Equal(1, (int)perCause["causeid"]);
-                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticsds", range), l => (int)l["distrid"] == 4000)["count"]);
-                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticscpd", range), l => (int)l["cityid"] == 4000 && (DateTime)l["date"] == day)["count"]);
-                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticscpdds", range), l => (int)l["distrid"] == 4000 && (DateTime)l["date"] == day)["count"]);
-                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticspc", range), l => (int)l["cityid"] == 4000)["count"]);
-                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticspds", range), l => (int)l["distrid"] == 4000)["count"]);
+                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticsds", range), l => (int)l["distrid"] == distr)["count"]);
+                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticscpd", range), l => (int)l["cityid"] == city && (DateTime)l["date"] == day)["count"]);
+                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticscpdds", range), l => (int)l["distrid"] == distr && (DateTime)l["date"] == day)["count"]);
+                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticspc", range), l => (int)l["cityid"] == city)["count"]);
+                Assert.Equal(2, (int)Line(Api.Post(Cc + "getstatisticspds", range), l => (int)l["distrid"] == distr)["count"]);
             }
             finally
             {
@@ -352,27 +343,27 @@ namespace CityServer.Tests
         [Fact]
         public void Statistics_Rules_CityAndDateFiltersCultureAndInCity()
         {
-            var ids = StatisticsAppeals(out DateTime day);
+            var ids = StatisticsAppeals(out DateTime day, out int city, out int distr);
             try
             {
                 var from = day.AddDays(-1).ToString("yyyy-MM-dd");
                 var to = day.AddDays(1).ToString("yyyy-MM-dd");
 
                 // the city filter: with it only that city, without it every city of the range
-                var withCity = Api.Post(Cc + "getstatistics", new { culture = "ua", city_id = 4000, datefrom = from, dateto = to });
-                Assert.All(withCity.Json["list"], l => Assert.Equal(4000, (int)l["cityid"]));
+                var withCity = Api.Post(Cc + "getstatistics", new { culture = "ua", city_id = city, datefrom = from, dateto = to });
+                Assert.All(withCity.Json["list"], l => Assert.Equal(city, (int)l["cityid"]));
                 var allCities = Api.Post(Cc + "getstatistics", new { culture = "ua", datefrom = from, dateto = to });
-                Assert.Equal(2, (int)Line(allCities, l => (int)l["cityid"] == 4000)["count"]);
+                Assert.Equal(2, (int)Line(allCities, l => (int)l["cityid"] == city)["count"]);
                 Assert.Contains(allCities.Json["list"], l => (int)l["cityid"] == 1);
 
                 // the date filter applies only with both dates; the per-city-and-day counts take the last 30 days without them
-                Assert.Equal(3, (int)Line(Api.Post(Cc + "getstatistics", new { culture = "ua", city_id = 4000, datefrom = from }), l => true)["count"]);
-                Assert.Null(Line(Api.Post(Cc + "getstatisticspc", new { }), l => (int)l["cityid"] == 4000));
-                Assert.Equal(3, (int)Line(Api.Post(Cc + "getstatisticspc", new { datefrom = from, dateto = day.AddDays(41).ToString("yyyy-MM-dd") }), l => (int)l["cityid"] == 4000)["count"]);
+                Assert.Equal(3, (int)Line(Api.Post(Cc + "getstatistics", new { culture = "ua", city_id = city, datefrom = from }), l => true)["count"]);
+                Assert.Null(Line(Api.Post(Cc + "getstatisticspc", new { }), l => (int)l["cityid"] == city));
+                Assert.Equal(3, (int)Line(Api.Post(Cc + "getstatisticspc", new { datefrom = from, dateto = day.AddDays(41).ToString("yyyy-MM-dd") }), l => (int)l["cityid"] == city)["count"]);
 
                 // another culture reads the names without _ukr; district statistics need incity
-                Assert.Equal("Тестовый город", (string)Line(Api.Post(Cc + "getstatistics", new { culture = "ru", city_id = 4000, datefrom = from, dateto = to }), l => true)["city"]);
-                Assert.Equal(400, Api.Post(Cc + "getstatisticsds", new { culture = "ua", incity = false, city_id = 4000, datefrom = from, dateto = to }).Status);
+                Assert.Equal("Тестовый город", (string)Line(Api.Post(Cc + "getstatistics", new { culture = "ru", city_id = city, datefrom = from, dateto = to }), l => true)["city"]);
+                Assert.Equal(400, Api.Post(Cc + "getstatisticsds", new { culture = "ua", incity = false, city_id = city, datefrom = from, dateto = to }).Status);
             }
             finally
             {

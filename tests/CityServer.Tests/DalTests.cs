@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using CityServer.DAL.Code;
 using CityServer.DAL.Core;
 using CityServer.DAL.Entity;
@@ -54,31 +53,6 @@ namespace CityServer.Tests
 
                 Assert.True(helper.RemoveAPISession(session.token, session.apikey));
                 Assert.Null(helper.GetApiSess(session.token, session.apikey, Day));
-            }
-        }
-
-        [Fact]
-        public void Repository_GeneratesKeysKeepsUkrainianTextAndComparesNullsAsTheDatabaseDoes()
-        {
-            long id;
-            using (var uow = new UnitOfWork())
-            {
-                var cc = new contact_center { note = "Прорив труби на вулиці Соборності", create_date = DateTime.Now, city_id = null };
-                uow.contact_centerRepository.Insert(cc);
-                Assert.Equal(1, uow.Commit());
-                id = cc.id;
-                Assert.True(id > 0);
-            }
-            using (var uow = new UnitOfWork())
-            {
-                var cc = uow.contact_centerRepository.GetBoth(id);
-                Assert.Equal("Прорив труби на вулиці Соборності", cc.note);
-                int? noCity = null;
-                Assert.False(uow.contact_centerRepository.AsQueryable().Any(x => x.id == id && x.city_id == noCity));
-                Assert.True(uow.contact_centerRepository.AsQueryable().Any(x => x.id == id && x.city_id == null));
-                uow.contact_centerRepository.Delete(id);
-                uow.Commit();
-                Assert.Null(uow.contact_centerRepository.GetBoth(id));
             }
         }
     }

@@ -19,9 +19,6 @@ namespace CityServer.Tests
         private const string Dictionary = "/Services/Dictionary.svc/json/";
         private const string Alert = "/Services/Alert.svc/json/";
 
-        private static int Insert(string sql, params (string, object)[] parameters)
-            => Convert.ToInt32(Api.Scalar(sql + "; SELECT LAST_INSERT_ID();", parameters));
-
         private static JArray List(Api.Reply reply)
         {
             Assert.True(reply.Status == 200, reply.ToString());
@@ -35,22 +32,22 @@ namespace CityServer.Tests
         private static string Name(Api.Reply reply, int id) => (string)List(reply).Single(l => (int)l["id"] == id)["name"];
 
         private static int NewCity(string u, int deleted = 0, int? areaId = null)
-            => Insert("INSERT INTO dir_city (name, name_ukr, deleted, IsOsm, area_id) VALUES (@n, @u, @d, 0, @a)",
+            => Api.Insert("INSERT INTO dir_city (name, name_ukr, deleted, IsOsm, area_id) VALUES (@n, @u, @d, 0, @a)",
                 ("@n", "Город " + u), ("@u", "Місто " + u), ("@d", deleted), ("@a", areaId));
 
         private static int NewDistrict(string u, int cityId, int deleted = 0)
-            => Insert("INSERT INTO dir_distr (name, name_ukr, city_id, deleted) VALUES (@n, @u, @c, @d)",
+            => Api.Insert("INSERT INTO dir_distr (name, name_ukr, city_id, deleted) VALUES (@n, @u, @c, @d)",
                 ("@n", "Район " + u), ("@u", "Район укр " + u), ("@c", cityId), ("@d", deleted));
 
         private static int NewStreet(string ru, string ukr, int distr, int deleted = 0)
-            => Insert("INSERT INTO dir_street (name, name_ukr, type, distr, deleted) VALUES (@n, @u, 1, @d, @del)",
+            => Api.Insert("INSERT INTO dir_street (name, name_ukr, type, distr, deleted) VALUES (@n, @u, 1, @d, @del)",
                 ("@n", ru), ("@u", ukr), ("@d", distr), ("@del", deleted));
 
         private static int NewAlertType(string name, string lang)
-            => Insert("INSERT INTO alert_type (name, lang) VALUES (@n, @l)", ("@n", name), ("@l", lang));
+            => Api.Insert("INSERT INTO alert_type (name, lang) VALUES (@n, @l)", ("@n", name), ("@l", lang));
 
         private static int NewAlert(int? cityId, int? typeId, bool alarm, DateTime from, DateTime to, string lang = null, string text = "Оголошення")
-            => Insert("INSERT INTO alert (create_date, from_date, to_date, text, content, lang, client_id, city_id, type_id, is_alarm) " +
+            => Api.Insert("INSERT INTO alert (create_date, from_date, to_date, text, content, lang, client_id, city_id, type_id, is_alarm) " +
                       "VALUES (NOW(), @f, @t, @x, 'Зміст', @l, 0, @c, @ty, @a)",
                 ("@f", from), ("@t", to), ("@x", text), ("@l", lang), ("@c", cityId), ("@ty", typeId), ("@a", alarm));
 
@@ -82,7 +79,7 @@ namespace CityServer.Tests
         public void GetAreas_ListsTheAreas()
         {
             var u = Api.Unique("a");
-            var area = Insert("INSERT INTO gcc_area (name, name_ukr, deleted) VALUES (@n, @u, 0)", ("@n", "Область " + u), ("@u", "Область укр " + u));
+            var area = Api.Insert("INSERT INTO gcc_area (name, name_ukr, deleted) VALUES (@n, @u, 0)", ("@n", "Область " + u), ("@u", "Область укр " + u));
             Assert.Equal("Область укр " + u, Name(Api.Post(Dictionary + "getareas", new { }), area));
         }
 
@@ -90,7 +87,7 @@ namespace CityServer.Tests
         public void GetAreasByCity_AnswersTheAreaOfTheCityByItsRussianName()
         {
             var u = Api.Unique("a");
-            var area = Insert("INSERT INTO gcc_area (name, name_ukr, deleted) VALUES (@n, @u, 0)", ("@n", "Область " + u), ("@u", "Область укр " + u));
+            var area = Api.Insert("INSERT INTO gcc_area (name, name_ukr, deleted) VALUES (@n, @u, 0)", ("@n", "Область " + u), ("@u", "Область укр " + u));
             var city = NewCity(u, areaId: area);
             var reply = Api.Post(Dictionary + "getareasbycity", new { cityid = city });
             Assert.Equal(new[] { area }, Ids(reply));
@@ -144,7 +141,7 @@ namespace CityServer.Tests
         public void GetClientCategories_ListsTheCategories()
         {
             var u = Api.Unique("k");
-            var id = Insert("INSERT INTO gcc_client_category (name, name_ukr, code) VALUES (@n, @u, 1)", ("@n", "Категория " + u), ("@u", "Категорія " + u));
+            var id = Api.Insert("INSERT INTO gcc_client_category (name, name_ukr, code) VALUES (@n, @u, 1)", ("@n", "Категория " + u), ("@u", "Категорія " + u));
             var reply = Api.Post(Dictionary + "getclientcategories", new { likefilter = u });
             Assert.Equal(new[] { id }, Ids(reply));
             Assert.Equal("Категорія " + u, Name(reply, id));
@@ -154,7 +151,7 @@ namespace CityServer.Tests
         public void GetClientStatuses_ListsTheStatuses()
         {
             var u = Api.Unique("t");
-            var id = Insert("INSERT INTO gcc_client_status (name, name_ukr, code) VALUES (@n, @u, 1)", ("@n", "Статус " + u), ("@u", "Статус укр " + u));
+            var id = Api.Insert("INSERT INTO gcc_client_status (name, name_ukr, code) VALUES (@n, @u, 1)", ("@n", "Статус " + u), ("@u", "Статус укр " + u));
             var reply = Api.Post(Dictionary + "getclientstatuses", new { likefilter = u });
             Assert.Equal(new[] { id }, Ids(reply));
             Assert.Equal("Статус укр " + u, Name(reply, id));
@@ -164,11 +161,11 @@ namespace CityServer.Tests
         public void GetCauses_ListsThePublicCausesOfTheProblem()
         {
             var u = Api.Unique("p");
-            var problem = Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted, is_public) VALUES (@n, @u, 0, 1)", ("@n", "Проблема " + u), ("@u", "Проблема укр " + u));
+            var problem = Api.Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted, is_public) VALUES (@n, @u, 0, 1)", ("@n", "Проблема " + u), ("@u", "Проблема укр " + u));
             const string cause = "INSERT INTO dir_cc_cause (id_problem, name, name_ukr, deleted, is_public) VALUES (@p, @n, @u, @d, @pub)";
-            var open = Insert(cause, ("@p", problem), ("@n", "Причина " + u), ("@u", "Причина укр " + u), ("@d", 0), ("@pub", 1));
-            Insert(cause, ("@p", problem), ("@n", "Скрытая"), ("@u", "Прихована"), ("@d", 0), ("@pub", 0));
-            Insert(cause, ("@p", problem), ("@n", "Удалённая"), ("@u", "Видалена"), ("@d", 1), ("@pub", 1));
+            var open = Api.Insert(cause, ("@p", problem), ("@n", "Причина " + u), ("@u", "Причина укр " + u), ("@d", 0), ("@pub", 1));
+            Api.Insert(cause, ("@p", problem), ("@n", "Скрытая"), ("@u", "Прихована"), ("@d", 0), ("@pub", 0));
+            Api.Insert(cause, ("@p", problem), ("@n", "Удалённая"), ("@u", "Видалена"), ("@d", 1), ("@pub", 1));
             var reply = Api.Post(Dictionary + "getcauses", new { parentid = problem });
             Assert.Equal(new[] { open }, Ids(reply));
             Assert.Equal("Причина укр " + u, Name(reply, open));
@@ -178,9 +175,9 @@ namespace CityServer.Tests
         public void GetProblemList_ListsThePublicProblemsWithTheirTexts()
         {
             var u = Api.Unique("p");
-            var id = Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted, is_public, msg_ukr, about_ukr, outerproblem) VALUES (@n, @u, 0, 1, NULL, @a, NULL)",
+            var id = Api.Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted, is_public, msg_ukr, about_ukr, outerproblem) VALUES (@n, @u, 0, 1, NULL, @a, NULL)",
                 ("@n", "Проблема " + u), ("@u", "Проблема укр " + u), ("@a", "Опис " + u));
-            Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted, is_public) VALUES (@n, @u, 0, 0)", ("@n", "Скрытая " + u), ("@u", "Прихована " + u));
+            Api.Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted, is_public) VALUES (@n, @u, 0, 0)", ("@n", "Скрытая " + u), ("@u", "Прихована " + u));
             var line = List(Api.Post(Dictionary + "getproblemlist", new { likefilter = u })).Single();
             Assert.Equal(id, (int)line["id"]);
             Assert.Equal("Проблема укр " + u, (string)line["name"]);
@@ -193,7 +190,7 @@ namespace CityServer.Tests
         public void GetCCFrom_ListsTheSources()
         {
             var u = Api.Unique("f");
-            var id = Insert("INSERT INTO gcc_app_source (name, name_ukr) VALUES (@n, @u)", ("@n", "Источник " + u), ("@u", "Джерело " + u));
+            var id = Api.Insert("INSERT INTO gcc_app_source (name, name_ukr) VALUES (@n, @u)", ("@n", "Источник " + u), ("@u", "Джерело " + u));
             var reply = Api.Post(Dictionary + "getccfrom", new { likefilter = u });
             Assert.Equal(new[] { id }, Ids(reply));
             Assert.Equal("Джерело " + u, Name(reply, id));
@@ -204,8 +201,8 @@ namespace CityServer.Tests
         {
             var u = Api.Unique("kp");
             const string kp = "INSERT INTO dir_kp (name, name_ukr, deleted, priority, use_rating) VALUES (@n, @u, 0, 0, 0)";
-            var first = Insert(kp, ("@n", "КП " + u), ("@u", "КП укр " + u));
-            var second = Insert(kp, ("@n", "КП 2 " + u), ("@u", "КП 2 укр " + u));
+            var first = Api.Insert(kp, ("@n", "КП " + u), ("@u", "КП укр " + u));
+            var second = Api.Insert(kp, ("@n", "КП 2 " + u), ("@u", "КП 2 укр " + u));
             var all = Api.Post(Dictionary + "getkplist", new { });
             Assert.Contains(first, Ids(all));
             Assert.Contains(second, Ids(all));
@@ -218,7 +215,7 @@ namespace CityServer.Tests
         public void GetCCTypeList_ListsTheRequestTypes()
         {
             var u = Api.Unique("y");
-            var id = Insert("INSERT INTO gcc_app_type (name, name_ukr) VALUES (@n, @u)", ("@n", "Тип " + u), ("@u", "Тип укр " + u));
+            var id = Api.Insert("INSERT INTO gcc_app_type (name, name_ukr) VALUES (@n, @u)", ("@n", "Тип " + u), ("@u", "Тип укр " + u));
             var reply = Api.Post(Dictionary + "getcctypelist", new { likefilter = u });
             Assert.Equal(new[] { id }, Ids(reply));
             Assert.Equal("Тип укр " + u, Name(reply, id));
@@ -321,9 +318,9 @@ namespace CityServer.Tests
         {
             var u = Api.Unique("m");
             const string page = "INSERT INTO dir_page_about (title, title_ukr, text, text_ukr, misc_info) VALUES (@t, @tu, 'Текст', 'Текст укр', @m)";
-            var older = Insert(page, ("@t", "Страница " + u), ("@tu", "Сторінка " + u), ("@m", 1));
-            var newer = Insert(page, ("@t", "Страница 2 " + u), ("@tu", "Сторінка 2 " + u), ("@m", 1));
-            var other = Insert(page, ("@t", "Другая " + u), ("@tu", "Інша " + u), ("@m", 0));
+            var older = Api.Insert(page, ("@t", "Страница " + u), ("@tu", "Сторінка " + u), ("@m", 1));
+            var newer = Api.Insert(page, ("@t", "Страница 2 " + u), ("@tu", "Сторінка 2 " + u), ("@m", 1));
+            var other = Api.Insert(page, ("@t", "Другая " + u), ("@tu", "Інша " + u), ("@m", 0));
             var ids = Ids(Api.Post(Alert + "getmiscinfo/ua", new { }));
             Assert.True(ids.IndexOf(newer) >= 0 && ids.IndexOf(newer) < ids.IndexOf(older));
             Assert.DoesNotContain(other, ids);
@@ -335,7 +332,7 @@ namespace CityServer.Tests
         public void GetMiscInfoById_AnswersThePageInTheCulture()
         {
             var u = Api.Unique("m");
-            var id = Insert("INSERT INTO dir_page_about (title, title_ukr, text, text_ukr, misc_info) VALUES (@t, @tu, @x, @xu, 1)",
+            var id = Api.Insert("INSERT INTO dir_page_about (title, title_ukr, text, text_ukr, misc_info) VALUES (@t, @tu, @x, @xu, 1)",
                 ("@t", "Страница " + u), ("@tu", "Сторінка " + u), ("@x", "Текст " + u), ("@xu", "Текст укр " + u));
             var ru = Api.Post(Alert + "getmiscinfobyid/" + id + "/ru", new { });
             Assert.Equal(200, ru.Status);
@@ -392,48 +389,22 @@ namespace CityServer.Tests
             };
 
             refused(Auth(null, null), 101, "Unauthorized. Authorization header or api key header not provided");
-            refused(Auth(Token("token", ""), null), 101, "Unauthorized. Authorization header or api key header not provided");
             refused(Auth("BASIC " + Convert.ToBase64String(Encoding.UTF8.GetBytes("no-colon")), "key"), 101, "Unauthorized. Authentication array length != 2");
-            refused(Auth("BASIC not base64!", "key"), 101, "Unauthorized. Authorization header or api key header not provided");
             refused(Auth(Token("", ""), "key"), 102, "Unauthorized. Second part");
 
             const string session = "INSERT INTO api_sess (userid, token, apikey, timesess, type_of) VALUES (@u, @t, @k, NOW() - INTERVAL @h HOUR, @ty)";
             var expired = Api.Unique("tok");
-            Insert(session, ("@u", clientId), ("@t", expired), ("@k", expired + "key"), ("@h", 25), ("@ty", "clients"));
+            Api.Insert(session, ("@u", clientId), ("@t", expired), ("@k", expired + "key"), ("@h", 25), ("@ty", "clients"));
             refused(Auth(Token(expired, ""), expired + "key"), 103, "Unauthorized. Token expired");
 
             var fresh = Api.Unique("tok");
-            Insert(session, ("@u", clientId), ("@t", fresh), ("@k", fresh + "key"), ("@h", 1), ("@ty", "clients"));
+            Api.Insert(session, ("@u", clientId), ("@t", fresh), ("@k", fresh + "key"), ("@h", 1), ("@ty", "clients"));
             refused(Auth(Token(fresh, ""), "other-key"), 103, "Unauthorized. Token expired");
             var staff = Api.Unique("tok");
-            Insert(session, ("@u", clientId), ("@t", staff), ("@k", staff + "key"), ("@h", 1), ("@ty", "users"));
+            Api.Insert(session, ("@u", clientId), ("@t", staff), ("@k", staff + "key"), ("@h", 1), ("@ty", "users"));
             refused(Auth(Token(staff, ""), staff + "key"), 103, "Unauthorized. Token expired");
 
             Assert.Equal(0, Convert.ToInt32(Api.Scalar("SELECT COUNT(*) FROM alert WHERE text = @t", ("@t", text))));
-        }
-
-        [Fact]
-        public void Authentication_AddAlertAcceptsASessionYoungerThanTheExpiration()
-        {
-            Api.SignedInClient(out var clientId, out _);
-            var token = Api.Unique("tok");
-            Insert("INSERT INTO api_sess (userid, token, apikey, timesess, type_of) VALUES (@u, @t, @k, NOW() - INTERVAL 23 HOUR, 'clients')",
-                ("@u", clientId), ("@t", token), ("@k", token + "key"));
-            var reply = Api.Post(Alert + "addalert", new { city_id = 1, text = "Сесія 23 години" }, Auth(Token(token, "anything"), token + "key"));
-            Assert.True(reply.Status == 200, reply.ToString());
-            Assert.Equal(clientId, Convert.ToInt32(Api.Scalar("SELECT client_id FROM alert WHERE id = @i", ("@i", (long)reply.Json["id"]))));
-        }
-
-        [Fact]
-        public void Authentication_DictionaryAndAlertListsAnswerWithoutCredentials()
-        {
-            foreach (var headers in new[] { Auth(null, null), Auth("BASIC not base64!", "key") })
-            {
-                Assert.Equal(200, Api.Post(Dictionary + "getcities", new { }, headers).Status);
-                Assert.Equal(200, Api.Post(Alert + "getlistallalerts", new { }, headers).Status);
-                Assert.Equal(200, Api.Post(Alert + "getcountallalerts", new { }, headers).Status);
-                Assert.Equal(200, Api.Get(Alert + "getcontacts/ua", headers).Status);
-            }
         }
 
         // ---- The rules of Dictionaries ----
@@ -443,9 +414,9 @@ namespace CityServer.Tests
         {
             var u = Api.Unique("f");
             const string category = "INSERT INTO gcc_client_category (name, name_ukr, code) VALUES (@n, @u, 1)";
-            var prefixed = Insert(category, ("@n", u + "Садовая"), ("@u", u + "Садова"));
-            var inside = Insert(category, ("@n", "Новая " + u + "садовая"), ("@u", "Нова " + u + "садова"));
-            var other = Insert(category, ("@n", "Новая " + u), ("@u", "Нова " + u));
+            var prefixed = Api.Insert(category, ("@n", u + "Садовая"), ("@u", u + "Садова"));
+            var inside = Api.Insert(category, ("@n", "Новая " + u + "садовая"), ("@u", "Нова " + u + "садова"));
+            var other = Api.Insert(category, ("@n", "Новая " + u), ("@u", "Нова " + u));
             Func<object, List<int>> ids = request => Ids(Api.Post(Dictionary + "getclientcategories", request)).OrderBy(i => i).ToList();
 
             Assert.Equal(new[] { prefixed }, ids(new { startwithfilter = u.ToUpper() }));

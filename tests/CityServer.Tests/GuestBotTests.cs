@@ -15,7 +15,6 @@ namespace CityServer.Tests
     {
         private const string Service = "/Services/GuestBot.svc/";
         private const string BotToken = "guestbot-token-1000";
-        private const int StreetWithoutDistrict = 1000;
 
         private static Api.Reply Call(string method, object body, string token = BotToken)
             => Api.Post(Service + method, body, new Dictionary<string, string> { ["Token"] = token });
@@ -43,9 +42,6 @@ namespace CityServer.Tests
 
         private static object Guest(string guestId, string column)
             => Api.Scalar("SELECT " + column + " FROM guest WHERE guest_id = @g", ("@g", guestId));
-
-        private static int Insert(string sql, params (string, object)[] parameters)
-            => Convert.ToInt32(Api.Scalar(sql + "; SELECT LAST_INSERT_ID();", parameters));
 
         private static int Votes(string guestId, int kpId)
             => Convert.ToInt32(Api.Scalar("SELECT COUNT(*) FROM kp_rating WHERE guest_id = @g AND kp_id = @k", ("@g", guestId), ("@k", kpId)));
@@ -88,9 +84,9 @@ namespace CityServer.Tests
             var guestId = NewGuest();
             var u = Api.Unique("info");
             const string article = "INSERT INTO information (parent_id, title, url, description, position) VALUES (@p, @t, @u, @d, @pos)";
-            var parent = Insert(article, ("@p", null), ("@t", "Розділ " + u), ("@u", "http://127.0.0.1/" + u), ("@d", "Опис"), ("@pos", 1));
-            var second = Insert(article, ("@p", parent), ("@t", "Друга " + u), ("@u", "http://127.0.0.1/2"), ("@d", "Опис 2"), ("@pos", 2));
-            var first = Insert(article, ("@p", parent), ("@t", "Перша " + u), ("@u", "http://127.0.0.1/1"), ("@d", "Опис 1"), ("@pos", 1));
+            var parent = Api.Insert(article, ("@p", null), ("@t", "Розділ " + u), ("@u", "http://127.0.0.1/" + u), ("@d", "Опис"), ("@pos", 1));
+            var second = Api.Insert(article, ("@p", parent), ("@t", "Друга " + u), ("@u", "http://127.0.0.1/2"), ("@d", "Опис 2"), ("@pos", 2));
+            var first = Api.Insert(article, ("@p", parent), ("@t", "Перша " + u), ("@u", "http://127.0.0.1/1"), ("@d", "Опис 1"), ("@pos", 1));
 
             var children = Call("GetInformations", new { GuestId = guestId, ParentId = parent });
             AssertOk(children);
@@ -113,8 +109,8 @@ namespace CityServer.Tests
             var guestId = NewGuest();
             var u = Api.Unique("kp");
             const string kp = "INSERT INTO dir_kp (name, name_ukr, deleted, priority, use_rating) VALUES (@n, @u, @d, 0, @r)";
-            var notRated = Insert(kp, ("@n", "КП " + u), ("@u", "КП укр " + u), ("@d", 0), ("@r", 0));
-            var deleted = Insert(kp, ("@n", "КП 2 " + u), ("@u", "КП 2 укр " + u), ("@d", 1), ("@r", 1));
+            var notRated = Api.Insert(kp, ("@n", "КП " + u), ("@u", "КП укр " + u), ("@d", 0), ("@r", 0));
+            var deleted = Api.Insert(kp, ("@n", "КП 2 " + u), ("@u", "КП 2 укр " + u), ("@d", 1), ("@r", 1));
 
             var reply = Call("GetKps", new { GuestId = guestId });
             AssertOk(reply);
@@ -171,10 +167,11 @@ namespace CityServer.Tests
         [Fact]
         public void StreetWithoutDistrict_IsRefused()
         {
-            AssertFail(Call("Register", new { StreetId = StreetWithoutDistrict, House = "1" }), 106, "Street hasn't district");
+            var street = Api.Insert("INSERT INTO dir_street (name, name_ukr, type, distr, deleted) VALUES ('Безрайонная', 'Безрайонна', 1, 0, 0)");
+            AssertFail(Call("Register", new { StreetId = street, House = "1" }), 106, "Street hasn't district");
 
             var guestId = NewGuest();
-            AssertFail(Call("Update", new { GuestId = guestId, StreetId = StreetWithoutDistrict, House = "1" }), 106, "Street hasn't district");
+            AssertFail(Call("Update", new { GuestId = guestId, StreetId = street, House = "1" }), 106, "Street hasn't district");
             Assert.Equal(1, Convert.ToInt32(Guest(guestId, "street_id")));
             Assert.Equal("10", Guest(guestId, "house"));
         }
