@@ -403,7 +403,6 @@ namespace CityServer.API.Services
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street city id='{distr.city_id}' not found");
 
 
-
             if (request.tel.StartsWith("+380"))
                 request.tel = request.tel.Substring(4);
 
