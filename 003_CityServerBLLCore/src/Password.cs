@@ -5,8 +5,9 @@ using System.Text;
 namespace CityServer.BLL.Core
 {
     /// <summary>
-    /// A client's password. The clients table keeps the text as typed (Scrumble); Hash is its SHA-1
-    /// in upper-case hex, the other form that sign-in accepts; getsid gives the salted session id.
+    /// A client's password. The clients table keeps Hash, its SHA-1 in upper-case hex; rows written
+    /// before that keep the text as typed (Scrumble), which sign-in still accepts (Matches); getsid
+    /// gives the salted session id.
     /// </summary>
     public class Password
     {
@@ -26,6 +27,11 @@ namespace CityServer.BLL.Core
         {
             Scrumble = password ?? string.Empty;
             Hash = isHash ? Scrumble : Sha1(Scrumble);
+        }
+
+        public bool Matches(string stored)
+        {
+            return stored == Hash || stored == Scrumble;
         }
 
         public string getsid(string email, string password, string salt)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using CityServer.BLL.Core;
 using CityServer.DAL.Code;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -42,6 +43,7 @@ namespace CityServer.Tests
             Assert.Equal(401, SignIn(email, "secret12").Status);
 
             Assert.Equal(SignUpStatus.Success, new UserHelper().PostSignup(code).Status);
+            Assert.Equal(new Password("secret12").Hash, Api.Scalar("SELECT password FROM clients WHERE email = @e", ("@e", email)));
 
             var signIn = SignIn(email, "secret12");
             Assert.True(signIn.Status == 200, signIn.ToString());
@@ -122,6 +124,8 @@ namespace CityServer.Tests
             Assert.True(reply.Status == 200, reply.ToString());
             Assert.Equal(200, SignIn(email, "secret22").Status);
             Assert.Equal(401, SignIn(email, "secret1").Status);
+            Assert.Equal(new Password("secret22").Hash, Api.Scalar("SELECT password FROM clients WHERE email = @e", ("@e", email)));
+            Assert.Equal(200, Api.Post(Svc + "changepassword", new { oldpassword = "secret22", newpassword = "secret33" }, headers).Status);
         }
 
         [Fact]
@@ -138,6 +142,8 @@ namespace CityServer.Tests
             Assert.NotNull(mail);
             var newPassword = Regex.Match((string)mail["body"], "[0-9]{9}").Value;
             Assert.NotEmpty(newPassword);
+            Assert.DoesNotContain(newPassword, (string)reply.Json["message"]);
+            Assert.Equal(new Password(newPassword).Hash, Api.Scalar("SELECT password FROM clients WHERE email = @e", ("@e", email)));
             Assert.Equal(200, SignIn(email, newPassword).Status);
             Assert.Equal(401, SignIn(email, "secret1").Status);
 

@@ -67,6 +67,8 @@ namespace CityServer.Tests
             Fails(Bot("GetToken", new { UserName = login, Password = "wrong" }, null), 104, "Invalid credentials");
             var token = (string)Ok(Bot("GetToken", new { UserName = login, Password }, null))["Token"];
             Assert.Equal(token, Api.Scalar("SELECT sid FROM users WHERE login = @l", ("@l", login)));
+            Api.Scalar("UPDATE users SET password = @p WHERE login = @l", ("@p", new CityServer.BLL.Core.Password(Password).Hash), ("@l", login));
+            token = (string)Ok(Bot("GetToken", new { UserName = login, Password }, null))["Token"];
 
             Ok(Bot("ValidatePassword", new { Password = "Abc1!x" }, token));
             Assert.Equal("fail", (string)Bot("ValidatePassword", new { Password = "abcdef1" }, token).Json["Status"]);
@@ -133,6 +135,9 @@ namespace CityServer.Tests
             var placeless = NewClient(out _, out _);
             Ok(Bot("UpdateUserParams", new { UserId = placeless, Phone = "0671112234", CityId = NewPlacelessCity(), StreetId = 2, FirstName = "Іван", LastName = "Коваль" }, token));
             Assert.Equal("49.5883 34.5514", Api.Scalar("SELECT CONCAT(gmlat, ' ', gmlng) FROM clients WHERE id = @i", ("@i", placeless)));
+
+            Ok(Bot("UpdateUserParams", new { UserId = placeless, Phone = "0671112234", CityId = 1, StreetId = 2, FirstName = "Іван", LastName = "Коваль", Password = "Client-pass1" }, token));
+            Assert.Equal(new CityServer.BLL.Core.Password("Client-pass1").Hash, Api.Scalar("SELECT password FROM clients WHERE id = @i", ("@i", placeless)));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using CityServer.BLL.Core;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -62,6 +63,7 @@ namespace CityServer.Tests
             var verify = Api.Post(Cc + "verifysms", new { PhoneNumber = phone, VerificationCode = CodeIn(sms) });
             Assert.Equal(200, verify.Status);
 
+            Assert.Equal(new Password("pass123").Hash, Api.Scalar("SELECT password FROM clients WHERE mobtel=@m", ("@m", phone)));
             Assert.Equal(200, Api.Post(Cc + "verifycredentials", new { PhoneNumber = phone, Password = "pass123" }).Status);
             var found = Api.Post(Cc + "getuserbyphone", new { PhoneNumber = phone });
             Assert.Equal(200, found.Status);
@@ -90,6 +92,12 @@ namespace CityServer.Tests
             Assert.Equal(400, Api.Post(Cc + "verifycredentials", new { PhoneNumber = phone, Password = "wrong1" }).Status);
             Assert.Equal(400, Api.Post(Cc + "smsregister", new { PhoneNumber = phone, Password = "pass123" }).Status);
             Assert.Equal(400, Api.Post(Cc + "getuserbyphone", new { PhoneNumber = "" }).Status);
+            Assert.Equal(400, Api.Post(Cc + "getuserbyphone", new { PhoneNumber = phone.Substring(3) }).Status);
+
+            // "+38" before the number is taken off as "38" is
+            var plusPhone = NewPhone();
+            Assert.Equal(200, Api.Post(Cc + "smsregister", new { PhoneNumber = "+38" + plusPhone, Password = "pass123" }).Status);
+            Assert.Equal(1L, Convert.ToInt64(Api.Scalar("SELECT COUNT(*) FROM clients WHERE mobtel=@m", ("@m", plusPhone))));
 
             var noStreet = Api.Post(Cc + "smsregister", new { PhoneNumber = NewPhone(), Password = "pass123", streetid = 999999999 });
             Assert.Equal(400, noStreet.Status);
@@ -105,12 +113,15 @@ namespace CityServer.Tests
             var code = CodeIn(LastSms(phone));
             var change = Api.Post(Cc + "smsconfirmchangepassword", new { phonenumber = phone, verificationcode = code, oldpassword = "oldpass1", newpassword = "newpass1" });
             Assert.Equal(200, change.Status);
-            Assert.Equal("newpass1", (string)Api.Scalar("SELECT password FROM clients WHERE mobtel=@m", ("@m", phone)));
+            Assert.Equal(new Password("newpass1").Hash, (string)Api.Scalar("SELECT password FROM clients WHERE mobtel=@m", ("@m", phone)));
+            Assert.Equal("Невірний код", (string)Api.Post(Cc + "smsconfirmchangepassword", new { phonenumber = phone, verificationcode = code, oldpassword = "newpass1", newpassword = "newpass2" }).Json["message"]);
 
             Assert.Equal(200, Api.Post(Cc + "smsresetpwd", new { phonenumber = phone }).Status);
             var resetCode = CodeIn(LastSms(phone));
             Assert.Equal(200, Api.Post(Cc + "smsconfirmresetpwd", new { phonenumber = phone, verificationcode = resetCode }).Status);
             Assert.Equal(200, Api.Post(Cc + "verifycredentials", new { PhoneNumber = phone, Password = resetCode }).Status);
+            Assert.Equal(new Password(resetCode).Hash, (string)Api.Scalar("SELECT password FROM clients WHERE mobtel=@m", ("@m", phone)));
+            Assert.Equal(400, Api.Post(Cc + "smsconfirmresetpwd", new { phonenumber = phone, verificationcode = resetCode }).Status);
         }
 
         [Fact]
@@ -155,6 +166,9 @@ namespace CityServer.Tests
             var mail = LastMail(email, "№" + id);
             Assert.NotNull(mail);
             Assert.Equal("Ваше звернення прийнято в роботу", (string)mail["subject"]);
+
+            // neither the appeal nor the client has a street: the executor comes from the cause alone
+            Assert.Equal(200, Api.Post(Cc + "setnewcontact", new { problem_id = 1, cause_id = 1, city_id = 1, house = "5", note = "Яма" }, headers).Status);
         }
 
         [Fact]
@@ -435,6 +449,8 @@ namespace CityServer.Tests
             Assert.Equal(0, (int)Api.Get(Cc + "getcountofcontacts", other).Json["count"]);
             Assert.Equal(400, Api.Get(Cc + "getcccommentandscore/" + id, other).Status);
             Assert.Equal(4, (int)Api.Get(Cc + "getcccommentandscore/" + id, owner).Json["score"]);
+            Assert.Equal(400, Api.Post(Cc + "deletecontact/" + id, null, other).Status);
+            Assert.Equal(1, (int)Api.Get(Cc + "getcountofcontacts", owner).Json["count"]);
 
             const long unknown = 999999999999;
             foreach (var reply in new[] { Api.Get(Cc + "getcontact/" + unknown, owner), Api.Post(Cc + "deletecontact/" + unknown, null, owner), Api.Get(Cc + "getcccommentandscore/" + unknown, owner) })

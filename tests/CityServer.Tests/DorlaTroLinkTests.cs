@@ -100,6 +100,7 @@ namespace CityServer.Tests
             Assert.Equal(phone, Api.Scalar("SELECT mobtel FROM clients WHERE id = @id", ("@id", id)));
             Assert.Equal(email, Api.Scalar("SELECT email FROM clients WHERE id = @id", ("@id", id)));
             Assert.NotNull(Api.Scalar("SELECT sid FROM clients WHERE id = @id", ("@id", id)) as string);
+            Assert.Equal(new CityServer.BLL.Core.Password("pw1").Hash, Api.Scalar("SELECT password FROM clients WHERE id = @id", ("@id", id)));
 
             var again = Call("CreateUser", new { surname = "Коваленко", name = "Ольга", tel = phone, mobtel = "+380" + phone, street_id = 1 });
             Refused(again, 106);

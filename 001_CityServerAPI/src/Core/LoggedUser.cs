@@ -58,13 +58,14 @@ namespace CityServer.API.Core
         }
 
         /// <summary>
-        /// Stores the new password as the other flows do (the text itself, with a new salted sid).
+        /// Stores the new password as the other flows do (its hash, with a new salted sid).
         /// </summary>
         public clients SetNewPassword(clients user, string newPassword)
         {
             var salt = new AppConfigHelper(Uow).getsalt();
-            user.password = newPassword;
-            user.sid = new BLL.Core.Password(newPassword).getsid(user.email, newPassword, salt);
+            var pass = new BLL.Core.Password(newPassword);
+            user.password = pass.Hash;
+            user.sid = pass.getsid(user.email, newPassword, salt);
             Save(user);
             return user;
         }

@@ -487,7 +487,7 @@ namespace CityServer.API.Services
                 if (string.IsNullOrEmpty(newPasswordRequest.oldpassword)) return BadRequest(ErrorCode.InvalidParameters, "Desired Old Password");
                 var oldpassword = user.password;
                 newPasswordRequest.oldpassword = newPasswordRequest.oldpassword.Trim();
-                if (user.password != newPasswordRequest.oldpassword) return BadRequest(ErrorCode.InvalidParameters, "Invalid Old Password");
+                if (!new BLL.Core.Password(newPasswordRequest.oldpassword).Matches(user.password)) return BadRequest(ErrorCode.InvalidParameters, "Invalid Old Password");
 
                 if (string.IsNullOrEmpty(newPasswordRequest.newpassword)) return BadRequest(ErrorCode.InvalidParameters, "Desired Password");
                 if (newPasswordRequest.newpassword.Length < 6) return BadRequest(ErrorCode.InvalidParameters, "Desired Password (Less Than 6 Characters)");
@@ -523,8 +523,8 @@ namespace CityServer.API.Services
 
             BLL.Core.Password pass = new BLL.Core.Password(newpass);
 
-            user.password = newpass;
-            user.sid = pass.getsid(user.email, user.password, salt);
+            user.password = pass.Hash;
+            user.sid = pass.getsid(user.email, newpass, salt);
 
             this.unitOfWork.clientsRepository.Update(user,false);
             this.unitOfWork.Commit();
@@ -533,7 +533,7 @@ namespace CityServer.API.Services
             string messerr = "";
             SendEmail.Send("Відновлення паролю", "Новий пароль - " + newpass, user.email, false, ref good, ref messerr);
 
-            var resmess = "Пароль змінено на "+ newpass;
+            var resmess = "Пароль змінено";
             int coderes = 200;
             if (!good)
             {
@@ -734,7 +734,7 @@ namespace CityServer.API.Services
             BLL.Core.Logger.TraceLogST("step - 2");
             CurrentLoggedUser.UpdateProfile(userModel);
 
-            var profileResponse = Mapper.Map<ProfileResponse>(profile);
+            var profileResponse = Mapper.Map<ProfileResponse>(userModel);
             profileResponse.email = userModel.email;
 
             BLL.Core.Logger.TraceLogST("step - 3");

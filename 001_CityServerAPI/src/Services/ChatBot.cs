@@ -101,7 +101,8 @@ namespace CityServer.API.Services {
 			} catch { }
 
 			try {
-				var user = ((UnitOfWork) unitOfWork).usersRepository.AsQueryable().FirstOrDefault(i => i.login == request.UserName && i.password == request.Password);
+				var hash = new Password(request.Password).Hash;
+				var user = ((UnitOfWork) unitOfWork).usersRepository.AsQueryable().FirstOrDefault(i => i.login == request.UserName && (i.password == hash || i.password == request.Password));
 				if (user == null) return (BadRequest(ErrorCode.ElementNotFound, "Invalid credentials"));
 				var token = Guid.NewGuid().ToString().Replace("-", "");
 				user.sid = token;
@@ -272,7 +273,7 @@ namespace CityServer.API.Services {
 
 				user.mobtel = request.Phone?.Trim().StartsWith("380") == true ? request.Phone.Remove(0, 2) : request.Phone;
 				user.mobtel = user.mobtel?.Trim().StartsWith("+380") == true ? user.mobtel.Remove(0, 3) : user.mobtel;
-				user.password = string.IsNullOrEmpty(request.Password) ? user.password : request.Password;
+				user.password = string.IsNullOrEmpty(request.Password) ? user.password : new Password(request.Password).Hash;
 				user.name = (request.FirstName + " " + request.MiddleName).Trim();
 				user.middle_name = request.MiddleName;
 				user.surname = request.LastName;

@@ -125,7 +125,7 @@ namespace CityServer.API.Services
 
 
 
-            if (user.Password == existingUser.password)
+            if (new Password(user.Password).Matches(existingUser.password))
                 return Success("Користувач успішно перевірено", ResponseType.Json);
 
             return BadRequest(ErrorCode.OperationFailed, "Недійсні облікові дані");
@@ -143,7 +143,7 @@ namespace CityServer.API.Services
                 }
 
                 // Fetch the user by phone number
-                existingUser = unitOfWork.clientsRepository.GetAllWhere(e => e.mobtel != null && e.mobtel.Contains(user.PhoneNumber)).FirstOrDefault();
+                existingUser = unitOfWork.clientsRepository.GetAllWhere(e => e.mobtel != null && e.mobtel == user.PhoneNumber).FirstOrDefault();
 
                 if (existingUser == null)
                 {
@@ -232,7 +232,7 @@ namespace CityServer.API.Services
             if (existingUser == null)
                 return BadRequest(ErrorCode.InvalidParameters, "Юзера не авторизовано");
 
-            if (newPasswordRequest.verificationcode != existingUser.sms_verification_code)
+            if (string.IsNullOrEmpty(existingUser.sms_verification_code) || newPasswordRequest.verificationcode != existingUser.sms_verification_code)
                 return BadRequest(ErrorCode.InvalidParameters, "Невірний код");
 
             if (existingUser.mobtel != newPasswordRequest.phonenumber)
@@ -244,13 +244,14 @@ namespace CityServer.API.Services
             existingUser.password = newPasswordRequest.verificationcode;
             var setting = new AppConfigHelper(unitOfWork);
             var salt = setting.getsalt();
-            var upsw = new Password(newPasswordRequest.verificationcode, true);
+            var upsw = new Password(newPasswordRequest.verificationcode);
 
-            // Update the user's password
-            existingUser.password = newPasswordRequest.verificationcode;
+            // Update the user's password; the code is used up
+            existingUser.password = upsw.Hash;
+            existingUser.sms_verification_code = null;
 
             //update session id
-            existingUser.sid = UserHelper.GetAuthSID(existingUser.email, existingUser.social_login, existingUser.password);
+            existingUser.sid = upsw.getsid(existingUser.email, newPasswordRequest.verificationcode, salt);
 
             // Update the user in the database
             unitOfWork.clientsRepository.Update(existingUser, false);
@@ -264,7 +265,7 @@ namespace CityServer.API.Services
         {
             var user = unitOfWork.clientsRepository.GetAll().FirstOrDefault(e => e.mobtel == newPasswordRequest.phonenumber);
 
-            if (user != null && newPasswordRequest.verificationcode != user.sms_verification_code)
+            if (user != null && (string.IsNullOrEmpty(user.sms_verification_code) || newPasswordRequest.verificationcode != user.sms_verification_code))
                 return BadRequest(ErrorCode.InvalidParameters, "Невірний код");
 
             if (user != null && user.mobtel == newPasswordRequest.phonenumber)
@@ -279,7 +280,7 @@ namespace CityServer.API.Services
                 var oldpas = user.password;
 
                 newPasswordRequest.oldpassword = newPasswordRequest.oldpassword.Trim();
-                if (user.password != newPasswordRequest.oldpassword)
+                if (!new Password(newPasswordRequest.oldpassword).Matches(user.password))
                     return BadRequest(ErrorCode.InvalidParameters, "Недійсний старий пароль");
 
                 if (string.IsNullOrEmpty(newPasswordRequest.newpassword))
@@ -288,6 +289,7 @@ namespace CityServer.API.Services
                 if (newPasswordRequest.newpassword.Length < 6)
                     return BadRequest(ErrorCode.InvalidParameters, "Бажаний пароль (не менше 6 символів)");
 
+                user.sms_verification_code = null;
                 user = CurrentLoggedUser.SetNewPassword(user, newPasswordRequest.newpassword);
                 if (user.password == oldpas)
                     return BadRequest(ErrorCode.OperationFailed, "Пароль не змінено, операція не вдалася");
@@ -300,12 +302,13 @@ namespace CityServer.API.Services
 
         private string SanitizePhoneNumber(string phoneNumber)
         {
+            phoneNumber = phoneNumber.Replace("+", "");
             if (phoneNumber.StartsWith("380"))
             {
                 phoneNumber = phoneNumber.Substring(2);
             }
 
-            return phoneNumber.Replace("+", "");
+            return phoneNumber;
         }
 
         private string GenerateVerificationCode()
@@ -368,7 +371,7 @@ namespace CityServer.API.Services
             new_client.gmlng = 0;
             new_client.datecreate = DateTime.Now;
             new_client.messengers_flags = user.platform;
-            new_client.password = user.Password;
+            new_client.password = new Password(user.Password).Hash;
 
             new_client.sms_verification_code = vercode;
             new_client.from_sms = 1;
@@ -596,7 +599,7 @@ namespace CityServer.API.Services
                 return Unauthorized(uacode, uamess);
 
             contact_center cc = cchelper.GetContactById(Int64.Parse(id));
-            if (cc != null)
+            if (cc != null && cc.client_id == CurrentLoggedUser.UserId)
             {
                 bool delres = cchelper.DeleteContact(cc);
                 if (delres)
@@ -742,7 +745,7 @@ namespace CityServer.API.Services
 
                 if (ConfigHelper.Get<int>("send_to_exec", 1) == 1 && idexec > 0 && !string.IsNullOrEmpty(cc.house))
                 {
-                    int addkpid = cchelper.getkpidfromaddress(cc.street_id.Value, cc.house, idexec);
+                    int addkpid = cchelper.getkpidfromaddress(cc.street_id.GetValueOrDefault(), cc.house, idexec);
                     if (addkpid > 0)
                     {
                         approved = 1;

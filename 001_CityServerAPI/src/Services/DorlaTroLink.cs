@@ -434,7 +434,7 @@ namespace CityServer.API.Services
                 mobtel = request.mobtel,
                 social = request.social,
                 check_coord = request.check_coord,
-                password = request.password,
+                password = password.Hash,
                 social_login = request.social_login,
                 sid = sid,
                 addtel = request.addtel,

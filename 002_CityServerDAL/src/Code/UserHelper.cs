@@ -352,7 +352,7 @@ namespace CityServer.DAL.Code
                     surname = data.surname,
                     name = data.name,
                     middle_name = data.middle_name,
-                    password = data.Password,
+                    password = hash,
                     type = 0,
                     type_id = 2,
                     sid = sid,
@@ -433,7 +433,7 @@ namespace CityServer.DAL.Code
                     surname = data.surname,
                     name = data.name,
                     middle_name = data.middle_name,
-                    password = data.Password,
+                    password = pass.Hash,
                     sid = sid,
                     gender = data.gender,
                     email_confirmation_date = DateTime.Now.AddHours(24),
@@ -756,7 +756,7 @@ namespace CityServer.DAL.Code
                     if (string.IsNullOrEmpty(data.Password))
                         data.Password = "";
 
-                    BLL.Core.Password pass = new BLL.Core.Password();
+                    BLL.Core.Password pass = new BLL.Core.Password(data.Password);
                     str = config.getsalt();
                     string sid = GetAuthSID(data.Email, facebook, data.Password);
 
@@ -802,7 +802,7 @@ namespace CityServer.DAL.Code
                         surname = data.surname,
                         name = data.name,
                         middle_name = data.middle_name,
-                        password = data.Password,
+                        password = data.Password == "" ? "" : pass.Hash,
                         type = 0,
                         type_id = 2,
                         sid = sid,
