@@ -981,9 +981,11 @@ namespace CityServer.API.Services
                             fs.Close();
                             System.IO.MemoryStream ms = new System.IO.MemoryStream();
                             var img2 = MiscHelper.Resize(img, 1280, 1280);
+                            img.Dispose();
                             if (img2 != null)
                             {
                                 img2.Save(ms, ImageFormat.Png);
+                                img2.Dispose();
 
                                 int Length = (int)ms.Length;
                                 byte[] buffer = new byte[Length];
