@@ -92,6 +92,8 @@ namespace CityServer.Tests
             var reply = Api.Post(Dictionary + "getareasbycity", new { cityid = city });
             Assert.Equal(new[] { area }, Ids(reply));
             Assert.Equal("Область " + u, Name(reply, area));
+            Assert.Empty(Ids(Api.Post(Dictionary + "getareasbycity", new { cityid = NewCity(u + "n") })));
+            Assert.Empty(Ids(Api.Post(Dictionary + "getareasbycity", new { cityid = int.MaxValue })));
         }
 
         [Fact]

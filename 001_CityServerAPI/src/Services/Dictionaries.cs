@@ -221,17 +221,19 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("Dictionary")]
         public Stream GetAreaByCity(DictionaryRequest request)
         {
-            // This expects the city to exist and its area_id to match an area. Both lookups use
-            // FirstOrDefault and are dereferenced without a null check. The area name is always
-            // the Russian name field, whatever the culture.
+            // An unknown city, or a city whose area_id matches no area, gives an empty list. The
+            // area name is always the Russian name field, whatever the culture.
             var city = unitOfWork.dir_cityRepository.GetAllWhere(e => e.id == request.cityid).FirstOrDefault();
-            var area = unitOfWork.gcc_areaRepository.GetAllWhere(e=>e.id == city.area_id).FirstOrDefault();
+            var area = city == null ? null : unitOfWork.gcc_areaRepository.GetAllWhere(e=>e.id == city.area_id).FirstOrDefault();
 
             Areas al = new Areas();
             al.list = new List<Line>();
-            Line line = new Line() { id= area.id, name =area.name};
-            
-            al.list.Add(line);
+            if (area != null)
+            {
+                Line line = new Line() { id= area.id, name =area.name};
+
+                al.list.Add(line);
+            }
             al.count = al.list.Count();
             TimeSpan elapsedtime = DateTime.Now - dts;
             al.elapsedtime = elapsedtime.ToString();
