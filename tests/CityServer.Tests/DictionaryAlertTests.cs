@@ -39,7 +39,7 @@ namespace CityServer.Tests
             => Api.Insert("INSERT INTO dir_distr (name, name_ukr, city_id, deleted) VALUES (@n, @u, @c, @d)",
                 ("@n", "Район " + u), ("@u", "Район укр " + u), ("@c", cityId), ("@d", deleted));
 
-        private static int NewStreet(string ru, string ukr, int distr, int deleted = 0)
+        private static int NewStreet(string ru, string ukr, int? distr, int deleted = 0)
             => Api.Insert("INSERT INTO dir_street (name, name_ukr, type, distr, deleted) VALUES (@n, @u, 1, @d, @del)",
                 ("@n", ru), ("@u", ukr), ("@d", distr), ("@del", deleted));
 
@@ -122,6 +122,8 @@ namespace CityServer.Tests
             Assert.Equal(1, (int)line["type"]);
             Assert.Equal("вул.", (string)line["typename"]);
             Assert.Equal(city, (int)line["city"]);
+            NewStreet("Улица без района " + u, "Вулиця без району " + u, null);
+            Assert.Equal(new[] { street }, Ids(Api.Post(Dictionary + "getstreets", new { cityid = city, likefilter = u })));
         }
 
         [Fact]
@@ -137,6 +139,7 @@ namespace CityServer.Tests
             Assert.Equal("Район " + u, (string)line["distrname"]);
             Assert.Equal("ул.", (string)line["typename"]);
             Assert.Equal(city, (int)line["city"]);
+            Assert.Empty(Ids(Api.Post(Dictionary + "getstreetbyid", new { streetid = NewStreet("Улица без района " + u, "Вулиця без району " + u, null) })));
         }
 
         [Fact]

@@ -494,7 +494,7 @@ namespace CityServer.API.Services
                 // This keeps only streets whose district is in this city's map. The query for
                 // name, prefix or substring is not limited by city, so this is where other cities
                 // drop out.
-                if (distlist.Keys.Contains((int)street.distr))
+                if (street.distr != null && distlist.Keys.Contains((int)street.distr))
                 {
                     string[] ds = distlist[(int)street.distr];
                     string type = "";
@@ -516,8 +516,8 @@ namespace CityServer.API.Services
                     ll.name = name;
                     ll.type = ntype;
                     ll.typename = type;
-                    // The null branch cannot be reached here, because the check above already cast
-                    // street.distr to int.
+                    // The null branch cannot be reached here, because the check above already skips
+                    // streets without a district.
                     ll.distr = (int)(street.distr ?? -1);
                     ll.distrname = distrname;
                     ll.city = request.cityid;
@@ -548,11 +548,11 @@ namespace CityServer.API.Services
 
             foreach (var street in list1)
             {
-                // street.distr is read with .Value, so a street without a district cannot be
-                // listed here. A street whose district id is unknown is left out, giving count 0.
-                if (distlist.Where(x => x.id == street.distr.Value).Any())
+                // A street without a district, or whose district id is unknown, is left out,
+                // giving count 0.
+                if (distlist.Where(x => x.id == street.distr).Any())
                 {
-                    dir_distr distr = distlist.Where(x => x.id == street.distr.Value).FirstOrDefault();
+                    dir_distr distr = distlist.Where(x => x.id == street.distr).FirstOrDefault();
                     string type = "";
                     int ntype = -1;
                     if (street.type != null)
@@ -608,9 +608,9 @@ namespace CityServer.API.Services
 
             foreach (var street in list1)
             {
-                if (distlist.Where(x => x.id == street.distr.Value).Any())
+                if (distlist.Where(x => x.id == street.distr).Any())
                 {
-                    dir_distr distr = distlist.Where(x => x.id == street.distr.Value).FirstOrDefault();
+                    dir_distr distr = distlist.Where(x => x.id == street.distr).FirstOrDefault();
                     string type = "";
                     int ntype = -1;
                     if (street.type != null)
