@@ -272,17 +272,21 @@ namespace CityServer.API.Services
         }
         /// <summary>
         /// Loads street types only while the shared list is empty. A type added to the database
-        /// later is not picked up while streettype already holds entries.
+        /// later is not picked up while streettype already holds entries. The list is filled under
+        /// a lock, so a concurrent request waits for the whole list.
         /// </summary>
         public void stlist()
         {
-            if (streettype.Count > 0) return;
-            SortedList<int, string[]> ret = streettype;
-            var strType = unitOfWork.dir_street_typeRepository.AsQueryable().ToList();
-            foreach (var item in strType)
+            lock (streettype)
             {
-                string[] names = { item.name_short_ukr, item.name_short };
-                ret[item.id] = names;
+                if (streettype.Count > 0) return;
+                SortedList<int, string[]> ret = streettype;
+                var strType = unitOfWork.dir_street_typeRepository.AsQueryable().ToList();
+                foreach (var item in strType)
+                {
+                    string[] names = { item.name_short_ukr, item.name_short };
+                    ret[item.id] = names;
+                }
             }
         }
 
