@@ -46,7 +46,7 @@ namespace CityServer.Tests
         private static int NewAlertType(string name, string lang)
             => Api.Insert("INSERT INTO alert_type (name, lang) VALUES (@n, @l)", ("@n", name), ("@l", lang));
 
-        private static int NewAlert(int? cityId, int? typeId, bool alarm, DateTime from, DateTime to, string lang = null, string text = "Оголошення")
+        private static int NewAlert(int? cityId, int? typeId, bool? alarm, DateTime from, DateTime to, string lang = null, string text = "Оголошення")
             => Api.Insert("INSERT INTO alert (create_date, from_date, to_date, text, content, lang, client_id, city_id, type_id, is_alarm) " +
                       "VALUES (NOW(), @f, @t, @x, 'Зміст', @l, 0, @c, @ty, @a)",
                 ("@f", from), ("@t", to), ("@x", text), ("@l", lang), ("@c", cityId), ("@ty", typeId), ("@a", alarm));
@@ -265,6 +265,8 @@ namespace CityServer.Tests
             Assert.Equal(city, (int)line["city_id"]);
             Assert.True((bool)line["is_alarm"]);
             Assert.Equal(from, (DateTime)line["from_date"]);
+            var unset = NewAlert(city, type, null, from, from.AddMonths(1));
+            Assert.False((bool)List(Api.Post(Alert + "getlistallalerts", new { city_id = city, type_id = type })).Single(l => (int)l["id"] == unset)["is_alarm"]);
         }
 
         [Fact]

@@ -134,7 +134,7 @@ namespace CityServer.API.Services
                     city_id = ai.city_id,
                     type = tname,
                     type_id = ai.type_id,
-                    is_alarm = ai.is_alarm.Value,
+                    is_alarm = ai.is_alarm == true,
                     from_date = ai.from_date,
                     to_date = ai.to_date,
                     lang = ai.lang,
