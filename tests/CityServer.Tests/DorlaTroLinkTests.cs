@@ -132,6 +132,7 @@ namespace CityServer.Tests
             Assert.Equal(new[] { first, second }, all.Select(c => (int)c["id"]).OrderBy(i => i));
             Assert.All(all, c => Assert.Null(c["password"]));
 
+            NewClient(UniquePhone(), surname, "Марія");
             var named = (JArray)Ok(Call("GetUsers", new { PhoneNumber = phone, Name = "Марія", Surname = surname }));
             Assert.Equal(second, (int)named.Single()["id"]);
 

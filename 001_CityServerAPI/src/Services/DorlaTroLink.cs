@@ -217,7 +217,7 @@ namespace CityServer.API.Services
 
                     if (!string.IsNullOrWhiteSpace(request.Name) && !string.IsNullOrWhiteSpace(request.Surname))
                     {
-                        query = query.Where(i => i.surname == request.Surname && i.name == request.Name);
+                        query = user.Where(i => i.surname == request.Surname && i.name == request.Name);
                         if (!string.IsNullOrWhiteSpace(request.Middlename))
                         {
                             query = query.Where(e => e.middle_name == request.Middlename);
