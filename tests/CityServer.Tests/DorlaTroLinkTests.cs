@@ -104,6 +104,8 @@ namespace CityServer.Tests
             var again = Call("CreateUser", new { surname = "Коваленко", name = "Ольга", tel = phone, mobtel = "+380" + phone, street_id = 1 });
             Refused(again, 106);
             Assert.Equal("User Exist", (string)again.Json["Message"]);
+
+            Ok(Call("CreateUser", new { surname = "Коваленко", name = "Ольга", mobtel = UniquePhone(), street_id = 1, house = "2", email = Api.Unique("dt") + "@example.com", password = "pw1" }));
         }
 
         [Fact]

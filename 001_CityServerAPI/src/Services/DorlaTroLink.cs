@@ -403,7 +403,7 @@ namespace CityServer.API.Services
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street city id='{distr.city_id}' not found");
 
 
-            if (request.tel.StartsWith("+380"))
+            if (request.tel != null && request.tel.StartsWith("+380"))
                 request.tel = request.tel.Substring(4);
 
             Password password = new Password(request.password, false);
