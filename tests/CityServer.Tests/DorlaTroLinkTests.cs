@@ -273,6 +273,7 @@ namespace CityServer.Tests
             Assert.Equal(new[] { ids[0] }, Listed(Filter(start, end, ",\"Approved\":1")));
             Assert.Equal(new[] { ids[1] }, Listed(Filter(start, end, ",\"Blocked\":1")));
             Assert.Equal(new[] { ids[2] }, Listed(Filter(start, end, ",\"Closed\":1")));
+            Assert.Equal(ids.Skip(1).Take(2), Listed(Filter(start, end, ",\"Approved\":0")));
             Assert.Equal(ids.Take(2), Listed(Filter(start, end, ",\"ProblemId\":1")));
             Assert.Equal(new[] { ids[0], ids[3] }, Listed(Filter(start, start.AddMinutes(30), ",\"Approved\":1,\"ProblemId\":1")));
         }
@@ -285,6 +286,7 @@ namespace CityServer.Tests
             int Counted(string body) => (int)Ok(Call("GetRequestsStatisticByFilters", body));
 
             Assert.Equal(3, Counted(Filter(start, end)));
+            Assert.Equal(2, Counted(Filter(start, end, ",\"Blocked\":0")));
             Assert.Equal(2, Counted(Filter(start, start.AddMinutes(30), ",\"Approved\":1,\"ProblemId\":1")));
         }
 

@@ -1173,17 +1173,17 @@ namespace CityServer.API.Services
 
                     if (request.Approved.HasValue)
                     {
-                        query = query.Where(r => r.approved == 1);
+                        query = query.Where(r => r.approved == request.Approved.Value);
                     }
 
                     if (request.Blocked.HasValue)
                     {
-                        query = query.Where(r => r.blocked == 1);
+                        query = query.Where(r => r.blocked == request.Blocked.Value);
                     }
 
                     if (request.Closed.HasValue)
                     {
-                        query = query.Where(r => r.close_offer == 1);
+                        query = query.Where(r => r.close_offer == request.Closed.Value);
                     }
 
                     if (request.ProblemId.HasValue)
@@ -1236,17 +1236,17 @@ namespace CityServer.API.Services
 
                     if (request.Approved.HasValue)
                     {
-                        query = query.Where(r => r.approved == 1);
+                        query = query.Where(r => r.approved == request.Approved.Value);
                     }
 
                     if (request.Blocked.HasValue)
                     {
-                        query = query.Where(r => r.blocked == 1);
+                        query = query.Where(r => r.blocked == request.Blocked.Value);
                     }
 
                     if (request.Closed.HasValue)
                     {
-                        query = query.Where(r => r.close_offer == 1);
+                        query = query.Where(r => r.close_offer == request.Closed.Value);
                     }
 
                     if (request.ProblemId.HasValue)
