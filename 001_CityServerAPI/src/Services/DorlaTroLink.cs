@@ -1380,7 +1380,7 @@ namespace CityServer.API.Services
 
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
-            else if (request.ProblemId == null)
+            else if (request?.ProblemId == null)
             {
                 return BadRequest(Core.ErrorCode.InvalidParameters, "Problem id is null");
             }
@@ -1674,7 +1674,7 @@ namespace CityServer.API.Services
                 //ignore
             }
 
-            if (string.IsNullOrWhiteSpace(request.Search))
+            if (string.IsNullOrWhiteSpace(request?.Search))
                 return BadRequest(Core.ErrorCode.InvalidParameters, "Search string is empty");
 
             try
