@@ -181,9 +181,9 @@ namespace CityServer.API.Services
 
             SimpleSearchCV sscv = Mapper.Map<SimpleSearchCV>(request);
 
-            // parentid is read with .Value, so a request without parentid throws instead of
-            // returning BadRequest.
-            survey_template stt = sshelper.GetSurvey(sscv.parentid.Value);
+            // A request without parentid looks up survey 0, which no survey has, and so gets
+            // BadRequest.
+            survey_template stt = sshelper.GetSurvey(sscv.parentid.GetValueOrDefault());
 
             if (stt != null)
             {
@@ -348,8 +348,8 @@ namespace CityServer.API.Services
             SimpleSearchCV sscv = Mapper.Map<SimpleSearchCV>(request);
 
             // A positive result means the start was recorded; zero or a negative value is reported
-            // as OperationFailed.
-            long res = sshelper.AddSurveyInUse(CurrentLoggedUser.UserId.Value, sscv.parentid.Value);
+            // as OperationFailed, as is a request without parentid (survey 0 does not exist).
+            long res = sshelper.AddSurveyInUse(CurrentLoggedUser.UserId.Value, sscv.parentid.GetValueOrDefault());
 
             if (res > 0) return GetSurvey(sscv.parentid.Value);
             return BadRequest(ErrorCode.OperationFailed);
