@@ -39,14 +39,14 @@ namespace CityServer.Tests
             => Api.Insert("INSERT INTO dir_distr (name, name_ukr, city_id, deleted) VALUES (@n, @u, @c, @d)",
                 ("@n", "Район " + u), ("@u", "Район укр " + u), ("@c", cityId), ("@d", deleted));
 
-        private static int NewStreet(string ru, string ukr, int distr, int deleted = 0)
+        private static int NewStreet(string ru, string ukr, int? distr, int deleted = 0)
             => Api.Insert("INSERT INTO dir_street (name, name_ukr, type, distr, deleted) VALUES (@n, @u, 1, @d, @del)",
                 ("@n", ru), ("@u", ukr), ("@d", distr), ("@del", deleted));
 
         private static int NewAlertType(string name, string lang)
             => Api.Insert("INSERT INTO alert_type (name, lang) VALUES (@n, @l)", ("@n", name), ("@l", lang));
 
-        private static int NewAlert(int? cityId, int? typeId, bool alarm, DateTime from, DateTime to, string lang = null, string text = "Оголошення")
+        private static int NewAlert(int? cityId, int? typeId, bool? alarm, DateTime from, DateTime to, string lang = null, string text = "Оголошення")
             => Api.Insert("INSERT INTO alert (create_date, from_date, to_date, text, content, lang, client_id, city_id, type_id, is_alarm) " +
                       "VALUES (NOW(), @f, @t, @x, 'Зміст', @l, 0, @c, @ty, @a)",
                 ("@f", from), ("@t", to), ("@x", text), ("@l", lang), ("@c", cityId), ("@ty", typeId), ("@a", alarm));
@@ -92,6 +92,8 @@ namespace CityServer.Tests
             var reply = Api.Post(Dictionary + "getareasbycity", new { cityid = city });
             Assert.Equal(new[] { area }, Ids(reply));
             Assert.Equal("Область " + u, Name(reply, area));
+            Assert.Empty(Ids(Api.Post(Dictionary + "getareasbycity", new { cityid = NewCity(u + "n") })));
+            Assert.Empty(Ids(Api.Post(Dictionary + "getareasbycity", new { cityid = int.MaxValue })));
         }
 
         [Fact]
@@ -120,6 +122,8 @@ namespace CityServer.Tests
             Assert.Equal(1, (int)line["type"]);
             Assert.Equal("вул.", (string)line["typename"]);
             Assert.Equal(city, (int)line["city"]);
+            NewStreet("Улица без района " + u, "Вулиця без району " + u, null);
+            Assert.Equal(new[] { street }, Ids(Api.Post(Dictionary + "getstreets", new { cityid = city, likefilter = u })));
         }
 
         [Fact]
@@ -135,6 +139,7 @@ namespace CityServer.Tests
             Assert.Equal("Район " + u, (string)line["distrname"]);
             Assert.Equal("ул.", (string)line["typename"]);
             Assert.Equal(city, (int)line["city"]);
+            Assert.Empty(Ids(Api.Post(Dictionary + "getstreetbyid", new { streetid = NewStreet("Улица без района " + u, "Вулиця без району " + u, null) })));
         }
 
         [Fact]
@@ -260,6 +265,8 @@ namespace CityServer.Tests
             Assert.Equal(city, (int)line["city_id"]);
             Assert.True((bool)line["is_alarm"]);
             Assert.Equal(from, (DateTime)line["from_date"]);
+            var unset = NewAlert(city, type, null, from, from.AddMonths(1));
+            Assert.False((bool)List(Api.Post(Alert + "getlistallalerts", new { city_id = city, type_id = type })).Single(l => (int)l["id"] == unset)["is_alarm"]);
         }
 
         [Fact]

@@ -105,6 +105,8 @@ namespace CityServer.Tests
             var again = Call("CreateUser", new { surname = "Коваленко", name = "Ольга", tel = phone, mobtel = "+380" + phone, street_id = 1 });
             Refused(again, 106);
             Assert.Equal("User Exist", (string)again.Json["Message"]);
+
+            Ok(Call("CreateUser", new { surname = "Коваленко", name = "Ольга", mobtel = UniquePhone(), street_id = 1, house = "2", email = Api.Unique("dt") + "@example.com", password = "pw1" }));
         }
 
         [Fact]
@@ -133,6 +135,7 @@ namespace CityServer.Tests
             Assert.Equal(new[] { first, second }, all.Select(c => (int)c["id"]).OrderBy(i => i));
             Assert.All(all, c => Assert.Null(c["password"]));
 
+            NewClient(UniquePhone(), surname, "Марія");
             var named = (JArray)Ok(Call("GetUsers", new { PhoneNumber = phone, Name = "Марія", Surname = surname }));
             Assert.Equal(second, (int)named.Single()["id"]);
 
@@ -271,6 +274,7 @@ namespace CityServer.Tests
             Assert.Equal(new[] { ids[0] }, Listed(Filter(start, end, ",\"Approved\":1")));
             Assert.Equal(new[] { ids[1] }, Listed(Filter(start, end, ",\"Blocked\":1")));
             Assert.Equal(new[] { ids[2] }, Listed(Filter(start, end, ",\"Closed\":1")));
+            Assert.Equal(ids.Skip(1).Take(2), Listed(Filter(start, end, ",\"Approved\":0")));
             Assert.Equal(ids.Take(2), Listed(Filter(start, end, ",\"ProblemId\":1")));
             Assert.Equal(new[] { ids[0], ids[3] }, Listed(Filter(start, start.AddMinutes(30), ",\"Approved\":1,\"ProblemId\":1")));
         }
@@ -283,6 +287,7 @@ namespace CityServer.Tests
             int Counted(string body) => (int)Ok(Call("GetRequestsStatisticByFilters", body));
 
             Assert.Equal(3, Counted(Filter(start, end)));
+            Assert.Equal(2, Counted(Filter(start, end, ",\"Blocked\":0")));
             Assert.Equal(2, Counted(Filter(start, start.AddMinutes(30), ",\"Approved\":1,\"ProblemId\":1")));
         }
 

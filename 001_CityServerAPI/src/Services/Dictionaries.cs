@@ -221,17 +221,19 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("Dictionary")]
         public Stream GetAreaByCity(DictionaryRequest request)
         {
-            // This expects the city to exist and its area_id to match an area. Both lookups use
-            // FirstOrDefault and are dereferenced without a null check. The area name is always
-            // the Russian name field, whatever the culture.
+            // An unknown city, or a city whose area_id matches no area, gives an empty list. The
+            // area name is always the Russian name field, whatever the culture.
             var city = unitOfWork.dir_cityRepository.GetAllWhere(e => e.id == request.cityid).FirstOrDefault();
-            var area = unitOfWork.gcc_areaRepository.GetAllWhere(e=>e.id == city.area_id).FirstOrDefault();
+            var area = city == null ? null : unitOfWork.gcc_areaRepository.GetAllWhere(e=>e.id == city.area_id).FirstOrDefault();
 
             Areas al = new Areas();
             al.list = new List<Line>();
-            Line line = new Line() { id= area.id, name =area.name};
-            
-            al.list.Add(line);
+            if (area != null)
+            {
+                Line line = new Line() { id= area.id, name =area.name};
+
+                al.list.Add(line);
+            }
             al.count = al.list.Count();
             TimeSpan elapsedtime = DateTime.Now - dts;
             al.elapsedtime = elapsedtime.ToString();
@@ -270,17 +272,21 @@ namespace CityServer.API.Services
         }
         /// <summary>
         /// Loads street types only while the shared list is empty. A type added to the database
-        /// later is not picked up while streettype already holds entries.
+        /// later is not picked up while streettype already holds entries. The list is filled under
+        /// a lock, so a concurrent request waits for the whole list.
         /// </summary>
         public void stlist()
         {
-            if (streettype.Count > 0) return;
-            SortedList<int, string[]> ret = streettype;
-            var strType = unitOfWork.dir_street_typeRepository.AsQueryable().ToList();
-            foreach (var item in strType)
+            lock (streettype)
             {
-                string[] names = { item.name_short_ukr, item.name_short };
-                ret[item.id] = names;
+                if (streettype.Count > 0) return;
+                SortedList<int, string[]> ret = streettype;
+                var strType = unitOfWork.dir_street_typeRepository.AsQueryable().ToList();
+                foreach (var item in strType)
+                {
+                    string[] names = { item.name_short_ukr, item.name_short };
+                    ret[item.id] = names;
+                }
             }
         }
 
@@ -492,7 +498,7 @@ namespace CityServer.API.Services
                 // This keeps only streets whose district is in this city's map. The query for
                 // name, prefix or substring is not limited by city, so this is where other cities
                 // drop out.
-                if (distlist.Keys.Contains((int)street.distr))
+                if (street.distr != null && distlist.Keys.Contains((int)street.distr))
                 {
                     string[] ds = distlist[(int)street.distr];
                     string type = "";
@@ -514,8 +520,8 @@ namespace CityServer.API.Services
                     ll.name = name;
                     ll.type = ntype;
                     ll.typename = type;
-                    // The null branch cannot be reached here, because the check above already cast
-                    // street.distr to int.
+                    // The null branch cannot be reached here, because the check above already skips
+                    // streets without a district.
                     ll.distr = (int)(street.distr ?? -1);
                     ll.distrname = distrname;
                     ll.city = request.cityid;
@@ -546,11 +552,11 @@ namespace CityServer.API.Services
 
             foreach (var street in list1)
             {
-                // street.distr is read with .Value, so a street without a district cannot be
-                // listed here. A street whose district id is unknown is left out, giving count 0.
-                if (distlist.Where(x => x.id == street.distr.Value).Any())
+                // A street without a district, or whose district id is unknown, is left out,
+                // giving count 0.
+                if (distlist.Where(x => x.id == street.distr).Any())
                 {
-                    dir_distr distr = distlist.Where(x => x.id == street.distr.Value).FirstOrDefault();
+                    dir_distr distr = distlist.Where(x => x.id == street.distr).FirstOrDefault();
                     string type = "";
                     int ntype = -1;
                     if (street.type != null)
@@ -606,9 +612,9 @@ namespace CityServer.API.Services
 
             foreach (var street in list1)
             {
-                if (distlist.Where(x => x.id == street.distr.Value).Any())
+                if (distlist.Where(x => x.id == street.distr).Any())
                 {
-                    dir_distr distr = distlist.Where(x => x.id == street.distr.Value).FirstOrDefault();
+                    dir_distr distr = distlist.Where(x => x.id == street.distr).FirstOrDefault();
                     string type = "";
                     int ntype = -1;
                     if (street.type != null)

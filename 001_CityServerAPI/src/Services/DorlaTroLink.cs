@@ -217,7 +217,7 @@ namespace CityServer.API.Services
 
                     if (!string.IsNullOrWhiteSpace(request.Name) && !string.IsNullOrWhiteSpace(request.Surname))
                     {
-                        query = query.Where(i => i.surname == request.Surname && i.name == request.Name);
+                        query = user.Where(i => i.surname == request.Surname && i.name == request.Name);
                         if (!string.IsNullOrWhiteSpace(request.Middlename))
                         {
                             query = query.Where(e => e.middle_name == request.Middlename);
@@ -403,7 +403,7 @@ namespace CityServer.API.Services
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street city id='{distr.city_id}' not found");
 
 
-            if (request.tel.StartsWith("+380"))
+            if (request.tel != null && request.tel.StartsWith("+380"))
                 request.tel = request.tel.Substring(4);
 
             Password password = new Password(request.password, false);
@@ -1173,17 +1173,17 @@ namespace CityServer.API.Services
 
                     if (request.Approved.HasValue)
                     {
-                        query = query.Where(r => r.approved == 1);
+                        query = query.Where(r => r.approved == request.Approved.Value);
                     }
 
                     if (request.Blocked.HasValue)
                     {
-                        query = query.Where(r => r.blocked == 1);
+                        query = query.Where(r => r.blocked == request.Blocked.Value);
                     }
 
                     if (request.Closed.HasValue)
                     {
-                        query = query.Where(r => r.close_offer == 1);
+                        query = query.Where(r => r.close_offer == request.Closed.Value);
                     }
 
                     if (request.ProblemId.HasValue)
@@ -1236,17 +1236,17 @@ namespace CityServer.API.Services
 
                     if (request.Approved.HasValue)
                     {
-                        query = query.Where(r => r.approved == 1);
+                        query = query.Where(r => r.approved == request.Approved.Value);
                     }
 
                     if (request.Blocked.HasValue)
                     {
-                        query = query.Where(r => r.blocked == 1);
+                        query = query.Where(r => r.blocked == request.Blocked.Value);
                     }
 
                     if (request.Closed.HasValue)
                     {
-                        query = query.Where(r => r.close_offer == 1);
+                        query = query.Where(r => r.close_offer == request.Closed.Value);
                     }
 
                     if (request.ProblemId.HasValue)
@@ -1380,7 +1380,7 @@ namespace CityServer.API.Services
 
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
-            else if (request.ProblemId == null)
+            else if (request?.ProblemId == null)
             {
                 return BadRequest(Core.ErrorCode.InvalidParameters, "Problem id is null");
             }
@@ -1674,7 +1674,7 @@ namespace CityServer.API.Services
                 //ignore
             }
 
-            if (string.IsNullOrWhiteSpace(request.Search))
+            if (string.IsNullOrWhiteSpace(request?.Search))
                 return BadRequest(Core.ErrorCode.InvalidParameters, "Search string is empty");
 
             try
