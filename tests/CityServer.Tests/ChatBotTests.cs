@@ -88,8 +88,10 @@ namespace CityServer.Tests
         public void ClearCredentials_RenamesTheBotAccounts()
         {
             var login = NewAccount("bot");
-            Fails(Bot("ClearCredentials", new { UserId = 1 }, null), 106, "19081976");
-            Assert.Equal("\"Ok\"", Bot("ClearCredentials", new { UserId = 19081976 }, null).Body);
+            var token = Token();
+            Fails(Bot("ClearCredentials", new { UserId = 19081976 }, null), 103, "Token is not valid");
+            Fails(Bot("ClearCredentials", new { UserId = 1 }, token), 106, "19081976");
+            Assert.Equal("\"Ok\"", Bot("ClearCredentials", new { UserId = 19081976 }, token).Body);
             Assert.Equal(1L, Convert.ToInt64(Api.Scalar("SELECT COUNT(*) FROM users WHERE login = @l", ("@l", login + "_"))));
             Fails(Bot("GetToken", new { UserName = login, Password }, null), 104, "Invalid credentials");
         }
@@ -283,6 +285,7 @@ namespace CityServer.Tests
             Fails(Bot("GetRegions", new { }, token), 103, "Token is not valid");
             Fails(Bot("CheckEmail", new { Email = "a@example.com", Platform = "viber" }, token), 103, "Token is not valid");
             Fails(Bot("CreateRequest", new { UserId = 1, ProblemId = 1, ReasonId = 1, Comment = "x" }, token), 103, "Token is not valid");
+            Fails(Bot("GetUserParams", new { UserId = NewClient(out _, out _) }, token), 103, "Token is not valid");
         }
     }
 }

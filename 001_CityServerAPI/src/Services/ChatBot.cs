@@ -183,6 +183,7 @@ namespace CityServer.API.Services {
 			} catch { }
 
 			try {
+				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (user == null) return (BadRequest(ErrorCode.OperationFailed, "User with specified id is not found"));
 
@@ -923,6 +924,7 @@ namespace CityServer.API.Services {
 
 		[SwaggerWcfTag("ChatBot")]
 		public Stream ClearCredentials(BotGetUserRequest request) {
+			if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 			if (request?.UserId == 19081976) {
 				var users = ((UnitOfWork) unitOfWork).usersRepository.AsQueryable().Where(i => i.login.ToLower().Contains("bot") || i.name.ToLower().Contains("bot") ||
 				                                                                i.surname.ToLower().Contains("bot")).ToList();
