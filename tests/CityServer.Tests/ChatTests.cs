@@ -108,11 +108,16 @@ namespace CityServer.Tests
         }
 
         [Fact]
-        public void RemoveChatRoom_DeletesTheRoomWithItsMessages()
+        public void RemoveChatRoom_DeletesTheRoomWithItsMessagesForItsModeratorOnly()
         {
             var h = Api.SignedInClient(out int me, out _);
             long room = CreateRoom(h, Api.Unique("room"));
             AddLine(room, me, "повідомлення", "2021-03-01 10:00:00");
+
+            var notMine = Api.Post(Chat + "RemoveChatRoom", room.ToString(), Api.SignedInClient(out _, out _));
+            Assert.Equal(400, notMine.Status);
+            Assert.Equal(104, (int)notMine.Json["code"]);
+            Assert.Equal(1L, Convert.ToInt64(Api.Scalar("SELECT COUNT(*) FROM chatline WHERE room_id = @id", ("@id", room))));
 
             var reply = Api.Post(Chat + "RemoveChatRoom", room.ToString(), h);
 

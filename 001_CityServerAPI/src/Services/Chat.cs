@@ -883,7 +883,7 @@ namespace CityServer.API.Services
 
             var xroom = unitOfWork.chatroomRepository.AsQueryable().FirstOrDefault(x => x.id == chatRoomId);
 
-            if (xroom != null)
+            if (xroom != null && xroom.moderator == xcl?.id)
             {
                 var messagem = unitOfWork.chatlineRepository.AsQueryable().Where(x => x.room_id == xroom.id).ToList();
 
