@@ -25,7 +25,8 @@ namespace CityServer.API.Services
         private readonly DAL.Contracts.IUnitOfWork unitOfWork;
         /// <summary>
         /// Checked again on every read: each access runs one user lookup by the "Token" header. A
-        /// missing header gives null, which matches only a user whose sid is null.
+        /// missing header gives null, which matches no user: the unit of work compares with
+        /// database null semantics (sid = NULL is never true).
         /// </summary>
         private bool Authorized
         {
@@ -132,14 +133,16 @@ namespace CityServer.API.Services
                 }
                 // AsEnumerable pulls the whole city table into memory before matching, so the id
                 // comparison runs in .NET, not SQL.
-                var city = unitOfWork.dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == distr.city_id.Value);
-                if (city == null)
+                // Under IsMorPort there is no street, district or city: the guest is stored without.
+                var city = unitOfWork.dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == distr?.city_id);
+                if (city == null && distr != null)
                     return BadRequest(ErrorCode.OperationFailed, "City not found");
                 var coords = new double?[] { 0d, 0d };
-                // This replaces the zero defaults above. The coordinates stored are whatever the
-                // geocoder returns for the Ukrainian city and street names plus the raw house
-                // text.
-                coords = GeoHelper.getvcomcoord(city.name_ukr, null, street.name_ukr, request.House, "uk");
+                // With a street this replaces the zero defaults above. The coordinates stored are
+                // whatever the geocoder returns for the Ukrainian city and street names plus the
+                // raw house text.
+                if (street != null)
+                    coords = GeoHelper.getvcomcoord(city.name_ukr, null, street.name_ukr, request.House, "uk");
                 var guest = new guest
                 {
                     datecreate = DateTime.Now,
