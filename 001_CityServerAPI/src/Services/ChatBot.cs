@@ -534,7 +534,7 @@ namespace CityServer.API.Services {
 			if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 			if (request.ProblemId == null) return (BadRequest(ErrorCode.InvalidParameters, "Problem id is null"));
 			try {
-				var problem = ((UnitOfWork) unitOfWork).dir_cc_problemRepository.AsQueryable().Where(i => i.id == request.ProblemId && i.outerproblem == 0).FirstOrDefault();
+				var problem = ((UnitOfWork) unitOfWork).dir_cc_problemRepository.AsQueryable().Where(i => i.id == request.ProblemId).FirstOrDefault();
 
 				var result = ((UnitOfWork) unitOfWork).dir_cc_causeRepository.AsQueryable().Where(i => i.id_problem == request.ProblemId && i.deleted == 0)
 					.Select(i => new Item {Id = i.id, Name = request.Lang == "ru" ? i.name : i.name_ukr});
@@ -809,7 +809,8 @@ namespace CityServer.API.Services {
 					string street = jsonObject?.properties?.street;
 					CityServer.DAL.Entity.dir_street s = null;
 					if (!string.IsNullOrWhiteSpace(street)) {
-						s = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().Where(i => (lang == "ru" ? i.name : i.name_ukr).ToLower().Contains(street.ToLower())).FirstOrDefault();
+						s = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().Where(i => (lang == "ru" ? i.name : i.name_ukr).ToLower().Contains(street.ToLower()))
+							.Join(((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().Where(d => d.city_id == c.id), i => i.distr, d => (int?) d.id, (i, d) => i).FirstOrDefault();
 						if (s != null) {
 							return new BotGeoLocationResponse {
 								Status = StatusOk,
@@ -876,7 +877,7 @@ namespace CityServer.API.Services {
 		private bool IsHouseNumberValid(string houseNumber) {
 			int.TryParse(houseNumber, out var res);
 			var regexItem = new Regex("^[0-9]+$");
-			return regexItem.Matches(houseNumber).Cast<Match>().Any(i => i.Value == houseNumber) && res < 1000 && res > 0;
+			return houseNumber != null && regexItem.Matches(houseNumber).Cast<Match>().Any(i => i.Value == houseNumber) && res < 1000 && res > 0;
 		}
 
 		[SwaggerWcfTag("ChatBot")]
