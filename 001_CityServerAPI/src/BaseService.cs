@@ -280,6 +280,8 @@ namespace CityServer.API
             catch (Exception ex)
             {
                 LogMsg(ex.ToString());
+                code = ErrorCode.HeaderValueError;
+                resMess = "Unauthorized. Authorizarion header value could not be properly converted from base 64. Remember to use the value format BASIC token: where token is in base 64";
             }
             resMess += " - Authorization received: '" + authHeader + "' API-KEY received: '" + apiKeyHeader + "'";
             if (AuthenticationNeeded())

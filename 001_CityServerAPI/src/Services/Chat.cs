@@ -566,6 +566,7 @@ namespace CityServer.API.Services
                 }
                 catch
                 {
+                    return BadRequest(ErrorCode.InvalidParameters, "after_date is not a date");
                 }
 
                 List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, npage, psize, ITA_DATE);
