@@ -566,6 +566,7 @@ namespace CityServer.API.Services
                 }
                 catch
                 {
+                    return BadRequest(ErrorCode.InvalidParameters, "after_date is not a date");
                 }
 
                 List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, npage, psize, ITA_DATE);
@@ -883,7 +884,7 @@ namespace CityServer.API.Services
 
             var xroom = unitOfWork.chatroomRepository.AsQueryable().FirstOrDefault(x => x.id == chatRoomId);
 
-            if (xroom != null)
+            if (xroom != null && xroom.moderator == xcl?.id)
             {
                 var messagem = unitOfWork.chatlineRepository.AsQueryable().Where(x => x.room_id == xroom.id).ToList();
 
