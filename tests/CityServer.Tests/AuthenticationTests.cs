@@ -250,5 +250,20 @@ namespace CityServer.Tests
             Assert.Equal(401, unknownToken.Status);
             Assert.StartsWith("Unauthorized. Token expired", (string)unknownToken.Json["message"]);
         }
+
+        [Fact]
+        public void Session_EndsADayAfterSignIn_AndTheNextSignInGivesANewOne()
+        {
+            var email = Api.Unique("expiry") + "@example.com";
+            NewClient(email, "secret1");
+            var first = SignIn(email, "secret1").Json;
+            // as if signed in 25 hours ago
+            Api.Scalar("UPDATE api_sess SET timesess = timesess - INTERVAL 25 HOUR WHERE token = @t", ("@t", (string)first["token"]));
+            Assert.Equal(401, Api.Get(Svc + "getmyprofile", Api.TokenHeaders(first)).Status);
+
+            var second = SignIn(email, "secret1").Json;
+            Assert.NotEqual((string)first["token"], (string)second["token"]);
+            Assert.Equal(200, Api.Get(Svc + "getmyprofile", Api.TokenHeaders(second)).Status);
+        }
     }
 }

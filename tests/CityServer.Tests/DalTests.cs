@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Data.Entity.Infrastructure;
+using System.Linq;
+using CityServer.DAL;
 using CityServer.DAL.Code;
 using CityServer.DAL.Core;
 using CityServer.DAL.Entity;
@@ -50,9 +54,18 @@ namespace CityServer.Tests
                 session.timesess = DateTime.Now.AddDays(-3);
                 uow.Commit();
                 Assert.Null(helper.GetApiSess(client, Day));
+                Assert.Null(helper.GetApiSess(session.token, session.apikey, Day));
 
                 Assert.True(helper.RemoveAPISession(session.token, session.apikey));
                 Assert.Null(helper.GetApiSess(session.token, session.apikey, Day));
+
+                // validateAPISession gives an expired session up for a new one that is found again.
+                var old = helper.SetApiSess(client, Day);
+                old.timesess = DateTime.Now.AddDays(-3);
+                uow.Commit();
+                var renewed = helper.validateAPISession(old.token, old.apikey, client.id, Day);
+                Assert.NotEqual(old.token, renewed.Item1);
+                Assert.Equal(client.id, helper.GetApiSess(renewed.Item1, renewed.Item2, Day).userid);
             }
         }
     }

@@ -39,7 +39,7 @@ namespace CityServer.DAL.Code
         public api_sess GetApiSess(string token, string apikey, long expirationMilliseconds)
         {
             var apiexp = DateTime.Now.AddMilliseconds(-1 * expirationMilliseconds);
-            api_sess apiSess = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.type_of == type_of && x.apikey == apikey && x.token == token).FirstOrDefault();
+            api_sess apiSess = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.type_of == type_of && x.apikey == apikey && x.token == token && x.timesess >= apiexp).FirstOrDefault();
             return apiSess;
         }
         public api_sess SetApiSess(clients user, long expirationMilliseconds)
@@ -47,7 +47,7 @@ namespace CityServer.DAL.Code
             var token = Guid.NewGuid().ToString().Replace("-", "");
             var apikey = Guid.NewGuid().ToString().Replace("-", "");
             api_sess apiSess = new api_sess { token = token, apikey = apikey, userid = user.id, type_of = type_of };
-            apiSess.timesess = DateTime.Now.AddMilliseconds(expirationMilliseconds);
+            apiSess.timesess = DateTime.Now;
             ((UnitOfWork)unitOfWork).apiSessRepository.Insert(apiSess);
             unitOfWork.Commit();
             return apiSess;
@@ -59,7 +59,7 @@ namespace CityServer.DAL.Code
         {
             var sesexp = DateTime.Now.AddMilliseconds(-1 * expirationMilliseconds);
             var user = ((UnitOfWork)unitOfWork).clientsRepository.Get(UserId);
-            var exisApiSess = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.type_of == type_of && x.apikey == apikey && x.token == token).FirstOrDefault();
+            var exisApiSess = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.type_of == type_of && x.apikey == apikey && x.token == token && x.timesess >= sesexp).FirstOrDefault();
             var exisApiSessList = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.apikey == apikey && x.token == token).ToList();
             foreach (var expsess in exisApiSessList)
             {
@@ -75,7 +75,7 @@ namespace CityServer.DAL.Code
             {
                 token = Guid.NewGuid().ToString().Replace("-", "");
                 apikey = Guid.NewGuid().ToString().Replace("-", "");
-                exisApiSess = new api_sess { token = token, apikey = apikey, userid = user.id };
+                exisApiSess = new api_sess { token = token, apikey = apikey, userid = user.id, type_of = type_of };
                 ((UnitOfWork)unitOfWork).apiSessRepository.Insert(exisApiSess);
                 unitOfWork.Commit();
             }
@@ -85,7 +85,7 @@ namespace CityServer.DAL.Code
             {
                 user = ((UnitOfWork)unitOfWork).clientsRepository.Get(exisApiSess.userid);
 
-                exisApiSess.timesess = DateTime.Now.AddMilliseconds(expirationMilliseconds);
+                exisApiSess.timesess = DateTime.Now;
                 ((UnitOfWork)unitOfWork).apiSessRepository.Update(exisApiSess);
                 unitOfWork.Commit();
             }
