@@ -265,5 +265,25 @@ namespace CityServer.Tests
             Assert.NotEqual((string)first["token"], (string)second["token"]);
             Assert.Equal(200, Api.Get(Svc + "getmyprofile", Api.TokenHeaders(second)).Status);
         }
+
+        [Fact]
+        public void PostSignup_ConfirmsByTheWholeCodeOnly_KeepsTheMessengerAndTakesAStreetWithoutDistrict()
+        {
+            const string pending = "INSERT INTO not_confirmed_clients (email, surname, email_confirmation_guid, email_confirmation_date, SignUpJson) " +
+                "VALUES (@e, 'Тест', @g, NOW() + INTERVAL 1 DAY, @j)";
+            var email = Api.Unique("confirm") + "@example.com";
+            var id = NewClient(email, "secret1");
+            var code = Guid.NewGuid().ToString("N");
+            Api.Insert(pending, ("@e", email), ("@g", code), ("@j", "{\"Platform\":\"viber\"}"));
+            Assert.Equal(SignUpStatus.ConfirmNotFound, new UserHelper().PostSignup(code.Substring(0, 8)).Status);
+            Assert.Equal(SignUpStatus.UsernameExists, new UserHelper().PostSignup(code).Status);
+            Assert.Equal(1, Convert.ToInt32(Api.Scalar("SELECT messengers_flags FROM clients WHERE id = @i", ("@i", id))));
+
+            var street = Api.Insert("INSERT INTO dir_street (name, name_ukr, type, deleted) VALUES ('Тиха', 'Тиха', 1, 0)");
+            code = Guid.NewGuid().ToString("N");
+            Api.Insert(pending, ("@e", Api.Unique("confirm") + "@example.com"), ("@g", code),
+                ("@j", "{\"Platform\":\"telegram\",\"CityId\":1,\"StreetId\":" + street + ",\"House\":\"1\"}"));
+            Assert.Equal(SignUpStatus.Success, new UserHelper().PostSignup(code).Status);
+        }
     }
 }

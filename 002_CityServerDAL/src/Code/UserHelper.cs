@@ -357,7 +357,7 @@ namespace CityServer.DAL.Code
                     type_id = 2,
                     sid = sid,
                     tel = data.phone,
-                    address = data.address,
+                    address = da,
                     city_id = data.cityid,
                     street_id = data.streetid,
                     house = data.house,
@@ -534,7 +534,7 @@ namespace CityServer.DAL.Code
             not_confirmed_clients ncClient = null;
             try
             {
-                ncClient = this.unitOfWork.not_confirmed_clientsRepository.AsQueryable().Where(x => x.email_confirmation_guid.Contains( emailguid )).FirstOrDefault();
+                ncClient = this.unitOfWork.not_confirmed_clientsRepository.AsQueryable().Where(x => x.email_confirmation_guid == emailguid).FirstOrDefault();
             }
             catch(Exception ex1)
             {
@@ -604,7 +604,7 @@ namespace CityServer.DAL.Code
                     {
                         status = SignUpStatus.UsernameExists;
                         ncClient.email_confirmation_guid = "Confirmed at " + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fff");
-                        client.messengers_flags = client.messengers_flags | messengers_flags;
+                        client.messengers_flags = (client.messengers_flags ?? 0) | (messengers_flags ?? 0);
 
                         this.unitOfWork.not_confirmed_clientsRepository.Update(ncClient, false);
                         this.unitOfWork.clientsRepository.Update(client, false);
@@ -647,13 +647,13 @@ namespace CityServer.DAL.Code
                                     dir_street str = this.unitOfWork.dir_streetRepository.Get((int)data.StreetId);
                                     if (str != null)
                                     {
-                                        var sttype = this.unitOfWork.dir_street_typeRepository.Get(str.type.GetValueOrDefault());
-                                        client.address = sttype?.name_full + " " + str?.name + ";" + sttype.name_full_ukr + " " + str.name_ukr;
-                                        var distr = this.unitOfWork.dir_distrRepository.Get(str.distr.GetValueOrDefault());
-                                        var city = this.unitOfWork.dir_cityRepository.Get((distr?.city_id).GetValueOrDefault());
+                                        var sttype = this.unitOfWork.dir_street_typeRepository.GetBoth(str.type.GetValueOrDefault());
+                                        client.address = sttype?.name_full + " " + str?.name + ";" + sttype?.name_full_ukr + " " + str.name_ukr;
+                                        var distr = this.unitOfWork.dir_distrRepository.GetBoth(str.distr.GetValueOrDefault());
+                                        var city = this.unitOfWork.dir_cityRepository.GetBoth((distr?.city_id).GetValueOrDefault());
                                         string street = city?.name_ukr + ", " + sttype?.name_short_ukr + " " + str.name_ukr + ", " + data.House;
                                         string UriAddress = $"{ConfigHelper.Get("VisicomUrl", "https://api.visicom.ua")}/data-api/4.0/uk/search/adr_address.json" +
-                                            $"?text={street}&key={ConfigHelper.Get<string>("VisicomKey", "VISICOM_API_KEY")}&country=UA&limit=1";
+                                            $"?text={Uri.EscapeDataString(street)}&key={ConfigHelper.Get<string>("VisicomKey", "VISICOM_API_KEY")}&country=UA&limit=1";
                                         try
                                         {
                                             VisicomData visicomData = null;
@@ -673,7 +673,7 @@ namespace CityServer.DAL.Code
                                                 using (var WCGoogle = new System.Net.WebClient())
                                                 {
                                                     var Url = $@"{ConfigHelper.Get("GoogleUrl", "https://maps.googleapis.com")}/maps/api/geocode/json" +
-                                                        $"?address={street}&key={ConfigHelper.Get<string>("GoogleKey", "GOOGLE_API_KEY")}&language=uk";
+                                                        $"?address={Uri.EscapeDataString(street)}&key={ConfigHelper.Get<string>("GoogleKey", "GOOGLE_API_KEY")}&language=uk";
                                                     var Data = WCGoogle.DownloadString(Url);
                                                     System.Text.RegularExpressions.Regex reLoc = new System.Text.RegularExpressions.Regex("(?<=location\" : \\{).*?(?=\\})");
                                                     var result = reLoc.Match(Data.Replace("\n", string.Empty));
@@ -807,7 +807,7 @@ namespace CityServer.DAL.Code
                         type_id = 2,
                         sid = sid,
                         tel = data.phone,
-                        address = data.address,
+                        address = da,
                         city_id = data.cityid != 0 ? data.cityid : null,
                         street_id = data.streetid != 0 ? data.streetid : null,
                         house = data.house,
