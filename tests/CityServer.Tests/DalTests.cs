@@ -68,5 +68,36 @@ namespace CityServer.Tests
                 Assert.Equal(client.id, helper.GetApiSess(renewed.Item1, renewed.Item2, Day).userid);
             }
         }
+
+        [Fact]
+        public void Statistics_EachCallKeepsItsOwnFilter_AndACauseNamesItsOwnProblem()
+        {
+            Func<int> newCity = () => Api.Insert("INSERT INTO dir_city (name, name_ukr, deleted, IsOsm, area_id) VALUES (@n, @n, 0, 0, 1)", ("@n", Api.Unique("Місто ")));
+            Action<int, int> appeal = (city, cause) => Api.Insert("INSERT INTO contact_center (client_id, problem_id, cause_id, city_id, street_id, house, create_date, is_public) " +
+                "VALUES (0, 1, @cs, @c, 1, '1', NOW(), 1)", ("@c", city), ("@cs", cause));
+            var first = newCity();
+            var second = newCity();
+            appeal(first, 1);
+            appeal(second, 1);
+            var helper = new Contact_centerHelper();
+            Func<int, List<int>> cities = city =>
+            {
+                var model = new StatisticSQLAgCModel();
+                helper.xanalizeppcc("ua", model, city, DateTime.Today, DateTime.Today.AddDays(1));
+                return model.list.Select(l => l.cityid).ToList();
+            };
+            Assert.Equal(new[] { first }, cities(first));
+            Assert.Equal(new[] { second }, cities(second));
+
+            var problem = Api.Unique("Проблема ");
+            var parent = Api.Insert("INSERT INTO dir_cc_problem (name, name_ukr, deleted) VALUES (@n, @n, 0)", ("@n", problem));
+            var id = 1 + Convert.ToInt32(Api.Scalar("SELECT GREATEST((SELECT MAX(id) FROM dir_cc_problem), (SELECT MAX(id) FROM dir_cc_cause))"));
+            Api.Insert("INSERT INTO dir_cc_cause (id, id_problem, name, name_ukr, deleted) VALUES (@i, @p, 'Причина', 'Причина', 0)", ("@i", id), ("@p", parent));
+            Api.Insert("INSERT INTO dir_cc_problem (id, name, name_ukr, deleted) VALUES (@i, 'Інша', 'Інша', 0)", ("@i", id));
+            var third = newCity();
+            appeal(third, id);
+            helper.InitList();
+            Assert.Equal(problem, helper.getanalize("ua", third).list.Single().problem);
+        }
     }
 }

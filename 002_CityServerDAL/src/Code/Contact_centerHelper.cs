@@ -538,6 +538,7 @@ namespace CityServer.DAL.Code
                                         newImg.Save(fn.Replace("before\\", "before\\thumbs\\"));
                                     if (fn.Contains("after\\"))
                                         newImg.Save(fn.Replace("after\\", "after\\thumbs\\"));
+                                    newImg.Dispose();
                                     pa++;
                                 }
                             }
@@ -555,6 +556,7 @@ namespace CityServer.DAL.Code
                                         newImg.Save(fn.Replace("before\\", "before\\thumbs\\"));
                                     if (fn.Contains("after\\"))
                                         newImg.Save(fn.Replace("after\\", "after\\thumbs\\"));
+                                    newImg.Dispose();
                                     pa++;
                                 }
                             }
@@ -565,6 +567,7 @@ namespace CityServer.DAL.Code
                             Logger.TraceLogST(ex.ToString());
                         }
                     }
+                    img.Dispose();
                 }
             }
             return pa;
@@ -654,7 +657,7 @@ namespace CityServer.DAL.Code
         /// Keys are the culture followed by the id, for example "ru12". An empty name is stored
         /// too, so a missing problem is not looked up again.
         /// </summary>
-        static SortedList problems = new SortedList();
+        static SortedList problems = SortedList.Synchronized(new SortedList());
         private string getproblemname(string culture, int id)
         {
             string si = string.Format("{0}{1}", culture, id);
@@ -677,7 +680,7 @@ namespace CityServer.DAL.Code
         /// Unlike the problem cache, only found causes are stored here, so a missing id is read
         /// from the database on every call.
         /// </summary>
-        static SortedList causes = new SortedList();
+        static SortedList causes = SortedList.Synchronized(new SortedList());
         private string getcausename(string culture, int id)
         {
             string si = string.Format("{0}{1}", culture, id);
@@ -696,7 +699,7 @@ namespace CityServer.DAL.Code
             return s;
         }
 
-        static SortedList distrs = new SortedList();
+        static SortedList distrs = SortedList.Synchronized(new SortedList());
         private string getdistrname(string culture, int id)
         {
             string si = string.Format("{0}{1}", culture, id);
@@ -715,7 +718,7 @@ namespace CityServer.DAL.Code
             return s;
         }
 
-        static SortedList cities = new SortedList();
+        static SortedList cities = SortedList.Synchronized(new SortedList());
         private string getcityname(string culture, int id)
         {
             string si = string.Format("{0}{1}", culture, id);
@@ -735,20 +738,21 @@ namespace CityServer.DAL.Code
         }
 
         /// <summary>
-        /// This shares the problems cache but is keyed by the cause id. Because of that, a cause id
-        /// equal to a problem id can return the problem name cached for the other one.
+        /// The name of the cause's problem, cached by the cause id apart from the problems cache, so
+        /// a cause id equal to a problem id doesn't read the other one's name.
         /// </summary>
+        static SortedList causeproblems = SortedList.Synchronized(new SortedList());
         private string getcausepname(string culture, int id)
         {
             string si = string.Format("{0}{1}", culture, id);
-            if (problems[si] != null)
-                return problems[si].ToString();
+            if (causeproblems[si] != null)
+                return causeproblems[si].ToString();
             string s = "";
             dir_cc_cause o = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.GetBoth(id);
             if (o != null)
             {
                 s = this.getproblemname(culture, o.id_problem);
-                problems[si] = s;
+                causeproblems[si] = s;
             }
             return s;
         }
@@ -993,12 +997,13 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
                 sql = "where " + sql;
             // For any culture other than "ua", "_ukr" is removed from the column names, so the
             // query reads the base name columns in place of the Ukrainian ones.
+            string query = sql1;
             if (culture != "ua")
-                sql1 = sql1.Replace("_ukr", "");
+                query = query.Replace("_ukr", "");
             // The %where placeholder sits after the derived table res, so every filter must use
             // res.* column names.
-            sql1 = sql1.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticLineSQL>(sql1).ToList();
+            query = query.Replace("%where", sql);
+            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1019,10 +1024,11 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
                 sql += aq + " res.create_date between '" + dt1.Value.ToString(dtfmu) + "' and '" + dt2.Value.ToString(dtfmu) + "'";
             if (sql != "")
                 sql = "where " + sql;
+            string query = sql2;
             if (culture != "ua")
-                sql2 = sql2.Replace("_ukr", "");
-            sql2 = sql2.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticLineCSQL>(sql2).ToList();
+                query = query.Replace("_ukr", "");
+            query = query.Replace("%where", sql);
+            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticLineCSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1047,10 +1053,11 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
                 sql += aq + " res.create_date between '" + dt1.Value.ToString(dtfmu) + "' and '" + dt2.Value.ToString(dtfmu) + "'";
             if (sql != "")
                 sql = "where " + sql;
+            string query = sql3;
             if (culture != "ua")
-                sql3 = sql3.Replace("_ukr", "");
-            sql3 = sql3.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgDLineSQL>(sql3).ToList();
+                query = query.Replace("_ukr", "");
+            query = query.Replace("%where", sql);
+            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgDLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1089,10 +1096,11 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
                 sql += aq + " res.create_date between '" + dt1.Value.ToString(dtfmu) + "' and '" + dt2.Value.ToString(dtfmu) + "'";
             if (sql != "")
                 sql = "where " + sql;
+            string query = sql5;
             if (culture != "ua")
-                sql5 = sql5.Replace("_ukr", "");
-            sql5 = sql5.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgDDtLineSQL>(sql5).ToList();
+                query = query.Replace("_ukr", "");
+            query = query.Replace("%where", sql);
+            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgDDtLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1130,10 +1138,11 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
                 sql += aq + " res.create_date between '" + dt1.Value.ToString(dtfmu) + "' and '" + dt2.Value.ToString(dtfmu) + "'";
             if (sql != "")
                 sql = "where " + sql;
+            string query = sql6;
             if (culture != "ua")
-                sql6 = sql6.Replace("_ukr", "");
-            sql6 = sql6.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgCDtLineSQL>(sql6).ToList();
+                query = query.Replace("_ukr", "");
+            query = query.Replace("%where", sql);
+            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgCDtLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1154,10 +1163,11 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
                 sql += aq + " res.create_date between '" + dt1.Value.ToString(dtfmu) + "' and '" + dt2.Value.ToString(dtfmu) + "'";
             if (sql != "")
                 sql = "where " + sql;
+            string query = sql4;
             if (culture != "ua")
-                sql4 = sql4.Replace("_ukr", "");
-            sql4 = sql4.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgCLineSQL>(sql4).ToList();
+                query = query.Replace("_ukr", "");
+            query = query.Replace("%where", sql);
+            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgCLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
     }
