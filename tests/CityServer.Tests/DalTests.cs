@@ -99,5 +99,18 @@ namespace CityServer.Tests
             helper.InitList();
             Assert.Equal(problem, helper.getanalize("ua", third).list.Single().problem);
         }
+
+        [Fact]
+        public void Chats_WithNewMessagesAreThoseWhoseRoomHasALineSinceTheDate()
+        {
+            Func<long> newChat = () => Api.Insert("INSERT INTO chat (create_date, client_id, is_closed) VALUES (NOW(), 0, 0)");
+            var talking = newChat();
+            var quiet = newChat();
+            var room = Api.Insert("INSERT INTO chatroom (create_date, moderator, name, is_closed, chat_id) VALUES (NOW(), 0, 'Двір', 0, @c)", ("@c", talking));
+            Api.Insert("INSERT INTO chatline (create_date, room_id, client_id, text) VALUES (NOW(), @r, 0, 'Привіт')", ("@r", room));
+            var ids = new ChatHelper().GetChats(DateTime.Now.AddMinutes(-1)).Select(c => c.id).ToList();
+            Assert.Contains(talking, ids);
+            Assert.DoesNotContain(quiet, ids);
+        }
     }
 }

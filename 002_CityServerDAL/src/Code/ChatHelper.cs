@@ -278,10 +278,11 @@ namespace CityServer.DAL.Code
         public List<chat> GetChats(DateTime lr)
         {
             var query = unitOfWork.chatlineRepository.AsQueryable().Where(x => x.create_date >= lr).Select(x => x.room_id).Distinct().ToList();
+            var chatIds = unitOfWork.chatroomRepository.AsQueryable().Where(x => query.Contains(x.id) && x.chat_id != null).Select(x => x.chat_id.Value).ToList();
 
             List<chat> xchats = null;
 
-            xchats = unitOfWork.chatRepository.AsQueryable().Where(x => x.is_closed < 1).OrderByDescending(x => x.create_date).ToList();
+            xchats = unitOfWork.chatRepository.AsQueryable().Where(x => x.is_closed < 1 && chatIds.Contains(x.id)).OrderByDescending(x => x.create_date).ToList();
 
             return xchats;
         }

@@ -2,15 +2,10 @@ namespace CityServer.DAL.Entity
 {
     using System;
     
-    /// <summary>
-    /// id here is declared with new instead of override. Code that holds this object as
-    /// BaseEntity&lt;long&gt; reads the base property, and code that holds it as chatline reads
-    /// this one.
-    /// </summary>
     public class chatline : BaseEntity<long>
     {
         long _id;
-        public new long id {
+        public override long id {
             get { return this._id; }
             set { if (this._id != value) { this._id = value; } }
         }
