@@ -243,6 +243,8 @@ namespace CityServer.Tests
             Assert.Equal(rows(" AND is_alarm = 1"), (int)Api.Post(Alert + "getcountalarmalerts", search).Json["count"]);
             Assert.Equal(rows(" AND is_alarm = 0"), (int)Api.Post(Alert + "getcountsimplealerts", search).Json["count"]);
             Assert.True(rows(" AND is_alarm = 0") >= 2 && rows(" AND is_alarm = 1") >= 1);
+            // A city of -1 counts every alert, as the lists with it show them.
+            Assert.Equal(Convert.ToInt32(Api.Scalar("SELECT COUNT(*) FROM alert")), (int)Api.Post(Alert + "getcountallalerts", new { city_id = -1 }).Json["count"]);
         }
 
         [Fact]

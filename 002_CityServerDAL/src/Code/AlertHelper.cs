@@ -47,6 +47,12 @@ namespace CityServer.DAL.Code
         {
             int result = 0;
 
+            // A city of -1 counts every alert, as GetListOfAlerts lists them.
+            if (city == -1)
+            {
+                result = (this.unitOfWork as UnitOfWork).alertRepository.AsQueryable().Count();
+            }
+            else
             if (type != null && city != null && from != null && to != null && alarm != null)
             {
                 // Rows with a null lang or type_id, or a null or zero city_id, act as wildcards
@@ -177,7 +183,7 @@ namespace CityServer.DAL.Code
         {
             List<alert> result = null;
             // A city of -1 returns every alert, newest first, ignoring all other filters and lang.
-            // GetCount has no such case and filters on city_id -1 instead.
+            // GetCount counts them the same way.
             if (city == -1)
             {
                 result = (this.unitOfWork as UnitOfWork).alertRepository.AsQueryable()
