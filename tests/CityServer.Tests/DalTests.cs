@@ -34,6 +34,24 @@ namespace CityServer.Tests
             Assert.Contains(key, error.Message);
             ConfigHelper.Remove(key);
             Assert.Null(Api.Scalar("SELECT value FROM config WHERE `key` = @k", ("@k", key)));
+
+            var unset = Api.Unique("dal-test-");
+            Assert.Null(ConfigHelper.Get<int?>(unset, null));
+            Assert.Null(ConfigHelper.Get<int?>(unset, null));
+            ConfigHelper.Remove(unset);
+        }
+
+        [Fact]
+        public void CityContext_WithoutRefreshLeavesTheConflictToTheCaller()
+        {
+            var id = Api.Insert("INSERT INTO config (`key`, value) VALUES (@k, '1')", ("@k", Api.Unique("dal-test-")));
+            using (var context = new CityContext())
+            {
+                var row = context.Set<config>().Single(x => x.id == id);
+                Api.Scalar("DELETE FROM config WHERE id = @i", ("@i", id));
+                row.value = "2";
+                Assert.Throws<DbUpdateConcurrencyException>(() => context.SaveChanges(false));
+            }
         }
 
         [Fact]

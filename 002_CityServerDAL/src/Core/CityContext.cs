@@ -25,6 +25,8 @@ namespace CityServer.DAL.Core
             }
             catch (System.Data.Entity.Infrastructure.DbUpdateConcurrencyException ex)
             {
+                if (!refreshOnConcurrencyException)
+                    throw;
                 foreach (var entry in ex.Entries)
                 {
                     if (refreshMode == System.Data.Entity.Core.Objects.RefreshMode.ClientWins)

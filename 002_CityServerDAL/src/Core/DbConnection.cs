@@ -250,7 +250,7 @@ namespace CityServer.DAL.Core
             if (pageSize == 0)
             {
                 sql = $"select {fields} from {table} {joins} where {filters} {grouping} order by {order} " +
-                      $" select count(id) as 'cnt' from {table} {joins} where {filters}";
+                      $" select count({pK}) as 'cnt' from {table} {joins} where {filters}";
                 try
                 {
                     ResetError();

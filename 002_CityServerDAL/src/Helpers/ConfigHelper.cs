@@ -83,7 +83,7 @@ namespace CityServer.DAL.Helpers
                         // database, not just substituted.
                         if (string.IsNullOrWhiteSpace(result.value))
                         {
-                            result.value = Convert.ToString(dfltValue, CultureInfo.InvariantCulture);
+                            result.value = dfltValue == null ? null : Convert.ToString(dfltValue, CultureInfo.InvariantCulture);
                             uow.configRepository.Update(result, false);
                             uow.Commit();
                         }
@@ -130,11 +130,10 @@ namespace CityServer.DAL.Helpers
                 var result = uow.configRepository.AsQueryable().FirstOrDefault(i => i.key == key);
                 if (result == null)
                     result = uow.configRepository.Insert(
-                        new config { key = key, value = Convert.ToString(value, CultureInfo.InvariantCulture) }, false);
+                        new config { key = key, value = value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture) }, false);
                 else
                 {
-                    // Null is stored as null here, while the insert path stores an empty string
-                    // for null.
+                    // Null is stored as null, here as on the insert path.
                     result.value = value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
                     uow.configRepository.Update(result, false);
                 }
