@@ -256,5 +256,40 @@ namespace CityServer.Tests
             Assert.Equal(401, unknownToken.Status);
             Assert.StartsWith("Unauthorized. Token expired", (string)unknownToken.Json["message"]);
         }
+
+        [Fact]
+        public void Session_EndsADayAfterSignIn_AndTheNextSignInGivesANewOne()
+        {
+            var email = Api.Unique("expiry") + "@example.com";
+            NewClient(email, "secret1");
+            var first = SignIn(email, "secret1").Json;
+            // as if signed in 25 hours ago
+            Api.Scalar("UPDATE api_sess SET timesess = timesess - INTERVAL 25 HOUR WHERE token = @t", ("@t", (string)first["token"]));
+            Assert.Equal(401, Api.Get(Svc + "getmyprofile", Api.TokenHeaders(first)).Status);
+
+            var second = SignIn(email, "secret1").Json;
+            Assert.NotEqual((string)first["token"], (string)second["token"]);
+            Assert.Equal(200, Api.Get(Svc + "getmyprofile", Api.TokenHeaders(second)).Status);
+        }
+
+        [Fact]
+        public void PostSignup_ConfirmsByTheWholeCodeOnly_KeepsTheMessengerAndTakesAStreetWithoutDistrict()
+        {
+            const string pending = "INSERT INTO not_confirmed_clients (email, surname, email_confirmation_guid, email_confirmation_date, SignUpJson) " +
+                "VALUES (@e, 'Тест', @g, NOW() + INTERVAL 1 DAY, @j)";
+            var email = Api.Unique("confirm") + "@example.com";
+            var id = NewClient(email, "secret1");
+            var code = Guid.NewGuid().ToString("N");
+            Api.Insert(pending, ("@e", email), ("@g", code), ("@j", "{\"Platform\":\"viber\"}"));
+            Assert.Equal(SignUpStatus.ConfirmNotFound, new UserHelper().PostSignup(code.Substring(0, 8)).Status);
+            Assert.Equal(SignUpStatus.UsernameExists, new UserHelper().PostSignup(code).Status);
+            Assert.Equal(1, Convert.ToInt32(Api.Scalar("SELECT messengers_flags FROM clients WHERE id = @i", ("@i", id))));
+
+            var street = Api.Insert("INSERT INTO dir_street (name, name_ukr, type, deleted) VALUES ('Тиха', 'Тиха', 1, 0)");
+            code = Guid.NewGuid().ToString("N");
+            Api.Insert(pending, ("@e", Api.Unique("confirm") + "@example.com"), ("@g", code),
+                ("@j", "{\"Platform\":\"telegram\",\"CityId\":1,\"StreetId\":" + street + ",\"House\":\"1\"}"));
+            Assert.Equal(SignUpStatus.Success, new UserHelper().PostSignup(code).Status);
+        }
     }
 }
