@@ -62,6 +62,8 @@ namespace CityServer.Tests
 
             var verify = Api.Post(Cc + "verifysms", new { PhoneNumber = phone, VerificationCode = CodeIn(sms) });
             Assert.Equal(200, verify.Status);
+            // the code is used up: it resets no password
+            Assert.Equal(400, Api.Post(Cc + "smsconfirmresetpwd", new { phonenumber = phone, verificationcode = CodeIn(sms) }).Status);
 
             Assert.Equal(new Password("pass123").Hash, Api.Scalar("SELECT password FROM clients WHERE mobtel=@m", ("@m", phone)));
             Assert.Equal(200, Api.Post(Cc + "verifycredentials", new { PhoneNumber = phone, Password = "pass123" }).Status);

@@ -102,9 +102,10 @@ namespace CityServer.API.Services
             if (existingUser.from_sms == 0)
                 return BadRequest(ErrorCode.OperationFailed, "Користувач з таким номером вже існує");
 
-            if (user.VerificationCode == existingUser.sms_verification_code)
+            if (!string.IsNullOrEmpty(existingUser.sms_verification_code) && user.VerificationCode == existingUser.sms_verification_code)
             {
                 existingUser.is_sms_verified = 1;
+                existingUser.sms_verification_code = null;
                 unitOfWork.clientsRepository.Update(existingUser);
                 unitOfWork.Commit();
 
