@@ -158,9 +158,9 @@ namespace CityServer.Tests
 
             var folder = (string)Api.Scalar("SELECT temp_folder FROM contact_center WHERE id = @id", ("@id", id));
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(root.FullName, "001_CityServerAPI")))
+            while (!Directory.Exists(Path.Combine(root.FullName, "CityServer.API")))
                 root = root.Parent;
-            var before = Path.Combine(root.FullName, "001_CityServerAPI", "images", "gallery", folder, "before");
+            var before = Path.Combine(root.FullName, "CityServer.API", "images", "gallery", folder, "before");
             Assert.Equal(2, Directory.GetFiles(before, "*.png").Count(f => !Path.GetFileNameWithoutExtension(f).Contains("_")));
 
             var text = "Ваше звернення №" + id + " прийнято в роботу";

@@ -1,6 +1,6 @@
 -- schema.sql: tables of the cityserver database (MariaDB 10.11 / MySQL), one per entity that
--- CityContext.OnModelCreating maps (002_CityServerDAL/src/Core/CityContext.cs), columns taken from
--- the entity classes in 002_CityServerDAL/src/Entity. Every table named by the raw SQL in the code
+-- CityContext.OnModelCreating maps (CityServer.DAL/src/Core/CityContext.cs), columns taken from
+-- the entity classes in CityServer.DAL/src/Entity. Every table named by the raw SQL in the code
 -- (Contact_centerHelper.cs statistics, SurveyHelper.cs survey statistics) is among them.
 -- Rerunnable: CREATE TABLE IF NOT EXISTS. Load with: mariadb cityserver < schema.sql
 SET NAMES utf8mb4;
