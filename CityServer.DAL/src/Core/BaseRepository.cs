@@ -145,8 +145,7 @@ namespace CityServer.DAL.Core
         public TEntity GetBoth(TType id)
         {
             // Unlike Get, this returns null for a missing id instead of throwing.
-            var entity = Find(id);
-            return entity;
+            return Find(id);
         }
 
 
