@@ -7,6 +7,6 @@ namespace CityServer.DAL.Helpers
     {
         public int Width { get; set; }
         public int Height { get; set; }
-        public string Sufix { get; set; }
+        public string Suffix { get; set; }
     }
 }

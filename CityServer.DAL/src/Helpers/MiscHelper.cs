@@ -16,10 +16,10 @@ namespace CityServer.DAL.Helpers
     {
         public static readonly Dictionary<ImageFormats, ImageInfo> AppImageFormats = new Dictionary<ImageFormats, ImageInfo>
         {
-            { ImageFormats.Original, new ImageInfo { Sufix = "" } },
-            { ImageFormats.BrowserList, new ImageInfo { Width = 320, Height = 240, Sufix = "_s" } },
-            { ImageFormats.BrowserDetail, new ImageInfo { Width = 800, Height = 600, Sufix = "_m" } },
-            { ImageFormats.MaxSize, new ImageInfo { Width = 1280, Height = 1280, Sufix = "_l" } }
+            { ImageFormats.Original, new ImageInfo { Suffix = "" } },
+            { ImageFormats.BrowserList, new ImageInfo { Width = 320, Height = 240, Suffix = "_s" } },
+            { ImageFormats.BrowserDetail, new ImageInfo { Width = 800, Height = 600, Suffix = "_m" } },
+            { ImageFormats.MaxSize, new ImageInfo { Width = 1280, Height = 1280, Suffix = "_l" } }
         };
 
         public static string GalleryPath
@@ -60,7 +60,7 @@ namespace CityServer.DAL.Helpers
             var ext = Path.GetExtension(fileName);
             if (string.IsNullOrEmpty(ext))
                 ext = ".png";
-            return Path.Combine(getimg_folder_name(tempFolder, "before"), name + AppImageFormats[format].Sufix + ext);
+            return Path.Combine(getimg_folder_name(tempFolder, "before"), name + AppImageFormats[format].Suffix + ext);
         }
 
         public static bool IsImage(Stream stream)
