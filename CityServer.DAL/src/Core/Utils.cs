@@ -17,23 +17,23 @@ namespace CityServer.DAL.Core
         /// </summary>
         public static SqlParameter GetPar(string name, object value, SqlDbType type, object defaultval = null)
         {
-            var sql = new SqlParameter(name, type);
+            var parameter = new SqlParameter(name, type);
             if (value == null)
             {
                 if (defaultval == null)
                 {
-                    sql.Value = DBNull.Value;
+                    parameter.Value = DBNull.Value;
                 }
                 else
                 {
-                    sql.Value = defaultval;
+                    parameter.Value = defaultval;
                 }
             }
             else
             {
-                sql.Value = value;
+                parameter.Value = value;
             }
-            return sql;
+            return parameter;
         }
     }
 }
