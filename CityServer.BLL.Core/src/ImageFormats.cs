@@ -10,7 +10,7 @@ namespace CityServer.BLL.Core
     public enum ImageFormats : int
     {
         /// <summary>
-        /// Creates an image with its orginial size.
+        /// Creates an image with its original size.
         /// </summary>
         [Description("Original")]
         Original = 0,
