@@ -32,9 +32,8 @@ namespace CityServer.DAL.Code
         public static string GetAuthSID(string Email, string Login, string Password)
         {
             SHA1 sha1 = SHA1.Create();
-            var b1 = sha1.ComputeHash(Encoding.UTF8.GetBytes(Email + Login + Password + "SID_SALT_PLACEHOLDER"));
-            string s1 = BitConverter.ToString(b1).Replace("-", "");
-            return s1;
+            var hash = sha1.ComputeHash(Encoding.UTF8.GetBytes(Email + Login + Password + "SID_SALT_PLACEHOLDER"));
+            return BitConverter.ToString(hash).Replace("-", "");
         }
 
         private static string ToLogJson(object entity)
