@@ -320,14 +320,14 @@ namespace CityServer.DAL.Code
                 var da = data.address;
                 string street = null;
                 
-                var str0 = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
-                if (str0 != null)
+                var dirStreet = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
+                if (dirStreet != null)
                 {
-                    var st1 = this.unitOfWork.dir_street_typeRepository.GetBoth(str0.type.GetValueOrDefault());
-                    if(st1 != null)
+                    var streetType = this.unitOfWork.dir_street_typeRepository.GetBoth(dirStreet.type.GetValueOrDefault());
+                    if(streetType != null)
                     {
-                        da = st1.name_full + " " + str0.name + ";" + st1.name_full_ukr + " " + str0.name_ukr;
-                        street = st1.name_full_ukr + " " + str0.name_ukr +", " + data.house;
+                        da = streetType.name_full + " " + dirStreet.name + ";" + streetType.name_full_ukr + " " + dirStreet.name_ukr;
+                        street = streetType.name_full_ukr + " " + dirStreet.name_ukr +", " + data.house;
                     }
                 }
 
@@ -643,14 +643,14 @@ namespace CityServer.DAL.Code
 
                                 if (data.StreetId > 0)
                                 {
-                                    dir_street str = this.unitOfWork.dir_streetRepository.Get((int)data.StreetId);
-                                    if (str != null)
+                                    dir_street dirStreet = this.unitOfWork.dir_streetRepository.Get((int)data.StreetId);
+                                    if (dirStreet != null)
                                     {
-                                        var sttype = this.unitOfWork.dir_street_typeRepository.GetBoth(str.type.GetValueOrDefault());
-                                        client.address = sttype?.name_full + " " + str?.name + ";" + sttype?.name_full_ukr + " " + str.name_ukr;
-                                        var distr = this.unitOfWork.dir_distrRepository.GetBoth(str.distr.GetValueOrDefault());
+                                        var sttype = this.unitOfWork.dir_street_typeRepository.GetBoth(dirStreet.type.GetValueOrDefault());
+                                        client.address = sttype?.name_full + " " + dirStreet?.name + ";" + sttype?.name_full_ukr + " " + dirStreet.name_ukr;
+                                        var distr = this.unitOfWork.dir_distrRepository.GetBoth(dirStreet.distr.GetValueOrDefault());
                                         var city = this.unitOfWork.dir_cityRepository.GetBoth((distr?.city_id).GetValueOrDefault());
-                                        string street = city?.name_ukr + ", " + sttype?.name_short_ukr + " " + str.name_ukr + ", " + data.House;
+                                        string street = city?.name_ukr + ", " + sttype?.name_short_ukr + " " + dirStreet.name_ukr + ", " + data.House;
                                         string UriAddress = $"{ConfigHelper.Get("VisicomUrl", "https://api.visicom.ua")}/data-api/4.0/uk/search/adr_address.json" +
                                             $"?text={Uri.EscapeDataString(street)}&key={ConfigHelper.Get<string>("VisicomKey", "VISICOM_API_KEY")}&country=UA&limit=1";
                                         try
@@ -764,15 +764,15 @@ namespace CityServer.DAL.Code
                     var da = data.address;
                     string street = null;
 
-                    var str0 = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
-                    if (str0 != null)
+                    var dirStreet = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
+                    if (dirStreet != null)
                     {
-                        var st1 = this.unitOfWork.dir_street_typeRepository.GetBoth(str0.type.GetValueOrDefault());
+                        var streetType = this.unitOfWork.dir_street_typeRepository.GetBoth(dirStreet.type.GetValueOrDefault());
                         BLL.Core.Logger.TraceLogST("SignUpFB - 3");
-                        if (st1 != null)
+                        if (streetType != null)
                         {
-                            da = st1.name_full + " " + str0.name + ";" + st1.name_full_ukr + " " + str0.name_ukr;
-                            street = st1.name_full_ukr + " " + str0.name_ukr + ", " + data.house;
+                            da = streetType.name_full + " " + dirStreet.name + ";" + streetType.name_full_ukr + " " + dirStreet.name_ukr;
+                            street = streetType.name_full_ukr + " " + dirStreet.name_ukr + ", " + data.house;
                         }
                     }
 
