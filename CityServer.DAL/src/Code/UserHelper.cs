@@ -541,13 +541,13 @@ namespace CityServer.DAL.Code
                 BLL.Core.Logger.TraceLogST(ex1.ToString());
             }
             
-            var utcnow = DateTime.Now;
+            var now = DateTime.Now;
 
             if(ncClient != null)
             {
                 if (ncClient.email_confirmation_date.HasValue && ncClient.email_confirmation_date.HasValue)
                 {
-                    if (ncClient.email_confirmation_date.Value < utcnow)
+                    if (ncClient.email_confirmation_date.Value < now)
                         ncClient = null;
                 }
             }
@@ -675,9 +675,9 @@ namespace CityServer.DAL.Code
                                                         $"?address={Uri.EscapeDataString(street)}&key={ConfigHelper.Get<string>("GoogleKey", "GOOGLE_API_KEY")}&language=uk";
                                                     var Data = WCGoogle.DownloadString(Url);
                                                     System.Text.RegularExpressions.Regex reLoc = new System.Text.RegularExpressions.Regex("(?<=location\" : \\{).*?(?=\\})");
-                                                    var result = reLoc.Match(Data.Replace("\n", string.Empty));
-                                                    var result2 = "{ " + result.Value.Trim().Replace("\\", string.Empty) + " }";
-                                                    location loc = Newtonsoft.Json.JsonConvert.DeserializeObject<location>(result2);
+                                                    var locationMatch = reLoc.Match(Data.Replace("\n", string.Empty));
+                                                    var locationJson = "{ " + locationMatch.Value.Trim().Replace("\\", string.Empty) + " }";
+                                                    location loc = Newtonsoft.Json.JsonConvert.DeserializeObject<location>(locationJson);
                                                     if (loc != null)
                                                     {
                                                         client.gmlat = loc.lat;
@@ -695,16 +695,16 @@ namespace CityServer.DAL.Code
                             }
                         }
                         this.unitOfWork.clientsRepository.Insert(client, false);
-                        var bClient = _ = this.unitOfWork.Commit();
+                        var changes = _ = this.unitOfWork.Commit();
                         ConfigHelper.Config = null;
 
                         ChatBotHelper.PushMessage(viber_flag, "KC Activate User", ncClient.id, new { status = "done", client_id = client.id });
 
-                        if (bClient > 0)
+                        if (changes > 0)
                         {
                             ncClient.email_confirmation_guid = "Confirmed at " + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fff");
                             this.unitOfWork.not_confirmed_clientsRepository.Update(ncClient, false);
-                            bClient = this.unitOfWork.Commit();
+                            changes = this.unitOfWork.Commit();
 
                             try
                             {
