@@ -695,7 +695,7 @@ namespace CityServer.DAL.Code
                             }
                         }
                         this.unitOfWork.clientsRepository.Insert(client, false);
-                        var changes = _ = this.unitOfWork.Commit();
+                        var changes = this.unitOfWork.Commit();
                         ConfigHelper.Config = null;
 
                         ChatBotHelper.PushMessage(viber_flag, "KC Activate User", ncClient.id, new { status = "done", client_id = client.id });
