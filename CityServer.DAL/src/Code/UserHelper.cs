@@ -50,7 +50,7 @@ namespace CityServer.DAL.Code
             string pwdhash = pass.Hash;
             string pwdscru = pass.Scrumble;
             clients client = this.unitOfWork.clientsRepository.AsQueryable().Where(x => x.email == user
-                                      && (x.password == @pwdhash || x.password == pwdscru)).FirstOrDefault();
+                                      && (x.password == pwdhash || x.password == pwdscru)).FirstOrDefault();
             return client;
         }
 
@@ -113,10 +113,10 @@ namespace CityServer.DAL.Code
             {
                 if (type == "email") 
                     client = this.unitOfWork.clientsRepository.AsQueryable().Where(x => x.email == user
-                                        && (x.password == @pwdhash || x.password == pwdscru)).FirstOrDefault();
+                                        && (x.password == pwdhash || x.password == pwdscru)).FirstOrDefault();
                 else 
                     client = this.unitOfWork.clientsRepository.AsQueryable().Where(x => x.mobtel == user
-                                        && (x.password == @pwdhash || x.password == pwdscru)).FirstOrDefault();
+                                        && (x.password == pwdhash || x.password == pwdscru)).FirstOrDefault();
             }
             catch (Exception ex1)
             {
