@@ -301,10 +301,6 @@ namespace CityServer.DAL.Code
             else if (string.IsNullOrEmpty(data.surname))
                 status = SignUpStatus.SurnameIsNull;
 
-            //Сгенерируем "хэш" с помощью примитивного и запутанного алгоритма
-            String str = data.Email + ":" + data.Password;
-            String encodedString = Convert.ToBase64String(Encoding.Default.GetBytes(str.ToCharArray()));
-
             clients cli = null;
 
 
@@ -313,8 +309,8 @@ namespace CityServer.DAL.Code
                 AppConfigHelper config = new AppConfigHelper(this.unitOfWork);
 
                 BLL.Core.Password pass = new BLL.Core.Password(data.Password, false);
-                str = config.getsalt();
-                string sid = pass.getsid(data.Email, data.Password, str);
+                string salt = config.getsalt();
+                string sid = pass.getsid(data.Email, data.Password, salt);
                 string hash = pass.Hash;
 
                 var da = data.address;
@@ -737,10 +733,6 @@ namespace CityServer.DAL.Code
                 else if (this.GetUserByEmail(data.Email) != null)
                     status = SignUpStatus.EmailExists;
             }
-            //Сгенерируем "хэш" с помощью примитивного и запутанного алгоритма
-            String str = data.Email + ":" + facebook;
-            String encodedString = Convert.ToBase64String(Encoding.Default.GetBytes(str.ToCharArray()));
-
             clients cli = null;
 
 
@@ -756,7 +748,7 @@ namespace CityServer.DAL.Code
                         data.Password = "";
 
                     BLL.Core.Password pass = new BLL.Core.Password(data.Password);
-                    str = config.getsalt();
+                    string salt = config.getsalt();
                     string sid = GetAuthSID(data.Email, facebook, data.Password);
 
                     BLL.Core.Logger.TraceLogST("SignUpFB - 2");
