@@ -419,7 +419,7 @@ namespace CityServer.DAL.Code
                 
 
                 BLL.Core.Password pass = new BLL.Core.Password(data.Password, false);
-                string str = config.getsalt();
+                string salt = config.getsalt();
                 string sid = GetAuthSID(data.Email, string.Empty, data.Password);
                 
                 ncClient = new not_confirmed_clients()
@@ -478,7 +478,7 @@ namespace CityServer.DAL.Code
 
 
 
-                string str = config.getsalt();
+                string salt = config.getsalt();
                 string sid = GetAuthSID(model.Email, cl.social_login, cl.password);
 
                 ncClient = new not_confirmed_clients()
