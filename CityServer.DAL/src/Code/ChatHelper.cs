@@ -120,7 +120,7 @@ namespace CityServer.DAL.Code
         {
             long roomId = -1;
 
-            chat chat = unitOfWork.chatRepository.GetBoth(id);
+            unitOfWork.chatRepository.GetBoth(id);
 
             return roomId;
         }

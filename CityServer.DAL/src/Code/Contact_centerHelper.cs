@@ -150,7 +150,7 @@ namespace CityServer.DAL.Code
                         commentdate = DateTime.Now,
                     };
                     ((UnitOfWork)this.unitOfWork).cc_score_commentRepository.Insert(newcomment);
-                    int i = this.unitOfWork.Commit();            
+                    this.unitOfWork.Commit();            
                     result = newcomment.id;
                 }
                 else
@@ -162,7 +162,7 @@ namespace CityServer.DAL.Code
                         sc.comment = comment;
                         sc.commentdate = DateTime.Now;
                         ((UnitOfWork)this.unitOfWork).cc_score_commentRepository.Update(sc);
-                        int i = this.unitOfWork.Commit();                    
+                        this.unitOfWork.Commit();                    
                         result = sc.id;
                     }
                     else
@@ -180,7 +180,7 @@ namespace CityServer.DAL.Code
                                 commentdate = DateTime.Now,
                             };
                             ((UnitOfWork)this.unitOfWork).cc_score_commentRepository.Insert(newsc);
-                            int i = this.unitOfWork.Commit();                        
+                            this.unitOfWork.Commit();                        
                             result = newsc.id;
                         }
                     }
@@ -279,7 +279,7 @@ namespace CityServer.DAL.Code
                 {
                     sc.score = score;
                     ((UnitOfWork)this.unitOfWork).cc_score_commentRepository.Update(sc);
-                    int i = this.unitOfWork.Commit();                    
+                    this.unitOfWork.Commit();                    
                     result = sc.id;
                 }
                 else
@@ -294,7 +294,7 @@ namespace CityServer.DAL.Code
                             created = DateTime.Now,
                         };
                         ((UnitOfWork)this.unitOfWork).cc_score_commentRepository.Insert(newsc);
-                        int i = this.unitOfWork.Commit();                        
+                        this.unitOfWork.Commit();                        
                         result = newsc.id;
                     }
                 }
@@ -509,7 +509,7 @@ namespace CityServer.DAL.Code
                     {
                         cc.temp_folder = Guid.NewGuid().ToString().Replace("-", "");
                         ((UnitOfWork)this.unitOfWork).contact_centerRepository.Update(cc);
-                        int i = this.unitOfWork.Commit();
+                        this.unitOfWork.Commit();
                     }
                     var img = MiscHelper.GetImage(fileStream);
                     foreach (KeyValuePair<ImageFormats, ImageInfo> imageFormat in MiscHelper.AppImageFormats)
@@ -777,14 +777,12 @@ namespace CityServer.DAL.Code
             Logger.TraceLogST(@"-----------------------------------------------------");
             Logger.TraceLogST(@"InitList() begin");
 
-            string s = "";
-
             List<int> flist = ((UnitOfWork)this.unitOfWork).dir_distrRepository.AsQueryable().
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
-                s = this.getdistrname("ru", itemi);
-                s = this.getdistrname("ua", itemi);
+                this.getdistrname("ru", itemi);
+                this.getdistrname("ua", itemi);
             }
 
             flist.Clear();
@@ -792,8 +790,8 @@ namespace CityServer.DAL.Code
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
-                s = this.getcityname("ru", itemi);
-                s = this.getcityname("ua", itemi);
+                this.getcityname("ru", itemi);
+                this.getcityname("ua", itemi);
             }
 
             flist.Clear();
@@ -801,8 +799,8 @@ namespace CityServer.DAL.Code
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
-                s = this.getproblemname("ru", itemi);
-                s = this.getproblemname("ua", itemi);
+                this.getproblemname("ru", itemi);
+                this.getproblemname("ua", itemi);
             }
 
             flist.Clear();
@@ -810,8 +808,8 @@ namespace CityServer.DAL.Code
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
-                s = this.getcausename("ru", itemi);
-                s = this.getcausename("ua", itemi);
+                this.getcausename("ru", itemi);
+                this.getcausename("ua", itemi);
             }
             Logger.TraceLogST(@"InitList() end");
             Logger.TraceLogST(@"-----------------------------------------------------");

@@ -11,7 +11,7 @@ namespace CityServer.DAL.Code
             var unitOfWorkk = new UnitOfWork();
             // Loads the app_config row with id 1 through a fresh UnitOfWork, and the result is not
             // kept.
-            var settt = unitOfWorkk.app_configRepository.GetBoth(1);
+            unitOfWorkk.app_configRepository.GetBoth(1);
         }
 
     }

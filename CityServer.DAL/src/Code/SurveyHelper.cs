@@ -353,7 +353,7 @@ select Count(aid) as 'count', res.template_id, res.tnm as survey,
             {
                 sin.complete = complete;
                 unitOfWork.survey_in_useRepository.Update(sin, false);
-                int q = unitOfWork.Commit();
+                unitOfWork.Commit();
             }
 
 

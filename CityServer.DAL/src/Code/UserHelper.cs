@@ -413,7 +413,6 @@ namespace CityServer.DAL.Code
             if (status == SignUpStatus.Failed)
             {
                 AppConfigHelper config = new AppConfigHelper(this.unitOfWork);
-                var da = data.address;
                 this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
                 
                 
