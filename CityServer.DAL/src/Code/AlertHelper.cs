@@ -366,17 +366,17 @@ namespace CityServer.DAL.Code
         {
             string res = "";
 
-            var res0 = (this.unitOfWork as UnitOfWork).app_configRepository.AsQueryable()
+            var config = (this.unitOfWork as UnitOfWork).app_configRepository.AsQueryable()
                .Where(x => x.valid == true)
                .OrderByDescending(x => x.version)
                .FirstOrDefault();
 
-            if (res0 != null)
+            if (config != null)
             {
                 // The output reads "title: phones", so a phones value of "123" with title "Tel"
                 // gives "Tel: 123".
-                res = res0.phonesTitle_ukr + ": " + res0.phones;
-                if (culture == "ru") res = res0.phonesTitle + ": " + res0.phones;
+                res = config.phonesTitle_ukr + ": " + config.phones;
+                if (culture == "ru") res = config.phonesTitle + ": " + config.phones;
             }
             return res;
         }
@@ -387,23 +387,23 @@ namespace CityServer.DAL.Code
         /// </summary>
         public dir_page_about getmiscinfobyid(string id, string lang = "ua")
         {
-            int num = int.Parse(id);
-            return (this.unitOfWork as UnitOfWork).dir_page_aboutRepository.GetBoth(num);
+            int pageId = int.Parse(id);
+            return (this.unitOfWork as UnitOfWork).dir_page_aboutRepository.GetBoth(pageId);
         }
 
         public dir_page_about getmiscinfo(string lang = "ua")
         {
             // lang is not used, and no ordering is applied, so which misc_info == 1 row is
             // returned is up to the database. The result is null when no such row exists.
-            var nnn = (this.unitOfWork as UnitOfWork).dir_page_aboutRepository.AsQueryable().Where(x => x.misc_info == 1).FirstOrDefault();
-            return nnn;
+            var page = (this.unitOfWork as UnitOfWork).dir_page_aboutRepository.AsQueryable().Where(x => x.misc_info == 1).FirstOrDefault();
+            return page;
         }
 
         public List<dir_page_about> getmiscinfolist(string lang = "ua")
         {
             // The newest pages come first by id. lang is not used.
-            var nnn = (this.unitOfWork as UnitOfWork).dir_page_aboutRepository.AsQueryable().Where(x => x.misc_info == 1).OrderByDescending(x => x.id).ToList();
-            return nnn;
+            var pages = (this.unitOfWork as UnitOfWork).dir_page_aboutRepository.AsQueryable().Where(x => x.misc_info == 1).OrderByDescending(x => x.id).ToList();
+            return pages;
         }
 
         /// <summary>
@@ -426,9 +426,9 @@ namespace CityServer.DAL.Code
             (this.unitOfWork as UnitOfWork).alertRepository.Insert(xobj, false);
             // The id is read after Commit because the database assigns it when the row is
             // inserted.
-            var resx = (this.unitOfWork as UnitOfWork).Commit();
+            var changes = (this.unitOfWork as UnitOfWork).Commit();
             // -1 is returned when Commit reports no affected rows.
-            if (resx > 0)
+            if (changes > 0)
                 result = xobj.id;
             return result;
         }

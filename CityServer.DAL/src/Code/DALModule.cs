@@ -8,10 +8,10 @@ namespace CityServer.DAL.Code
     {
         public static void Register()
         {
-            var unitOfWorkk = new UnitOfWork();
+            var unitOfWork = new UnitOfWork();
             // Loads the app_config row with id 1 through a fresh UnitOfWork, and the result is not
             // kept.
-            unitOfWorkk.app_configRepository.GetBoth(1);
+            unitOfWork.app_configRepository.GetBoth(1);
         }
 
     }
