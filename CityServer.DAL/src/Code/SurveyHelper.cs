@@ -329,8 +329,8 @@ select Count(aid) as 'count', res.template_id, res.tnm as survey,
             // anything.
             if (sin.complete) return sin.id;
 
-            long ttt = answer.id;
-            var clrs = GetSurveyModel(ttt);
+            long templateId = answer.id;
+            var clrs = GetSurveyModel(templateId);
 
             // Deletes saved answers first for every field in the submission, then checked variants
             // are written and unchecked ones set to check_it 0; fields left out of the submission
@@ -339,12 +339,12 @@ select Count(aid) as 'count', res.template_id, res.tnm as survey,
 
             foreach (SurveyField f in answer.fields)
             {
-                long ffff = f.id;
+                long fieldId = f.id;
                 foreach (SurveyVariant v in f.variants)
                 {
                     if (v.is_checked)
-                        AddAnswerVariant(cl_id, city, ttt, ffff, v.id);
-                    else ClrAnswerVariant(cl_id, city, ttt, ffff, v.id);
+                        AddAnswerVariant(cl_id, city, templateId, fieldId, v.id);
+                    else ClrAnswerVariant(cl_id, city, templateId, fieldId, v.id);
                 }
             }
 
@@ -370,13 +370,13 @@ select Count(aid) as 'count', res.template_id, res.tnm as survey,
 
             foreach (SurveyField f in clrs.fields)
             { 
-                bool zn = false;
+                bool found = false;
                 long ffid = f.id;
                 foreach(SurveyField ffo in answer.fields)
                 {
-                    if (ffo.id == ffid) { zn = true; break; }
+                    if (ffo.id == ffid) { found = true; break; }
                 }
-                if (zn)
+                if (found)
                 {
                     foreach (SurveyVariant v in f.variants)
                     {
