@@ -58,7 +58,7 @@ namespace CityServer.DAL.Code
         public Tuple<string, string, clients> validateAPISession(string token, string apikey, int UserId, long expirationMilliseconds)
         {
             var sesexp = DateTime.Now.AddMilliseconds(-1 * expirationMilliseconds);
-            var user = ((UnitOfWork)unitOfWork).clientsRepository.Get(UserId);
+            var user = unitOfWork.clientsRepository.Get(UserId);
             var exisApiSess = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.type_of == type_of && x.apikey == apikey && x.token == token && x.timesess >= sesexp).FirstOrDefault();
             var exisApiSessList = ((UnitOfWork)unitOfWork).apiSessRepository.AsQueryable().Where(x => x.apikey == apikey && x.token == token).ToList();
             foreach (var expsess in exisApiSessList)
@@ -83,7 +83,7 @@ namespace CityServer.DAL.Code
 
             if (exisApiSess != null)
             {
-                user = ((UnitOfWork)unitOfWork).clientsRepository.Get(exisApiSess.userid);
+                user = unitOfWork.clientsRepository.Get(exisApiSess.userid);
 
                 exisApiSess.timesess = DateTime.Now;
                 ((UnitOfWork)unitOfWork).apiSessRepository.Update(exisApiSess);

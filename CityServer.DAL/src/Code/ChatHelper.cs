@@ -24,7 +24,6 @@ namespace CityServer.DAL.Code
 
         public long CreateRoom(clients xcc, chatroom room)
         {
-            UnitOfWork unit = (UnitOfWork)unitOfWork;
             long id = -1;
             chatroom xroom = GetRoom(xcc, room);
             if (xroom == null)
@@ -40,8 +39,8 @@ namespace CityServer.DAL.Code
                 {
                     globalChat = new chat { is_closed = 0, create_date = DateTime.Now, lr_date = DateTime.Now, client_id = xcc.id };
 
-                    unit.chatRepository.Insert(globalChat);
-                    unit.Commit();
+                    unitOfWork.chatRepository.Insert(globalChat);
+                    unitOfWork.Commit();
                 }
 
                 if (count < 3)
@@ -53,8 +52,8 @@ namespace CityServer.DAL.Code
                     room.create_date = DateTime.Now;
                     room.lm_date = DateTime.Now;
                     if (room.about == null) { room.about = ""; }
-                    unit.chatroomRepository.Insert(room);
-                    unit.Commit();
+                    unitOfWork.chatroomRepository.Insert(room);
+                    unitOfWork.Commit();
                     if (room.id > 0)
                         id = (long)room.id;
                 }

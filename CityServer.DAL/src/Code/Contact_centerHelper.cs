@@ -30,13 +30,13 @@ namespace CityServer.DAL.Code
 
         public int GetCountOfContacts(int userId)
         {
-            var count = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().Where(x => x.client_id == userId).Count();
+            var count = this.unitOfWork.contact_centerRepository.AsQueryable().Where(x => x.client_id == userId).Count();
             return count;
         }
 
         public List<contact_center> GetListCC(int userId)
         {
-            var list = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().Where(x => x.client_id == userId).OrderByDescending(x => x.id).ToList();
+            var list = this.unitOfWork.contact_centerRepository.AsQueryable().Where(x => x.client_id == userId).OrderByDescending(x => x.id).ToList();
             return list;
         }
         /// <summary>
@@ -45,7 +45,7 @@ namespace CityServer.DAL.Code
         /// </summary>
         public List<contact_center> GetListCCPaged(int userId, int ipage, int isize)
         {
-            var list = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().
+            var list = this.unitOfWork.contact_centerRepository.AsQueryable().
                 Where(x => x.client_id == userId).
                 OrderByDescending(x => x.id)
                 .Skip(ipage * isize)
@@ -56,7 +56,7 @@ namespace CityServer.DAL.Code
 
         public int GetCountOfContacts()
         {
-            var count = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().Count();
+            var count = this.unitOfWork.contact_centerRepository.AsQueryable().Count();
             return count;
         }
 
@@ -66,7 +66,7 @@ namespace CityServer.DAL.Code
         public string getccresult(long id)
         {
             string result = "";
-            var cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(id);
+            var cc = this.unitOfWork.contact_centerRepository.GetBoth(id);
             if (cc != null)
                 result = cc.cleint_result;
             if (string.IsNullOrEmpty(result))
@@ -79,7 +79,7 @@ namespace CityServer.DAL.Code
         /// </summary>
         public IQueryable<contact_center> GetApproved()
         {
-            IQueryable<contact_center> lcc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable()
+            IQueryable<contact_center> lcc = this.unitOfWork.contact_centerRepository.AsQueryable()
                 .Where(i => i.approved == 1)
                 .Select(i => i);
             return lcc;
@@ -128,7 +128,7 @@ namespace CityServer.DAL.Code
             if (string.IsNullOrEmpty(comment))
                 return result;
 
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(cc_id);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(cc_id);
             cc_score_comment sc = null;
 
             if (cc != null)
@@ -197,7 +197,7 @@ namespace CityServer.DAL.Code
             if (string.IsNullOrEmpty(review))
                 return result;
 
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(cc_id);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(cc_id);
             if (cc != null)
             {
                 if (review.Length > 256)
@@ -233,10 +233,10 @@ namespace CityServer.DAL.Code
                         ccc.changes = "Запит заявника на доопрацювання через незадовільну оцінку.";
                         Logger.TraceLogST("cont set request review 1");
                     }
-                    ((UnitOfWork)this.unitOfWork).Context.Set<cc_comment>().Add(ccc);
+                    this.unitOfWork.Context.Set<cc_comment>().Add(ccc);
                     Logger.TraceLogST("end set review 2");
                 }
-                ((UnitOfWork)this.unitOfWork).contact_centerRepository.Update(cc);
+                this.unitOfWork.contact_centerRepository.Update(cc);
                 int i = this.unitOfWork.Commit();
                 // A result of -1 means nothing was written: the review was empty, the request was
                 // not found, or Commit reported zero rows.
@@ -250,7 +250,7 @@ namespace CityServer.DAL.Code
         public string getreview(long cc_id)
         {
             string result = "";
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(cc_id);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(cc_id);
             if (cc != null)
             {
                 result = cc.client_review;
@@ -269,7 +269,7 @@ namespace CityServer.DAL.Code
             if (score == null || (score != null && !score.HasValue))
                 return result;
 
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(cc_id);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(cc_id);
             cc_score_comment sc = null;
 
             if (cc != null)
@@ -306,7 +306,7 @@ namespace CityServer.DAL.Code
         public List<contact_center> GetListCC()
         {
             List<contact_center> list = null;
-            list = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().OrderByDescending(x => x.recive_date).ToList();
+            list = this.unitOfWork.contact_centerRepository.AsQueryable().OrderByDescending(x => x.recive_date).ToList();
             return list;
         }
 
@@ -319,14 +319,14 @@ namespace CityServer.DAL.Code
             List<contact_center> list = null;
             if (ipage == -1)
             {
-                list = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().OrderByDescending(x => x.recive_date).ToList();
+                list = this.unitOfWork.contact_centerRepository.AsQueryable().OrderByDescending(x => x.recive_date).ToList();
             }
             else if (ipage >= 0)
             {
                 ipage--;
                 if (ipage < 0)
                     ipage = 0;
-                list = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable().
+                list = this.unitOfWork.contact_centerRepository.AsQueryable().
                     OrderByDescending(x => x.recive_date)
                     .Skip(ipage * isize)
                     .Take(isize).ToList();
@@ -336,7 +336,7 @@ namespace CityServer.DAL.Code
 
         public contact_center GetContactById(long id)
         {
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(id);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(id);
             return cc;
         }
 
@@ -347,7 +347,7 @@ namespace CityServer.DAL.Code
         {
             if (xcc != null)
             {
-                ((UnitOfWork)this.unitOfWork).contact_centerRepository.Delete(xcc);
+                this.unitOfWork.contact_centerRepository.Delete(xcc);
                 int i = this.unitOfWork.Commit();
                 if (i > 0)
                 {
@@ -365,7 +365,7 @@ namespace CityServer.DAL.Code
         {
             int fkp = -1;
             List<dir_kp_house> kphl = ((UnitOfWork)this.unitOfWork).dir_kp_houseRepository.AsQueryable().Where(x => x.street_id == streetid && x.house == house).ToList();
-            List<dir_kp> kpl = ((UnitOfWork)this.unitOfWork).dir_kpRepository.AsQueryable().Where(x => x.kp_group == causeexec && x.deleted != 1).ToList();
+            List<dir_kp> kpl = this.unitOfWork.dir_kpRepository.AsQueryable().Where(x => x.kp_group == causeexec && x.deleted != 1).ToList();
             foreach (dir_kp_house kph in kphl)
             {
                 if (kph != null && kph.kp_id != null && kph.kp_id.HasValue)
@@ -393,7 +393,7 @@ namespace CityServer.DAL.Code
         public int getkpidbycause(int causeexec)
         {
             int fkp = -1;
-            List<dir_kp> kpl = ((UnitOfWork)this.unitOfWork).dir_kpRepository.AsQueryable().Where(x => x.kp_group == causeexec && x.deleted != 1).ToList();
+            List<dir_kp> kpl = this.unitOfWork.dir_kpRepository.AsQueryable().Where(x => x.kp_group == causeexec && x.deleted != 1).ToList();
             if (kpl != null && kpl.Count > 0)
                 fkp = kpl[0].id;
             return fkp;
@@ -405,7 +405,7 @@ namespace CityServer.DAL.Code
         public int getsourceid(int type = 1)
         {
             int result = 1;
-            gcc_app_source source = ((UnitOfWork)this.unitOfWork).gcc_app_sourceRepository.AsQueryable().Where(x => x.prefix == "МОБ").FirstOrDefault();
+            gcc_app_source source = this.unitOfWork.gcc_app_sourceRepository.AsQueryable().Where(x => x.prefix == "МОБ").FirstOrDefault();
             if (source != null)
                 result = source.id;
             return result;
@@ -421,7 +421,7 @@ namespace CityServer.DAL.Code
             if (xcc != null)
             {
                 xcc.is_mobileapp = 1;
-                ((UnitOfWork)this.unitOfWork).contact_centerRepository.Insert(xcc);
+                this.unitOfWork.contact_centerRepository.Insert(xcc);
                 int i = this.unitOfWork.Commit();
                 try
                 {
@@ -450,7 +450,7 @@ namespace CityServer.DAL.Code
         {
             string[] list = new string[0];
             String folder = "0";
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(contactId);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(contactId);
             if (cc != null && !String.IsNullOrEmpty(cc.temp_folder))
                 folder = cc.temp_folder;
             string f_name = MiscHelper.getimg_folder_name(folder, "before");
@@ -470,7 +470,7 @@ namespace CityServer.DAL.Code
         {
             string[] list = new string[0];
             String folder = "0";
-            contact_center cc = ((UnitOfWork)this.unitOfWork).contact_centerRepository.GetBoth(contactId);
+            contact_center cc = this.unitOfWork.contact_centerRepository.GetBoth(contactId);
             if (cc != null && !String.IsNullOrEmpty(cc.temp_folder))
                 folder = cc.temp_folder;
             string f_name = MiscHelper.getimg_folder_name(folder, "after");
@@ -508,7 +508,7 @@ namespace CityServer.DAL.Code
                     if (string.IsNullOrEmpty(cc.temp_folder))
                     {
                         cc.temp_folder = Guid.NewGuid().ToString().Replace("-", "");
-                        ((UnitOfWork)this.unitOfWork).contact_centerRepository.Update(cc);
+                        this.unitOfWork.contact_centerRepository.Update(cc);
                         this.unitOfWork.Commit();
                     }
                     var img = MiscHelper.GetImage(fileStream);
@@ -580,21 +580,21 @@ namespace CityServer.DAL.Code
         /// </summary>
         public StatisticModel getanalizeWM(string culture, int clid)
         {
-            List<dir_cc_problem> pl = ((UnitOfWork)this.unitOfWork).dir_cc_problemRepository.AsQueryable()
+            List<dir_cc_problem> pl = this.unitOfWork.dir_cc_problemRepository.AsQueryable()
                 .Where(x => x.is_public == 1)
                 .ToList();
             StatisticModel sm = new StatisticModel();
             foreach (dir_cc_problem itemp in pl)
             {
-                List<dir_cc_cause> pc = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.AsQueryable()
+                List<dir_cc_cause> pc = this.unitOfWork.dir_cc_causeRepository.AsQueryable()
                     .Where(x => x.id_problem == itemp.id && x.is_public == 1)
                     .ToList();
                 foreach (dir_cc_cause itemc in pc)
                 {
-                    List<dir_city> cltemp = ((UnitOfWork)this.unitOfWork).dir_cityRepository.GetAll();
+                    List<dir_city> cltemp = this.unitOfWork.dir_cityRepository.GetAll();
                     foreach (dir_city citem in cltemp)
                     {
-                        int i = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable()
+                        int i = this.unitOfWork.contact_centerRepository.AsQueryable()
                         .Where(x => x.problem_id == itemp.id && x.client_id == clid && x.city_id == citem.id && x.cause_id == itemc.id && x.is_public == 1)
                         .Count();
                         if (i > 0)
@@ -617,21 +617,21 @@ namespace CityServer.DAL.Code
 
         public StatisticModel getanalize(string culture)
         {
-            List<dir_cc_problem> pl = ((UnitOfWork)this.unitOfWork).dir_cc_problemRepository.AsQueryable()
+            List<dir_cc_problem> pl = this.unitOfWork.dir_cc_problemRepository.AsQueryable()
                 .Where(x => x.is_public == 1)
                 .ToList();
             StatisticModel sm = new StatisticModel();
             foreach (dir_cc_problem itemp in pl)
             {
-                List<dir_cc_cause> pc = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.AsQueryable()
+                List<dir_cc_cause> pc = this.unitOfWork.dir_cc_causeRepository.AsQueryable()
                     .Where(x => x.id_problem == itemp.id && x.is_public == 1)
                     .ToList();
                 foreach (dir_cc_cause itemc in pc)
                 {
-                    List<dir_city> cltemp = ((UnitOfWork)this.unitOfWork).dir_cityRepository.GetAll();
+                    List<dir_city> cltemp = this.unitOfWork.dir_cityRepository.GetAll();
                     foreach (dir_city citem in cltemp)
                     {
-                        int i = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable()
+                        int i = this.unitOfWork.contact_centerRepository.AsQueryable()
                         .Where(x => x.problem_id == itemp.id && x.city_id == citem.id && x.cause_id == itemc.id && x.is_public == 1)
                         .Count();
                         if (i > 0)
@@ -664,7 +664,7 @@ namespace CityServer.DAL.Code
             if (problems[si] != null)
                 return problems[si].ToString();      
             string s = "";
-            dir_cc_problem o = ((UnitOfWork)this.unitOfWork).dir_cc_problemRepository.GetBoth(id);
+            dir_cc_problem o = this.unitOfWork.dir_cc_problemRepository.GetBoth(id);
             if (o != null)
             {
                 if(culture == "ru")
@@ -687,7 +687,7 @@ namespace CityServer.DAL.Code
             if (causes[si] != null)
                 return causes[si].ToString();
             string s = "";
-            dir_cc_cause o = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.GetBoth(id);
+            dir_cc_cause o = this.unitOfWork.dir_cc_causeRepository.GetBoth(id);
             if (o != null)
             {
                 if (culture == "ru")
@@ -706,7 +706,7 @@ namespace CityServer.DAL.Code
             if (distrs[si] != null)
                 return distrs[si].ToString();
             string s = "";
-            dir_distr o = ((UnitOfWork)this.unitOfWork).dir_distrRepository.GetBoth(id);
+            dir_distr o = this.unitOfWork.dir_distrRepository.GetBoth(id);
             if (o != null)
             {
                 if (culture == "ru")
@@ -725,7 +725,7 @@ namespace CityServer.DAL.Code
             if (cities[si] != null)
                 return cities[si].ToString();
             string s = "";
-            dir_city o = ((UnitOfWork)this.unitOfWork).dir_cityRepository.GetBoth(id);
+            dir_city o = this.unitOfWork.dir_cityRepository.GetBoth(id);
             if (o != null)
             {
                 if (culture == "ru")
@@ -748,7 +748,7 @@ namespace CityServer.DAL.Code
             if (causeproblems[si] != null)
                 return causeproblems[si].ToString();
             string s = "";
-            dir_cc_cause o = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.GetBoth(id);
+            dir_cc_cause o = this.unitOfWork.dir_cc_causeRepository.GetBoth(id);
             if (o != null)
             {
                 s = this.getproblemname(culture, o.id_problem);
@@ -760,7 +760,7 @@ namespace CityServer.DAL.Code
         private int getcausepid(int id)
         {
             int s = 0;
-            dir_cc_cause o = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.GetBoth(id);
+            dir_cc_cause o = this.unitOfWork.dir_cc_causeRepository.GetBoth(id);
             if (o != null)
             {
                 s = o.id_problem;
@@ -777,7 +777,7 @@ namespace CityServer.DAL.Code
             Logger.TraceLogST(@"-----------------------------------------------------");
             Logger.TraceLogST(@"InitList() begin");
 
-            List<int> flist = ((UnitOfWork)this.unitOfWork).dir_distrRepository.AsQueryable().
+            List<int> flist = this.unitOfWork.dir_distrRepository.AsQueryable().
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
@@ -786,7 +786,7 @@ namespace CityServer.DAL.Code
             }
 
             flist.Clear();
-            flist = ((UnitOfWork)this.unitOfWork).dir_cityRepository.AsQueryable().
+            flist = this.unitOfWork.dir_cityRepository.AsQueryable().
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
@@ -795,7 +795,7 @@ namespace CityServer.DAL.Code
             }
 
             flist.Clear();
-            flist = ((UnitOfWork)this.unitOfWork).dir_cc_problemRepository.AsQueryable().
+            flist = this.unitOfWork.dir_cc_problemRepository.AsQueryable().
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
@@ -804,7 +804,7 @@ namespace CityServer.DAL.Code
             }
 
             flist.Clear();
-            flist = ((UnitOfWork)this.unitOfWork).dir_cc_causeRepository.AsQueryable().
+            flist = this.unitOfWork.dir_cc_causeRepository.AsQueryable().
             Select(x => x.id).ToList();
             foreach (int itemi in flist)
             {
@@ -828,7 +828,7 @@ namespace CityServer.DAL.Code
             string cn = "";
             if (cityid > 0)
             {
-                dir_city dc = ((UnitOfWork)this.unitOfWork).dir_cityRepository.AsQueryable()
+                dir_city dc = this.unitOfWork.dir_cityRepository.AsQueryable()
                     .Where(x => x.id == cityid)
                     .FirstOrDefault();
                 if (dc != null)
@@ -839,7 +839,7 @@ namespace CityServer.DAL.Code
             int cc = 1;
             Logger.TraceLogST(d0.ToString());           
             DifT0 = DateTime.Now;
-            IQueryable<IGrouping<int?, contact_center>> sll = ((UnitOfWork)this.unitOfWork).contact_centerRepository.AsQueryable()
+            IQueryable<IGrouping<int?, contact_center>> sll = this.unitOfWork.contact_centerRepository.AsQueryable()
                 .Where(x => x.city_id == cityid && x.is_public == 1)
                 .GroupBy(x => x.cause_id);
             var sl = sll.Select(x => new { Key = x.Key, Count = x.Count() }).ToList();
@@ -1001,7 +1001,7 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
             // The %where placeholder sits after the derived table res, so every filter must use
             // res.* column names.
             query = query.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticLineSQL>(query).ToList();
+            xc.list = unitOfWork.Context.Database.SqlQuery<StatisticLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1026,7 +1026,7 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
             if (culture != "ua")
                 query = query.Replace("_ukr", "");
             query = query.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticLineCSQL>(query).ToList();
+            xc.list = unitOfWork.Context.Database.SqlQuery<StatisticLineCSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1055,7 +1055,7 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
             if (culture != "ua")
                 query = query.Replace("_ukr", "");
             query = query.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgDLineSQL>(query).ToList();
+            xc.list = unitOfWork.Context.Database.SqlQuery<StatisticAgDLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1098,7 +1098,7 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
             if (culture != "ua")
                 query = query.Replace("_ukr", "");
             query = query.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgDDtLineSQL>(query).ToList();
+            xc.list = unitOfWork.Context.Database.SqlQuery<StatisticAgDDtLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1140,7 +1140,7 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
             if (culture != "ua")
                 query = query.Replace("_ukr", "");
             query = query.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgCDtLineSQL>(query).ToList();
+            xc.list = unitOfWork.Context.Database.SqlQuery<StatisticAgCDtLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
 
@@ -1165,7 +1165,7 @@ SELECT Count(ccid) as 'count', res.cityid, res.city as city,
             if (culture != "ua")
                 query = query.Replace("_ukr", "");
             query = query.Replace("%where", sql);
-            xc.list = ((UnitOfWork)unitOfWork).Context.Database.SqlQuery<StatisticAgCLineSQL>(query).ToList();
+            xc.list = unitOfWork.Context.Database.SqlQuery<StatisticAgCLineSQL>(query).ToList();
             xc.count = xc.list.Count;
         }
     }
