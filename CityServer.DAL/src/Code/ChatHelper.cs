@@ -55,11 +55,11 @@ namespace CityServer.DAL.Code
                     unitOfWork.chatroomRepository.Insert(room);
                     unitOfWork.Commit();
                     if (room.id > 0)
-                        id = (long)room.id;
+                        id = room.id;
                 }
             }
             else
-                id = (long)xroom.id;
+                id = xroom.id;
 
             return id;
         }
@@ -79,10 +79,10 @@ namespace CityServer.DAL.Code
                 unitOfWork.chatroomRepository.Insert(room);
                 int count = unitOfWork.Commit();
                 if (count > 0)
-                    id = (long)room.id;
+                    id = room.id;
             }
             else
-                id = (long)xroom.id;
+                id = xroom.id;
             return id;
         }
 
@@ -106,10 +106,10 @@ namespace CityServer.DAL.Code
 
                     int count = unitOfWork.Commit();
                     if (count > 0)
-                        id = (long)xchat.id;
+                        id = xchat.id;
                 }
                 else
-                    id = (long)xchat.id;               
+                    id = xchat.id;               
             }
 
             return id;
@@ -144,10 +144,10 @@ namespace CityServer.DAL.Code
 
                     int count = unitOfWork.Commit();
                     if (count > 0)
-                        id = (long)xchat.id;
+                        id = xchat.id;
                 }
                 else
-                    id = (long)xchat.id;
+                    id = xchat.id;
             }
 
             return id;
@@ -166,7 +166,7 @@ namespace CityServer.DAL.Code
                 if (count > 0)
                     id = 0;
 
-                id = (long)xroom.id;
+                id = xroom.id;
             }
 
             return id;
@@ -184,7 +184,7 @@ namespace CityServer.DAL.Code
                 int count = unitOfWork.Commit();
                 if (count > 0)
                     id = 0;
-                id = (long)xroom.id;
+                id = xroom.id;
             }
 
             return id;
@@ -199,7 +199,7 @@ namespace CityServer.DAL.Code
 
                 int count = unitOfWork.Commit();
                 if (count > 0)
-                    id = (long)xline.id;               
+                    id = xline.id;               
             }
             return id;
         }
