@@ -47,7 +47,6 @@ namespace CityServer.DAL.Code
                 {
                     room.chat_id = globalChat.id;
                     room.is_closed = 0;
-                    room.is_public = room.is_public;
                     room.moderator = xcc.id;
                     room.create_date = DateTime.Now;
                     room.lm_date = DateTime.Now;
