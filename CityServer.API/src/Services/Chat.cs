@@ -569,7 +569,7 @@ namespace CityServer.API.Services
                     return BadRequest(ErrorCode.InvalidParameters, "after_date is not a date");
                 }
 
-                List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, npage, psize, ITA_DATE);
+                List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, npage, psize, ITA_DATE);
                 var result = new MessageList();
                 result.list = new List<ChatLine>();
                 foreach (var chat in chatlines)
@@ -659,7 +659,7 @@ namespace CityServer.API.Services
                 if (npage < 0)
                     npage = 0;
 
-                List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, npage, psize);
+                List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, npage, psize);
 
                 foreach (var chat in chatlines)
                 {
@@ -696,7 +696,7 @@ namespace CityServer.API.Services
                 if (npage < 0)
                     npage = 0;
 
-                List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, npage, psize);
+                List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, npage, psize);
 
                 foreach (var chat in chatlines)
                 {
@@ -749,7 +749,7 @@ namespace CityServer.API.Services
 
                     if (xcl != null && request.room_id.HasValue)
                     {
-                        List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, 0, psize);
+                        List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, 0, psize);
                         var result = new MessageList();
                         result.list = new List<ChatLine>();
 
@@ -800,7 +800,7 @@ namespace CityServer.API.Services
                 {
                     if (xcl != null && request.room_id.HasValue)
                     {
-                        List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, 0, psize);
+                        List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, 0, psize);
 
                         foreach (var chat in chatlines)
                         {
@@ -846,7 +846,7 @@ namespace CityServer.API.Services
                 {
                     if (xcl != null && request.room_id.HasValue)
                     {
-                        List<chatline> chatlines = ch_helper.GetPageMassages(xcl, request.room_id.Value, 0, psize);
+                        List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, 0, psize);
 
                         foreach (var chat in chatlines)
                         {

@@ -387,7 +387,7 @@ namespace CityServer.DAL.Code
             return lines;
         }
 
-        public List<chatline> GetPageMassages(clients xcc, long room, int page, int size, DateTime? after_date = null)
+        public List<chatline> GetPageMessages(clients xcc, long room, int page, int size, DateTime? after_date = null)
         {
             List<chatline> lines = null;
             if(!after_date.HasValue)
@@ -398,7 +398,7 @@ namespace CityServer.DAL.Code
             return lines;
         }
 
-        public List<chatline> GetPageMassages(users xcc, long room, int page, int size)
+        public List<chatline> GetPageMessages(users xcc, long room, int page, int size)
         {
             List<chatline> lines = null;
 
