@@ -24,7 +24,6 @@ namespace CityServer.DAL.Code
 
         public long CreateRoom(clients xcc, chatroom room)
         {
-            UnitOfWork unit = (UnitOfWork)unitOfWork;
             long id = -1;
             chatroom xroom = GetRoom(xcc, room);
             if (xroom == null)
@@ -40,27 +39,26 @@ namespace CityServer.DAL.Code
                 {
                     globalChat = new chat { is_closed = 0, create_date = DateTime.Now, lr_date = DateTime.Now, client_id = xcc.id };
 
-                    unit.chatRepository.Insert(globalChat);
-                    unit.Commit();
+                    unitOfWork.chatRepository.Insert(globalChat);
+                    unitOfWork.Commit();
                 }
 
                 if (count < 3)
                 {
                     room.chat_id = globalChat.id;
                     room.is_closed = 0;
-                    room.is_public = room.is_public;
                     room.moderator = xcc.id;
                     room.create_date = DateTime.Now;
                     room.lm_date = DateTime.Now;
                     if (room.about == null) { room.about = ""; }
-                    unit.chatroomRepository.Insert(room);
-                    unit.Commit();
+                    unitOfWork.chatroomRepository.Insert(room);
+                    unitOfWork.Commit();
                     if (room.id > 0)
-                        id = (long)room.id;
+                        id = room.id;
                 }
             }
             else
-                id = (long)xroom.id;
+                id = xroom.id;
 
             return id;
         }
@@ -80,10 +78,10 @@ namespace CityServer.DAL.Code
                 unitOfWork.chatroomRepository.Insert(room);
                 int count = unitOfWork.Commit();
                 if (count > 0)
-                    id = (long)room.id;
+                    id = room.id;
             }
             else
-                id = (long)xroom.id;
+                id = xroom.id;
             return id;
         }
 
@@ -107,10 +105,10 @@ namespace CityServer.DAL.Code
 
                     int count = unitOfWork.Commit();
                     if (count > 0)
-                        id = (long)xchat.id;
+                        id = xchat.id;
                 }
                 else
-                    id = (long)xchat.id;               
+                    id = xchat.id;               
             }
 
             return id;
@@ -120,7 +118,7 @@ namespace CityServer.DAL.Code
         {
             long roomId = -1;
 
-            chat chat = unitOfWork.chatRepository.GetBoth(id);
+            unitOfWork.chatRepository.GetBoth(id);
 
             return roomId;
         }
@@ -145,10 +143,10 @@ namespace CityServer.DAL.Code
 
                     int count = unitOfWork.Commit();
                     if (count > 0)
-                        id = (long)xchat.id;
+                        id = xchat.id;
                 }
                 else
-                    id = (long)xchat.id;
+                    id = xchat.id;
             }
 
             return id;
@@ -167,7 +165,7 @@ namespace CityServer.DAL.Code
                 if (count > 0)
                     id = 0;
 
-                id = (long)xroom.id;
+                id = xroom.id;
             }
 
             return id;
@@ -185,7 +183,7 @@ namespace CityServer.DAL.Code
                 int count = unitOfWork.Commit();
                 if (count > 0)
                     id = 0;
-                id = (long)xroom.id;
+                id = xroom.id;
             }
 
             return id;
@@ -200,7 +198,7 @@ namespace CityServer.DAL.Code
 
                 int count = unitOfWork.Commit();
                 if (count > 0)
-                    id = (long)xline.id;               
+                    id = xline.id;               
             }
             return id;
         }
@@ -389,7 +387,7 @@ namespace CityServer.DAL.Code
             return lines;
         }
 
-        public List<chatline> GetPageMassages(clients xcc, long room, int page, int size, DateTime? after_date = null)
+        public List<chatline> GetPageMessages(clients xcc, long room, int page, int size, DateTime? after_date = null)
         {
             List<chatline> lines = null;
             if(!after_date.HasValue)
@@ -400,7 +398,7 @@ namespace CityServer.DAL.Code
             return lines;
         }
 
-        public List<chatline> GetPageMassages(users xcc, long room, int page, int size)
+        public List<chatline> GetPageMessages(users xcc, long room, int page, int size)
         {
             List<chatline> lines = null;
 

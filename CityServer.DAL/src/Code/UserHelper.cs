@@ -32,9 +32,8 @@ namespace CityServer.DAL.Code
         public static string GetAuthSID(string Email, string Login, string Password)
         {
             SHA1 sha1 = SHA1.Create();
-            var b1 = sha1.ComputeHash(Encoding.UTF8.GetBytes(Email + Login + Password + "SID_SALT_PLACEHOLDER"));
-            string s1 = BitConverter.ToString(b1).Replace("-", "");
-            return s1;
+            var hash = sha1.ComputeHash(Encoding.UTF8.GetBytes(Email + Login + Password + "SID_SALT_PLACEHOLDER"));
+            return BitConverter.ToString(hash).Replace("-", "");
         }
 
         private static string ToLogJson(object entity)
@@ -51,7 +50,7 @@ namespace CityServer.DAL.Code
             string pwdhash = pass.Hash;
             string pwdscru = pass.Scrumble;
             clients client = this.unitOfWork.clientsRepository.AsQueryable().Where(x => x.email == user
-                                      && (x.password == @pwdhash || x.password == pwdscru)).FirstOrDefault();
+                                      && (x.password == pwdhash || x.password == pwdscru)).FirstOrDefault();
             return client;
         }
 
@@ -114,10 +113,10 @@ namespace CityServer.DAL.Code
             {
                 if (type == "email") 
                     client = this.unitOfWork.clientsRepository.AsQueryable().Where(x => x.email == user
-                                        && (x.password == @pwdhash || x.password == pwdscru)).FirstOrDefault();
+                                        && (x.password == pwdhash || x.password == pwdscru)).FirstOrDefault();
                 else 
                     client = this.unitOfWork.clientsRepository.AsQueryable().Where(x => x.mobtel == user
-                                        && (x.password == @pwdhash || x.password == pwdscru)).FirstOrDefault();
+                                        && (x.password == pwdhash || x.password == pwdscru)).FirstOrDefault();
             }
             catch (Exception ex1)
             {
@@ -302,10 +301,6 @@ namespace CityServer.DAL.Code
             else if (string.IsNullOrEmpty(data.surname))
                 status = SignUpStatus.SurnameIsNull;
 
-            //Сгенерируем "хэш" с помощью примитивного и запутанного алгоритма
-            String str = data.Email + ":" + data.Password;
-            String encodedString = Convert.ToBase64String(Encoding.Default.GetBytes(str.ToCharArray()));
-
             clients cli = null;
 
 
@@ -314,21 +309,21 @@ namespace CityServer.DAL.Code
                 AppConfigHelper config = new AppConfigHelper(this.unitOfWork);
 
                 BLL.Core.Password pass = new BLL.Core.Password(data.Password, false);
-                str = config.getsalt();
-                string sid = pass.getsid(data.Email, data.Password, str);
+                string salt = config.getsalt();
+                string sid = pass.getsid(data.Email, data.Password, salt);
                 string hash = pass.Hash;
 
                 var da = data.address;
                 string street = null;
                 
-                var str0 = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
-                if (str0 != null)
+                var dirStreet = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
+                if (dirStreet != null)
                 {
-                    var st1 = this.unitOfWork.dir_street_typeRepository.GetBoth(str0.type.GetValueOrDefault());
-                    if(st1 != null)
+                    var streetType = this.unitOfWork.dir_street_typeRepository.GetBoth(dirStreet.type.GetValueOrDefault());
+                    if(streetType != null)
                     {
-                        da = st1.name_full + " " + str0.name + ";" + st1.name_full_ukr + " " + str0.name_ukr;
-                        street = st1.name_full_ukr + " " + str0.name_ukr +", " + data.house;
+                        da = streetType.name_full + " " + dirStreet.name + ";" + streetType.name_full_ukr + " " + dirStreet.name_ukr;
+                        street = streetType.name_full_ukr + " " + dirStreet.name_ukr +", " + data.house;
                     }
                 }
 
@@ -418,13 +413,12 @@ namespace CityServer.DAL.Code
             if (status == SignUpStatus.Failed)
             {
                 AppConfigHelper config = new AppConfigHelper(this.unitOfWork);
-                var da = data.address;
                 this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
                 
                 
 
                 BLL.Core.Password pass = new BLL.Core.Password(data.Password, false);
-                string str = config.getsalt();
+                string salt = config.getsalt();
                 string sid = GetAuthSID(data.Email, string.Empty, data.Password);
                 
                 ncClient = new not_confirmed_clients()
@@ -483,7 +477,7 @@ namespace CityServer.DAL.Code
 
 
 
-                string str = config.getsalt();
+                string salt = config.getsalt();
                 string sid = GetAuthSID(model.Email, cl.social_login, cl.password);
 
                 ncClient = new not_confirmed_clients()
@@ -542,13 +536,13 @@ namespace CityServer.DAL.Code
                 BLL.Core.Logger.TraceLogST(ex1.ToString());
             }
             
-            var utcnow = DateTime.Now;
+            var now = DateTime.Now;
 
             if(ncClient != null)
             {
                 if (ncClient.email_confirmation_date.HasValue && ncClient.email_confirmation_date.HasValue)
                 {
-                    if (ncClient.email_confirmation_date.Value < utcnow)
+                    if (ncClient.email_confirmation_date.Value < now)
                         ncClient = null;
                 }
             }
@@ -644,14 +638,14 @@ namespace CityServer.DAL.Code
 
                                 if (data.StreetId > 0)
                                 {
-                                    dir_street str = this.unitOfWork.dir_streetRepository.Get((int)data.StreetId);
-                                    if (str != null)
+                                    dir_street dirStreet = this.unitOfWork.dir_streetRepository.Get((int)data.StreetId);
+                                    if (dirStreet != null)
                                     {
-                                        var sttype = this.unitOfWork.dir_street_typeRepository.GetBoth(str.type.GetValueOrDefault());
-                                        client.address = sttype?.name_full + " " + str?.name + ";" + sttype?.name_full_ukr + " " + str.name_ukr;
-                                        var distr = this.unitOfWork.dir_distrRepository.GetBoth(str.distr.GetValueOrDefault());
+                                        var sttype = this.unitOfWork.dir_street_typeRepository.GetBoth(dirStreet.type.GetValueOrDefault());
+                                        client.address = sttype?.name_full + " " + dirStreet?.name + ";" + sttype?.name_full_ukr + " " + dirStreet.name_ukr;
+                                        var distr = this.unitOfWork.dir_distrRepository.GetBoth(dirStreet.distr.GetValueOrDefault());
                                         var city = this.unitOfWork.dir_cityRepository.GetBoth((distr?.city_id).GetValueOrDefault());
-                                        string street = city?.name_ukr + ", " + sttype?.name_short_ukr + " " + str.name_ukr + ", " + data.House;
+                                        string street = city?.name_ukr + ", " + sttype?.name_short_ukr + " " + dirStreet.name_ukr + ", " + data.House;
                                         string UriAddress = $"{ConfigHelper.Get("VisicomUrl", "https://api.visicom.ua")}/data-api/4.0/uk/search/adr_address.json" +
                                             $"?text={Uri.EscapeDataString(street)}&key={ConfigHelper.Get<string>("VisicomKey", "VISICOM_API_KEY")}&country=UA&limit=1";
                                         try
@@ -676,9 +670,9 @@ namespace CityServer.DAL.Code
                                                         $"?address={Uri.EscapeDataString(street)}&key={ConfigHelper.Get<string>("GoogleKey", "GOOGLE_API_KEY")}&language=uk";
                                                     var Data = WCGoogle.DownloadString(Url);
                                                     System.Text.RegularExpressions.Regex reLoc = new System.Text.RegularExpressions.Regex("(?<=location\" : \\{).*?(?=\\})");
-                                                    var result = reLoc.Match(Data.Replace("\n", string.Empty));
-                                                    var result2 = "{ " + result.Value.Trim().Replace("\\", string.Empty) + " }";
-                                                    location loc = Newtonsoft.Json.JsonConvert.DeserializeObject<location>(result2);
+                                                    var locationMatch = reLoc.Match(Data.Replace("\n", string.Empty));
+                                                    var locationJson = "{ " + locationMatch.Value.Trim().Replace("\\", string.Empty) + " }";
+                                                    location loc = Newtonsoft.Json.JsonConvert.DeserializeObject<location>(locationJson);
                                                     if (loc != null)
                                                     {
                                                         client.gmlat = loc.lat;
@@ -696,16 +690,16 @@ namespace CityServer.DAL.Code
                             }
                         }
                         this.unitOfWork.clientsRepository.Insert(client, false);
-                        var bClient = _ = this.unitOfWork.Commit();
+                        var changes = this.unitOfWork.Commit();
                         ConfigHelper.Config = null;
 
                         ChatBotHelper.PushMessage(viber_flag, "KC Activate User", ncClient.id, new { status = "done", client_id = client.id });
 
-                        if (bClient > 0)
+                        if (changes > 0)
                         {
                             ncClient.email_confirmation_guid = "Confirmed at " + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fff");
                             this.unitOfWork.not_confirmed_clientsRepository.Update(ncClient, false);
-                            bClient = this.unitOfWork.Commit();
+                            changes = this.unitOfWork.Commit();
 
                             try
                             {
@@ -738,10 +732,6 @@ namespace CityServer.DAL.Code
                 else if (this.GetUserByEmail(data.Email) != null)
                     status = SignUpStatus.EmailExists;
             }
-            //Сгенерируем "хэш" с помощью примитивного и запутанного алгоритма
-            String str = data.Email + ":" + facebook;
-            String encodedString = Convert.ToBase64String(Encoding.Default.GetBytes(str.ToCharArray()));
-
             clients cli = null;
 
 
@@ -757,7 +747,7 @@ namespace CityServer.DAL.Code
                         data.Password = "";
 
                     BLL.Core.Password pass = new BLL.Core.Password(data.Password);
-                    str = config.getsalt();
+                    string salt = config.getsalt();
                     string sid = GetAuthSID(data.Email, facebook, data.Password);
 
                     BLL.Core.Logger.TraceLogST("SignUpFB - 2");
@@ -765,15 +755,15 @@ namespace CityServer.DAL.Code
                     var da = data.address;
                     string street = null;
 
-                    var str0 = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
-                    if (str0 != null)
+                    var dirStreet = this.unitOfWork.dir_streetRepository.GetBoth(data.streetid.GetValueOrDefault());
+                    if (dirStreet != null)
                     {
-                        var st1 = this.unitOfWork.dir_street_typeRepository.GetBoth(str0.type.GetValueOrDefault());
+                        var streetType = this.unitOfWork.dir_street_typeRepository.GetBoth(dirStreet.type.GetValueOrDefault());
                         BLL.Core.Logger.TraceLogST("SignUpFB - 3");
-                        if (st1 != null)
+                        if (streetType != null)
                         {
-                            da = st1.name_full + " " + str0.name + ";" + st1.name_full_ukr + " " + str0.name_ukr;
-                            street = st1.name_full_ukr + " " + str0.name_ukr + ", " + data.house;
+                            da = streetType.name_full + " " + dirStreet.name + ";" + streetType.name_full_ukr + " " + dirStreet.name_ukr;
+                            street = streetType.name_full_ukr + " " + dirStreet.name_ukr + ", " + data.house;
                         }
                     }
 
