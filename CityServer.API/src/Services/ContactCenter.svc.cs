@@ -170,7 +170,7 @@ namespace CityServer.API.Services
                 throw; // Re-throw the exception to maintain the exception handling behavior
             }
 
-            return Success(new v<int>(existingUser.id), ResponseType.Json);
+            return Success(new { id = existingUser.id }, ResponseType.Json);
         }
 
         [SwaggerWcfTag("ContactCenter")]
@@ -190,7 +190,7 @@ namespace CityServer.API.Services
 
                     SmsHelper.SendSmsCode(newPasswordRequest.phonenumber, vercode);
 
-                    return Success(new w<string>("Перевірте смс повідомлення для підтвердження зміни паролю"), ResponseType.Json);
+                    return Success(new { message = "Перевірте смс повідомлення для підтвердження зміни паролю" }, ResponseType.Json);
                 }
 
             }
@@ -215,7 +215,7 @@ namespace CityServer.API.Services
                 unitOfWork.clientsRepository.Update(user, false);
                 unitOfWork.Commit();
                 SmsHelper.SendSmsCode(newPasswordRequest.phonenumber, vercode);
-                return Success(new w<string>("Перевірте смс повідомлення для підтвердження зміни паролю"), ResponseType.Json);
+                return Success(new { message = "Перевірте смс повідомлення для підтвердження зміни паролю" }, ResponseType.Json);
             }
 
             return BadRequest(ErrorCode.InvalidParameters, "Юзера не авторизовано");
@@ -258,7 +258,7 @@ namespace CityServer.API.Services
             unitOfWork.clientsRepository.Update(existingUser, false);
             unitOfWork.Commit();
 
-            return Success(new w<string>("Пароль був оновлений для юзера " + existingUser.email), ResponseType.Json);
+            return Success(new { message = "Пароль був оновлений для юзера " + existingUser.email }, ResponseType.Json);
         }
 
         [SwaggerWcfTag("ContactCenter")]
@@ -295,7 +295,7 @@ namespace CityServer.API.Services
                 if (user.password == oldpas)
                     return BadRequest(ErrorCode.OperationFailed, "Пароль не змінено, операція не вдалася");
 
-                return Success(new w<string>(string.Format("Пароль був оновлений для юзера {0}", user.id)), ResponseType.Json);
+                return Success(new { message = string.Format("Пароль був оновлений для юзера {0}", user.id) }, ResponseType.Json);
             }
 
             return BadRequest(ErrorCode.InvalidParameters, "Юзера не авторизовано");
@@ -1419,7 +1419,7 @@ namespace CityServer.API.Services
 
             var result = ConfigHelper.Get<string>("messengersPhone", "");
             if (!String.IsNullOrWhiteSpace(result))
-                return Success(new y<string>(result), ResponseType.Json);
+                return Success(new { Value = result }, ResponseType.Json);
             else
                 return BadRequest(ErrorCode.ElementNotFound);
 
