@@ -28,7 +28,7 @@ namespace CityServer.API
         protected string uamess = "";
 
         protected CityServer.DAL.Contracts.IUnitOfWork unitOfWork;
-        protected static CityServer.BLL.Core.Randomizer xrandom = new CityServer.BLL.Core.Randomizer();
+        protected static CityServer.BLL.Core.Randomizer requestNumberRandomizer = new CityServer.BLL.Core.Randomizer();
         protected string requestnumber = "NA";
         protected DateTime dts = DateTime.Now;
 
@@ -45,7 +45,7 @@ namespace CityServer.API
             unitOfWork = new UnitOfWork();
             WebHeaderCollection headers = WebOperationContext.Current.IncomingRequest.Headers;
 
-            requestnumber = xrandom.Next(10000000, 99999999).ToString();
+            requestnumber = requestNumberRandomizer.Next(10000000, 99999999).ToString();
 
             string authHeader = headers["Authorization"];
             string apiKeyHeader = headers["API-KEY"];
@@ -70,7 +70,7 @@ namespace CityServer.API
             Authenticate(authHeader, apiKeyHeader);
         }
 
-        public BaseService(bool xlib)
+        public BaseService(bool withoutRequest)
         {
             unitOfWork = new UnitOfWork();
         }
@@ -149,14 +149,14 @@ namespace CityServer.API
         private bool AuthenticationNeeded()
         {
             bool res = true;
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
+            Uri urlRequest = request.Url;
 
             if (urlRequest.Segments.Length > 4)
             {
                 string requestPointName = urlRequest.Segments[2].Replace("/", "").ToLower();
                 string requestMethodName = urlRequest.Segments[4].Replace("/", "").ToLower();
-                string requestType = rAlert.HttpMethod.ToLower();
+                string requestType = request.HttpMethod.ToLower();
 
                 if (requestPointName == "general.svc")
                 {
@@ -365,11 +365,11 @@ namespace CityServer.API
 
         private void LogError(ErrorCode code, string message)
         {
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
+            Uri urlRequest = request.Url;
 
             WebOperationContext ctx = WebOperationContext.Current;
-            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + rAlert.Url.ToString() + ", "
+            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
                 + string.Format("Response Status: {0}, ", ctx.OutgoingResponse.StatusCode.GetHashCode())
                 + string.Format("ErrorCode: {0}, ", code.GetHashCode())
                 + "ErrorMessage: " + message
@@ -378,23 +378,23 @@ namespace CityServer.API
 
         protected void LogMsg(string message)
         {
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
+            Uri urlRequest = request.Url;
 
             WebOperationContext ctx = WebOperationContext.Current;
-            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + rAlert.Url.ToString() + ", "
-                + "Request type: " + rAlert.HttpMethod + ", "
+            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
+                + "Request type: " + request.HttpMethod + ", "
                 + "Message: " + message
                 );
         }
         protected void LogMsgELTENIA(string message)
         {
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
+            Uri urlRequest = request.Url;
 
             WebOperationContext ctx = WebOperationContext.Current;
-            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + rAlert.Url.ToString() + ", "
-                + "Request type: " + rAlert.HttpMethod + ", "
+            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
+                + "Request type: " + request.HttpMethod + ", "
                 + string.Format("Response Status: {0}, ", ctx.OutgoingResponse.StatusCode.GetHashCode())
                 + "Message: " + message
                 );
