@@ -49,8 +49,6 @@ namespace CityServer.API
 
             string authHeader = headers["Authorization"];
             string apiKeyHeader = headers["API-KEY"];
-            string appReq = headers["CLIENT-APP"];
-            string deviceReq = headers["CLIENT-DEVICE"];
 
             string js = string.Empty;
 
@@ -82,8 +80,6 @@ namespace CityServer.API
 
             string authHeader = headers["Authorization"];
             string apiKeyHeader = headers["API-KEY"];
-            string appReq = headers["CLIENT-APP"];
-            string deviceReq = headers["CLIENT-DEVICE"];
 
             string js = string.Empty;
             if (authHeader != null)
@@ -366,7 +362,6 @@ namespace CityServer.API
         private void LogError(ErrorCode code, string message)
         {
             HttpRequest request = HttpContext.Current.Request;
-            Uri urlRequest = request.Url;
 
             WebOperationContext ctx = WebOperationContext.Current;
             CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
@@ -379,9 +374,7 @@ namespace CityServer.API
         protected void LogMsg(string message)
         {
             HttpRequest request = HttpContext.Current.Request;
-            Uri urlRequest = request.Url;
 
-            WebOperationContext ctx = WebOperationContext.Current;
             CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
                 + "Request type: " + request.HttpMethod + ", "
                 + "Message: " + message
@@ -390,7 +383,6 @@ namespace CityServer.API
         protected void LogMsgELTENIA(string message)
         {
             HttpRequest request = HttpContext.Current.Request;
-            Uri urlRequest = request.Url;
 
             WebOperationContext ctx = WebOperationContext.Current;
             CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
