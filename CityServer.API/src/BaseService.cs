@@ -298,11 +298,9 @@ namespace CityServer.API
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.InternalServerError;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream ServerError(ErrorCode code)
         {
@@ -317,44 +315,36 @@ namespace CityServer.API
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.BadRequest;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream NotFound(ErrorCode code, string message)
         {
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.NotFound;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream Forbidden(ErrorCode code, string message)
         {
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.Forbidden;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream Unauthorized(ErrorCode code, string message)
         {
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.Unauthorized;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
 
         #endregion
