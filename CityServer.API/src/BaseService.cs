@@ -355,8 +355,8 @@ namespace CityServer.API
 
             WebOperationContext ctx = WebOperationContext.Current;
             CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
-                + string.Format("Response Status: {0}, ", ctx.OutgoingResponse.StatusCode.GetHashCode())
-                + string.Format("ErrorCode: {0}, ", code.GetHashCode())
+                + string.Format("Response Status: {0}, ", (int)ctx.OutgoingResponse.StatusCode)
+                + string.Format("ErrorCode: {0}, ", (int)code)
                 + "ErrorMessage: " + message
                 );
         }
@@ -377,7 +377,7 @@ namespace CityServer.API
             WebOperationContext ctx = WebOperationContext.Current;
             CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
                 + "Request type: " + request.HttpMethod + ", "
-                + string.Format("Response Status: {0}, ", ctx.OutgoingResponse.StatusCode.GetHashCode())
+                + string.Format("Response Status: {0}, ", (int)ctx.OutgoingResponse.StatusCode)
                 + "Message: " + message
                 );
         }
