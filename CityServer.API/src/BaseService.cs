@@ -60,7 +60,7 @@ namespace CityServer.API
                 if (js != "") js += "\r\n";
                 js += "API-KEY - (provided)";
             }
-            if (js == "") js = "None"; ;
+            if (js == "") js = "None";
 
 
             LogMsg(js);
@@ -90,7 +90,7 @@ namespace CityServer.API
                 if (js != "") js += "\r\n";
                 js += "API-KEY - (provided)";
             }
-            if (js == "") js = "None"; ;
+            if (js == "") js = "None";
 
 
             LogMsg(js);
@@ -393,7 +393,7 @@ namespace CityServer.API
         }
         public UnitOfWork _getUnitOfWork()
         {
-            return ((UnitOfWork)unitOfWork);
+            return (UnitOfWork)unitOfWork;
         }
     }
 }
