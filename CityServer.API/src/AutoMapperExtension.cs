@@ -4,7 +4,7 @@ using System.Web;
 
 namespace CityServer.API
 {
-    public static class AutoMapperExtention
+    public static class AutoMapperExtension
     {
         public static IMappingExpression<TSource, TDestination> IgnoreAllUnmapped<TSource, TDestination>(this IMappingExpression<TSource, TDestination> expression)
         {
