@@ -180,6 +180,6 @@ namespace CityServer.API
         [SwaggerWcfResponse(HttpStatusCode.BadRequest, "Bad request", false, new string[] { }, typeof(ErrorDetail))]
         [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "/json/changeemail", BodyStyle = WebMessageBodyStyle.Bare, RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
-        Stream ChangeEmailJson(ChangeEmailRequest newPasswordRequest);
+        Stream ChangeEmailJson(ChangeEmailRequest newEmailRequest);
     }
 }
