@@ -25,7 +25,6 @@ namespace CityServer.API.Filters
             {
                 filterContext.HttpContext.Response.StatusCode = 400;
 
-                var res = "".ToStream();
                 filterContext.HttpContext.Response.ContentType = "application/json";
                 string json = JsonConvert.SerializeObject(new BotBaseErrorDetail()
                 {
@@ -33,9 +32,8 @@ namespace CityServer.API.Filters
                     Code = 103,
                     Message = "Token expired",
                 });
-                res = json.ToStream();
 
-                filterContext.Result = FileStreamResult(res);
+                filterContext.Result = FileStreamResult(json.ToStream());
             }
         }
 
