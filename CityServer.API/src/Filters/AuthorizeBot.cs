@@ -29,7 +29,7 @@ namespace CityServer.API.Filters
                 string json = JsonConvert.SerializeObject(new BotBaseErrorDetail()
                 {
                     Status = "fail",
-                    Code = 103,
+                    Code = (int)ErrorCode.TokenExpired,
                     Message = "Token expired",
                 });
 
