@@ -28,7 +28,7 @@ namespace CityServer.API
         protected string uamess = "";
 
         protected CityServer.DAL.Contracts.IUnitOfWork unitOfWork;
-        protected static CityServer.BLL.Core.Randomizer xrandom = new CityServer.BLL.Core.Randomizer();
+        protected static CityServer.BLL.Core.Randomizer requestNumberRandomizer = new CityServer.BLL.Core.Randomizer();
         protected string requestnumber = "NA";
         protected DateTime dts = DateTime.Now;
 
@@ -45,12 +45,10 @@ namespace CityServer.API
             unitOfWork = new UnitOfWork();
             WebHeaderCollection headers = WebOperationContext.Current.IncomingRequest.Headers;
 
-            requestnumber = xrandom.Next(10000000, 99999999).ToString();
+            requestnumber = requestNumberRandomizer.Next(10000000, 99999999).ToString();
 
             string authHeader = headers["Authorization"];
             string apiKeyHeader = headers["API-KEY"];
-            string appReq = headers["CLIENT-APP"];
-            string deviceReq = headers["CLIENT-DEVICE"];
 
             string js = string.Empty;
 
@@ -62,7 +60,7 @@ namespace CityServer.API
                 if (js != "") js += "\r\n";
                 js += "API-KEY - (provided)";
             }
-            if (js == "") js = "None"; ;
+            if (js == "") js = "None";
 
 
             LogMsg(js);
@@ -70,7 +68,7 @@ namespace CityServer.API
             Authenticate(authHeader, apiKeyHeader);
         }
 
-        public BaseService(bool xlib)
+        public BaseService(bool withoutRequest)
         {
             unitOfWork = new UnitOfWork();
         }
@@ -82,8 +80,6 @@ namespace CityServer.API
 
             string authHeader = headers["Authorization"];
             string apiKeyHeader = headers["API-KEY"];
-            string appReq = headers["CLIENT-APP"];
-            string deviceReq = headers["CLIENT-DEVICE"];
 
             string js = string.Empty;
             if (authHeader != null)
@@ -94,7 +90,7 @@ namespace CityServer.API
                 if (js != "") js += "\r\n";
                 js += "API-KEY - (provided)";
             }
-            if (js == "") js = "None"; ;
+            if (js == "") js = "None";
 
 
             LogMsg(js);
@@ -149,14 +145,14 @@ namespace CityServer.API
         private bool AuthenticationNeeded()
         {
             bool res = true;
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
+            Uri urlRequest = request.Url;
 
             if (urlRequest.Segments.Length > 4)
             {
                 string requestPointName = urlRequest.Segments[2].Replace("/", "").ToLower();
                 string requestMethodName = urlRequest.Segments[4].Replace("/", "").ToLower();
-                string requestType = rAlert.HttpMethod.ToLower();
+                string requestType = request.HttpMethod.ToLower();
 
                 if (requestPointName == "general.svc")
                 {
@@ -302,11 +298,9 @@ namespace CityServer.API
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.InternalServerError;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream ServerError(ErrorCode code)
         {
@@ -321,81 +315,69 @@ namespace CityServer.API
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.BadRequest;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream NotFound(ErrorCode code, string message)
         {
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.NotFound;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream Forbidden(ErrorCode code, string message)
         {
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.Forbidden;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
         protected Stream Unauthorized(ErrorCode code, string message)
         {
             WebOperationContext ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.Unauthorized;
             LogError(code, message);
-            Stream content = "".ToStream();
             ctx.OutgoingResponse.ContentType = "application/json";
             string json = JsonConvert.SerializeObject(new ErrorDetail(code, message));
-            content = json.ToStream();
-            return content;
+            return json.ToStream();
         }
 
         #endregion
 
         private void LogError(ErrorCode code, string message)
         {
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
 
             WebOperationContext ctx = WebOperationContext.Current;
-            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + rAlert.Url.ToString() + ", "
-                + string.Format("Response Status: {0}, ", ctx.OutgoingResponse.StatusCode.GetHashCode())
-                + string.Format("ErrorCode: {0}, ", code.GetHashCode())
+            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
+                + string.Format("Response Status: {0}, ", (int)ctx.OutgoingResponse.StatusCode)
+                + string.Format("ErrorCode: {0}, ", (int)code)
                 + "ErrorMessage: " + message
                 );
         }
 
         protected void LogMsg(string message)
         {
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
 
-            WebOperationContext ctx = WebOperationContext.Current;
-            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + rAlert.Url.ToString() + ", "
-                + "Request type: " + rAlert.HttpMethod + ", "
+            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
+                + "Request type: " + request.HttpMethod + ", "
                 + "Message: " + message
                 );
         }
         protected void LogMsgELTENIA(string message)
         {
-            HttpRequest rAlert = HttpContext.Current.Request;
-            Uri urlRequest = rAlert.Url;
+            HttpRequest request = HttpContext.Current.Request;
 
             WebOperationContext ctx = WebOperationContext.Current;
-            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + rAlert.Url.ToString() + ", "
-                + "Request type: " + rAlert.HttpMethod + ", "
-                + string.Format("Response Status: {0}, ", ctx.OutgoingResponse.StatusCode.GetHashCode())
+            CityServer.BLL.Core.Logger.TraceLogST("Request " + requestnumber + ": " + request.Url.ToString() + ", "
+                + "Request type: " + request.HttpMethod + ", "
+                + string.Format("Response Status: {0}, ", (int)ctx.OutgoingResponse.StatusCode)
                 + "Message: " + message
                 );
         }
@@ -411,7 +393,7 @@ namespace CityServer.API
         }
         public UnitOfWork _getUnitOfWork()
         {
-            return ((UnitOfWork)unitOfWork);
+            return (UnitOfWork)unitOfWork;
         }
     }
 }

@@ -25,17 +25,15 @@ namespace CityServer.API.Filters
             {
                 filterContext.HttpContext.Response.StatusCode = 400;
 
-                var res = "".ToStream();
                 filterContext.HttpContext.Response.ContentType = "application/json";
                 string json = JsonConvert.SerializeObject(new BotBaseErrorDetail()
                 {
                     Status = "fail",
-                    Code = 103,
+                    Code = (int)ErrorCode.TokenExpired,
                     Message = "Token expired",
                 });
-                res = json.ToStream();
 
-                filterContext.Result = FileStreamResult(res);
+                filterContext.Result = FileStreamResult(json.ToStream());
             }
         }
 
