@@ -102,11 +102,11 @@ namespace CityServer.API.Services {
 
 			try {
 				var hash = new Password(request.Password).Hash;
-				var user = ((UnitOfWork) unitOfWork).usersRepository.AsQueryable().FirstOrDefault(i => i.login == request.UserName && (i.password == hash || i.password == request.Password));
+				var user = unitOfWork.usersRepository.AsQueryable().FirstOrDefault(i => i.login == request.UserName && (i.password == hash || i.password == request.Password));
 				if (user == null) return (BadRequest(ErrorCode.ElementNotFound, "Invalid credentials"));
 				var token = Guid.NewGuid().ToString().Replace("-", "");
 				user.sid = token;
-				((UnitOfWork) unitOfWork).usersRepository.Update(user);
+				unitOfWork.usersRepository.Update(user);
 				if (unitOfWork.Commit() == -1) return (BadRequest(ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details."));
 				return (Success(new BotTokenResponse {Status = StatusOk, Token = user.sid}));
 			} catch (Exception ex) {
@@ -127,12 +127,12 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 				if (string.IsNullOrWhiteSpace(request.Email)) return (BadRequest(ErrorCode.InvalidParameters, "Email is null"));
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable()
+				var user = unitOfWork.clientsRepository.AsQueryable()
 					.FirstOrDefault(i => !string.IsNullOrEmpty(i.email) && i.email.ToLower() == request.Email.ToLower());
 				var platform = (int) Enum.Parse(typeof(Messengers), request.Platform);
 				if (user != null && (user.messengers_flags & platform) != platform) {
 					user.messengers_flags = (user.messengers_flags ?? 0) | platform;
-					((UnitOfWork) unitOfWork).clientsRepository.Update(user);
+					unitOfWork.clientsRepository.Update(user);
 					unitOfWork.Commit();
 				}
 				return (Success(new BotCheckEmailResponse {Status = StatusOk, Registration = user != null}));
@@ -154,7 +154,7 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 				if (string.IsNullOrWhiteSpace(request.Email)) return (BadRequest(ErrorCode.InvalidParameters, "Email is null"));
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => !string.IsNullOrEmpty(i.email) && i.email.ToLower() == request.Email.ToLower());
+				var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => !string.IsNullOrEmpty(i.email) && i.email.ToLower() == request.Email.ToLower());
 				if (user == null) return (BadRequest(ErrorCode.OperationFailed, "User with specified email is not found"));
 				var code = Guid.NewGuid().ToString().Replace("-", "").Substring(0, 6);
 				var error = false;
@@ -185,7 +185,7 @@ namespace CityServer.API.Services {
 
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
+				var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (user == null) return (BadRequest(ErrorCode.OperationFailed, "User with specified id is not found"));
 
 				var names = user.name?.Split(' ');
@@ -193,10 +193,10 @@ namespace CityServer.API.Services {
 					user.name = names[0];
 					user.middle_name = names[1];
 				}
-				var city = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().FirstOrDefault(i => i.id == user.city_id);
+				var city = unitOfWork.dir_cityRepository.AsQueryable().FirstOrDefault(i => i.id == user.city_id);
 				gcc_area area = null;
 				if (city != null)
-					area = ((UnitOfWork) unitOfWork).gcc_areaRepository.AsQueryable().FirstOrDefault(i => i.id == city.area_id);
+					area = unitOfWork.gcc_areaRepository.AsQueryable().FirstOrDefault(i => i.id == city.area_id);
 
 				var result = new BotGetUserResponse {
 					FirstName = user.name,
@@ -209,7 +209,7 @@ namespace CityServer.API.Services {
 					City = city == null ? "Інше місто" : city?.name,
 					StreetId = user.street_id ?? -1,
 					Street = user.street_id != null
-						? request.Lang != "ru" ? ((UnitOfWork) unitOfWork).dir_streetRepository.Get(user.street_id.Value)?.name_ukr : ((UnitOfWork) unitOfWork).dir_streetRepository.Get(user.street_id.Value)?.name
+						? request.Lang != "ru" ? unitOfWork.dir_streetRepository.Get(user.street_id.Value)?.name_ukr : unitOfWork.dir_streetRepository.Get(user.street_id.Value)?.name
 						: null,
 					Address = user.address,
 					House = user.house,
@@ -239,22 +239,22 @@ namespace CityServer.API.Services {
 			if (string.IsNullOrWhiteSpace(request.FirstName) || string.IsNullOrWhiteSpace(request.LastName) || string.IsNullOrWhiteSpace(request.Phone))
 				return (BadRequest(ErrorCode.InvalidParameters, "Name, surname or phone number is empty"));
 			try {
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
+				var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (user == null) return (BadRequest(ErrorCode.OperationFailed, "User with specified id not found"));
 
 				dir_street street = null;
 				dir_street_type street_type = null;
 				dir_distr distr = null;
 
-				street = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value);
+				street = unitOfWork.dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value);
 				if (street != null) {
-					street_type = ((UnitOfWork) unitOfWork).dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value);
-					distr = ((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value);
+					street_type = unitOfWork.dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value);
+					distr = unitOfWork.dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value);
 				}
 
 				dir_city city = null;
 				if (request.StreetId > 0 && request.CityId > 0) {
-					city = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == request.CityId);
+					city = unitOfWork.dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == request.CityId);
 
 					if (city == null) return BadRequest(ErrorCode.OperationFailed, "City not found");
 				}
@@ -287,7 +287,7 @@ namespace CityServer.API.Services {
 				user.gmlng = coord[1];
 				user.gender = string.IsNullOrWhiteSpace(request.Gender) || request.Gender == "0" ? 0 : request.Gender == "female" ? 2 : 1;
 
-				((UnitOfWork) unitOfWork).clientsRepository.Update(user);
+				unitOfWork.clientsRepository.Update(user);
 				if (unitOfWork.Commit() == -1)
 					return (BadRequest(ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details."));
 				return (Success(new {Status = StatusOk}));
@@ -313,8 +313,8 @@ namespace CityServer.API.Services {
 				if (string.IsNullOrWhiteSpace(request.Search)) {
 					return BadRequest(ErrorCode.InvalidParameters, "Search string is empty");
 				}
-				var x = from city in ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable()
-						join area in ((UnitOfWork) unitOfWork).gcc_areaRepository.AsQueryable() on city.area_id equals area.id
+				var x = from city in unitOfWork.dir_cityRepository.AsQueryable()
+						join area in unitOfWork.gcc_areaRepository.AsQueryable() on city.area_id equals area.id
 						where city.deleted == 0 &&
 						city.IsOsm == 1
 						select new {city, area};
@@ -346,15 +346,15 @@ namespace CityServer.API.Services {
 				dir_distr distr = null;
 				var coord = new double?[] {1, 1};
 
-				street = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value);
+				street = unitOfWork.dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value);
 				if (street != null) {
-					street_type = ((UnitOfWork) unitOfWork).dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value);
-					distr = ((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value);
+					street_type = unitOfWork.dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value);
+					distr = unitOfWork.dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value);
 				}
 
 				dir_city city = null;
 				if (request.StreetId > 0 && distr.city_id > 0) {
-					city = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == distr.city_id);
+					city = unitOfWork.dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == distr.city_id);
 					if (city == null) return BadRequest(ErrorCode.OperationFailed, "City not found");
 
 					coord = GeoHelper.getvcomcoord(city?.name_ukr, null, street?.name_ukr, request.House, "uk");
@@ -386,13 +386,13 @@ namespace CityServer.API.Services {
 			req = JsonConvert.SerializeObject(request);
 
 			try {
-				var doubleEmail = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().Any(i =>
+				var doubleEmail = unitOfWork.clientsRepository.AsQueryable().Any(i =>
 					i.email != null && i.email.ToLower().Replace(" ", "") == request.Email.ToLower().Replace(" ", ""));
 				if (doubleEmail) {
 					return (BadRequest(ErrorCode.OperationFailed, "User with specified email already exists"));
 				}
 
-				var doublePhone = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().Any(i => i.mobtel != null && i.mobtel.Contains(request.Phone));
+				var doublePhone = unitOfWork.clientsRepository.AsQueryable().Any(i => i.mobtel != null && i.mobtel.Contains(request.Phone));
 				if (doublePhone) {
 					return (BadRequest(ErrorCode.OperationFailed, "User with specified phone number already exists"));
 				}
@@ -401,10 +401,10 @@ namespace CityServer.API.Services {
 				dir_street_type stype = null;
 				dir_distr distr = null;
 				if (request.StreetId > 0)
-					street = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value) ?? null;
+					street = unitOfWork.dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value) ?? null;
 				if (street != null) {
-					stype = ((UnitOfWork) unitOfWork).dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value) ?? null;
-					distr = ((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value) ?? null;
+					stype = unitOfWork.dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value) ?? null;
+					distr = unitOfWork.dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value) ?? null;
 				}
 
 				var regexItem = new Regex("^[А-ЯЇІЄ][а-яїіє']+(?:-[А-ЯЇІЄ][а-яїіє']+)?");
@@ -415,7 +415,7 @@ namespace CityServer.API.Services {
 
 				dir_city city = null;
 				if (request.CityId > 0) {
-					city = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == request.CityId) ?? null;
+					city = unitOfWork.dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == request.CityId) ?? null;
 				}
 
 				var coord = new double?[] {0, 0};
@@ -495,7 +495,7 @@ namespace CityServer.API.Services {
 
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
-				var duplicate = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().Any(i => i.mobtel == request.phoneNumber || i.tel == request.phoneNumber || i.addtel == request.phoneNumber);
+				var duplicate = unitOfWork.clientsRepository.AsQueryable().Any(i => i.mobtel == request.phoneNumber || i.tel == request.phoneNumber || i.addtel == request.phoneNumber);
 				return (Success(new BotValidatePhoneResponse {IsUniq = !duplicate, Status = StatusOk}));
 			} catch (Exception ex) {
 				Logger.TraceLogST("ActualRequests");
@@ -513,7 +513,7 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 
-				var result = ((UnitOfWork) unitOfWork).dir_cc_problemRepository.GetAll()
+				var result = unitOfWork.dir_cc_problemRepository.GetAll()
 					.Where(i => i.deleted == 0 && i.outerproblem == 0)
 					.Select(i => new Item {Id = i.id, Name = request.Lang == "ru" ? i.name : i.name_ukr});
 				return (Success(new BotGetProblemsResponse {Items = result, Status = StatusOk}));
@@ -535,9 +535,9 @@ namespace CityServer.API.Services {
 			if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 			if (request.ProblemId == null) return (BadRequest(ErrorCode.InvalidParameters, "Problem id is null"));
 			try {
-				var problem = ((UnitOfWork) unitOfWork).dir_cc_problemRepository.AsQueryable().Where(i => i.id == request.ProblemId).FirstOrDefault();
+				var problem = unitOfWork.dir_cc_problemRepository.AsQueryable().Where(i => i.id == request.ProblemId).FirstOrDefault();
 
-				var result = ((UnitOfWork) unitOfWork).dir_cc_causeRepository.AsQueryable().Where(i => i.id_problem == request.ProblemId && i.deleted == 0)
+				var result = unitOfWork.dir_cc_causeRepository.AsQueryable().Where(i => i.id_problem == request.ProblemId && i.deleted == 0)
 					.Select(i => new Item {Id = i.id, Name = request.Lang == "ru" ? i.name : i.name_ukr});
 				return (Success(new BotGetProblemsResponse {
 					IsOuter = problem.outerproblem > 0,
@@ -585,7 +585,7 @@ namespace CityServer.API.Services {
 
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
-				var entity = ((UnitOfWork) unitOfWork).contact_centerRepository.Get(request.RequestId);
+				var entity = unitOfWork.contact_centerRepository.Get(request.RequestId);
 				if (entity == null) return (BadRequest(ErrorCode.InvalidParameters, "Request with specified id not found"));
 				if (request.Mark != null && (request.Mark < 1 || request.Mark > 5)) return (BadRequest(ErrorCode.InvalidParameters, "Mark must be within the range 1-5"));
 
@@ -607,7 +607,7 @@ namespace CityServer.API.Services {
 					cc_id = entity.id
 				};
 
-				((UnitOfWork) unitOfWork).contact_centerRepository.Update(entity);
+				unitOfWork.contact_centerRepository.Update(entity);
 				((UnitOfWork) unitOfWork).ccommentRepository.Insert(commentOfEx);
 
 				if (unitOfWork.Commit() == -1)
@@ -633,7 +633,7 @@ namespace CityServer.API.Services {
 				if (request.UserId == null || request.ProblemId == null || request.ReasonId == null || string.IsNullOrWhiteSpace(request.Comment))
 					return (BadRequest(ErrorCode.InvalidParameters, "UserId, ProblemId, ReasonId or comment is empty"));
 
-				var client = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
+				var client = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (client == null) return (BadRequest(ErrorCode.ElementNotFound, "User with specified id not found"));
 				if (client.blocked == 1) return (BadRequest(ErrorCode.OperationFailed, "User is blocked"));
 
@@ -641,22 +641,22 @@ namespace CityServer.API.Services {
 				dir_street_type stype = null;
 				dir_distr distr = null;
 
-				street = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value);
+				street = unitOfWork.dir_streetRepository.AsQueryable().FirstOrDefault(i => i.id == request.StreetId.Value);
 				if (street != null) {
-					stype = ((UnitOfWork) unitOfWork).dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value);
-					distr = ((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value);
+					stype = unitOfWork.dir_street_typeRepository.AsQueryable().FirstOrDefault(i => i.id == street.type.Value);
+					distr = unitOfWork.dir_distrRepository.AsQueryable().FirstOrDefault(i => i.id == street.distr.Value);
 				}
 
 				dir_city city = null;
 				if (request.StreetId > 0 && request.CityId > 0) {
-					city = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == request.CityId);
+					city = unitOfWork.dir_cityRepository.AsQueryable().AsEnumerable().FirstOrDefault(i => i.id == request.CityId);
 					if (city == null) return BadRequest(ErrorCode.OperationFailed, "City not found");
 				}
 
-				var problem = ((UnitOfWork) unitOfWork).dir_cc_problemRepository.AsQueryable().FirstOrDefault(i => i.id == request.ProblemId.Value);
+				var problem = unitOfWork.dir_cc_problemRepository.AsQueryable().FirstOrDefault(i => i.id == request.ProblemId.Value);
 				if (problem == null) return (BadRequest(ErrorCode.ElementNotFound, "Problem with specified id not found"));
 
-				var cause = ((UnitOfWork) unitOfWork).dir_cc_causeRepository.AsQueryable().FirstOrDefault(i => i.id == request.ReasonId.Value);
+				var cause = unitOfWork.dir_cc_causeRepository.AsQueryable().FirstOrDefault(i => i.id == request.ReasonId.Value);
 				if (cause == null) return (BadRequest(ErrorCode.ElementNotFound, "Cause with specified id not found"));
 
 				string log = null;
@@ -673,7 +673,7 @@ namespace CityServer.API.Services {
 				}
 
 				var dateTimeNow = DateTime.Now;
-				var reglament = ((UnitOfWork) unitOfWork).dir_reglamentRepository.GetBoth(cause.reglament_id.Value);
+				var reglament = unitOfWork.dir_reglamentRepository.GetBoth(cause.reglament_id.Value);
 				var targetDateHours = (double) reglament.time.Value;
 				var targetTime = dateTimeNow.AddHours(targetDateHours);
 				Logger.TraceLogST($"CreateRequest: Lat = {coord[0]}");
@@ -727,7 +727,7 @@ namespace CityServer.API.Services {
 					}
 				}
 
-				((UnitOfWork) unitOfWork).contact_centerRepository.Insert(entity);
+				unitOfWork.contact_centerRepository.Insert(entity);
 				if (unitOfWork.Commit() == -1)
 					return (BadRequest(ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details."));
 
@@ -805,13 +805,13 @@ namespace CityServer.API.Services {
 			CityServer.DAL.Entity.dir_city c = null;
 
 			if (!string.IsNullOrWhiteSpace(city)) {
-				c = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().Where(i => (lang == "ru" ? i.name : i.name_ukr).ToLower().Contains(city.ToLower())).FirstOrDefault();
+				c = unitOfWork.dir_cityRepository.AsQueryable().Where(i => (lang == "ru" ? i.name : i.name_ukr).ToLower().Contains(city.ToLower())).FirstOrDefault();
 				if (c != null) {
 					string street = jsonObject?.properties?.street;
 					CityServer.DAL.Entity.dir_street s = null;
 					if (!string.IsNullOrWhiteSpace(street)) {
-						s = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().Where(i => (lang == "ru" ? i.name : i.name_ukr).ToLower().Contains(street.ToLower()))
-							.Join(((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().Where(d => d.city_id == c.id), i => i.distr, d => (int?) d.id, (i, d) => i).FirstOrDefault();
+						s = unitOfWork.dir_streetRepository.AsQueryable().Where(i => (lang == "ru" ? i.name : i.name_ukr).ToLower().Contains(street.ToLower()))
+							.Join(unitOfWork.dir_distrRepository.AsQueryable().Where(d => d.city_id == c.id), i => i.distr, d => (int?) d.id, (i, d) => i).FirstOrDefault();
 						if (s != null) {
 							return new BotGeoLocationResponse {
 								Status = StatusOk,
@@ -851,9 +851,9 @@ namespace CityServer.API.Services {
 
 					// если не вышло, то попробовать по адресу юзера
 					if (request.UserId != null) {
-						var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId.Value);
+						var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId.Value);
 						if (user != null && user.street_id != null) {
-							var street = ((UnitOfWork) unitOfWork).dir_streetRepository.Get(user.street_id.Value);
+							var street = unitOfWork.dir_streetRepository.Get(user.street_id.Value);
 							if (street != null)
 								return Success(new BotGeoLocationResponse {
 									Status = StatusOk,
@@ -928,14 +928,14 @@ namespace CityServer.API.Services {
 		public Stream ClearCredentials(BotGetUserRequest request) {
 			if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 			if (request?.UserId == 19081976) {
-				var users = ((UnitOfWork) unitOfWork).usersRepository.AsQueryable().Where(i => i.login.ToLower().Contains("bot") || i.name.ToLower().Contains("bot") ||
+				var users = unitOfWork.usersRepository.AsQueryable().Where(i => i.login.ToLower().Contains("bot") || i.name.ToLower().Contains("bot") ||
 				                                                                i.surname.ToLower().Contains("bot")).ToList();
 				foreach (var user in users) {
 					user.login += "_";
 					user.name += "_";
 					user.surname += "_";
 
-					((UnitOfWork) unitOfWork).usersRepository.Update(user);
+					unitOfWork.usersRepository.Update(user);
 				}
 
 				unitOfWork.Commit();
@@ -984,7 +984,7 @@ namespace CityServer.API.Services {
 			} catch { }
 
 			try {
-				var result = ((UnitOfWork) unitOfWork).gcc_areaRepository.AsQueryable()
+				var result = unitOfWork.gcc_areaRepository.AsQueryable()
 					.Select(i => new ULine {Id = i.id, Name = request.Lang == "ru" ? i.name : i.name_ukr}).ToList();
 				return (Success(new {Items = result, Status = StatusOk}));
 			} catch (Exception ex) {
@@ -1004,7 +1004,7 @@ namespace CityServer.API.Services {
 			} catch { }
 
 			try {
-				var result = ((UnitOfWork) unitOfWork).dir_cityRepository.AsQueryable().Where(i => i.area_id == request.Id)
+				var result = unitOfWork.dir_cityRepository.AsQueryable().Where(i => i.area_id == request.Id)
 					.Select(i => new ULine {Id = i.id, Name = request.Lang == "ru" ? i.name : i.name_ukr}).ToList();
 				return (Success(new {Items = result, Status = StatusOk}));
 			} catch (Exception ex) {
@@ -1023,7 +1023,7 @@ namespace CityServer.API.Services {
 			} catch { }
 
 			try {
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
+				var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (user == null) return (BadRequest(ErrorCode.OperationFailed, "User with specified id is not found"));
 
 				var message = "<strong>Місто:</strong> " + ConfigHelper.Get<string>("name_ukr", "Не вказано") + "<br/>" +
@@ -1056,7 +1056,7 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 
-				var query = ((UnitOfWork) unitOfWork).informationRepository.AsQueryable();
+				var query = unitOfWork.informationRepository.AsQueryable();
 				if (request.ParentId == null)
 					query = query.Where(i => i.parent_id == null);
 				else
@@ -1094,15 +1094,15 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
+				var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (user == null)
 					return (BadRequest(ErrorCode.InvalidParameters, $"UserId = {request.UserId} is not found."));
 
 				var beginDate = DateTime.Now.AddMonths(-1);
-				var rates = ((UnitOfWork) unitOfWork).kp_ratingRepository.AsQueryable()
+				var rates = unitOfWork.kp_ratingRepository.AsQueryable()
 					.Where(x => x.client_id == request.UserId && x.date >= beginDate).ToList();
 
-				var result = ((UnitOfWork) unitOfWork).dir_kpRepository.AsQueryable()
+				var result = unitOfWork.dir_kpRepository.AsQueryable()
 					.Where(x => x.deleted == 0 && x.use_rating > 0)
 					.OrderBy(x => x.priority)
 					.ToList()
@@ -1134,18 +1134,18 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return (BadRequest(ErrorCode.TokenExpired, "Token is not valid"));
 
-				var user = ((UnitOfWork) unitOfWork).clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
+				var user = unitOfWork.clientsRepository.AsQueryable().FirstOrDefault(i => i.id == request.UserId);
 				if (user == null)
 					return (BadRequest(ErrorCode.InvalidParameters, $"UserId = {request.UserId} is not found."));
 
 				var beginDate = DateTime.Now.AddMonths(-1);
-				var alreadyHasRate = ((UnitOfWork) unitOfWork).kp_ratingRepository.AsQueryable()
+				var alreadyHasRate = unitOfWork.kp_ratingRepository.AsQueryable()
 					.Where(x => x.client_id == request.UserId && x.kp_id == request.KpId && x.date >= beginDate)
 					.FirstOrDefault();
 				if (alreadyHasRate != null)
 					return (BadRequest(ErrorCode.InvalidParameters, $"Client = {request.UserId} already voted for KP = {request.KpId}!"));
 
-				var result = ((UnitOfWork) unitOfWork).kp_ratingRepository.Insert(new kp_rating {
+				var result = unitOfWork.kp_ratingRepository.Insert(new kp_rating {
 					rate = request.Rate,
 					comment = request.Comment,
 					date = DateTime.Now,
@@ -1181,7 +1181,7 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return BadRequest(ErrorCode.TokenExpired, "Token is not valid");
 
-				result = ((UnitOfWork) unitOfWork).dir_distrRepository.AsQueryable().Where(d => d.city_id == request.cityId).ToList();
+				result = unitOfWork.dir_distrRepository.AsQueryable().Where(d => d.city_id == request.cityId).ToList();
 
 				return Success(new {
 					Status = StatusOk,
@@ -1207,7 +1207,7 @@ namespace CityServer.API.Services {
 			try {
 				if (!Authorized) return BadRequest(ErrorCode.TokenExpired, "Token is not valid");
 
-				result = ((UnitOfWork) unitOfWork).dir_streetRepository.AsQueryable().Where(d => d.distr == request.districtId).ToList();
+				result = unitOfWork.dir_streetRepository.AsQueryable().Where(d => d.distr == request.districtId).ToList();
 
 				return Success(new {
 					Status = StatusOk,

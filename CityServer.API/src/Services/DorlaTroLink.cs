@@ -149,7 +149,7 @@ namespace CityServer.API.Services
 
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();
+                    var query = unitOfWork.clientsRepository.AsQueryable();
 
                     var user = query.FirstOrDefault(i => i.mobtel == request.PhoneNumber
                                  || i.addtel == request.PhoneNumber
@@ -199,7 +199,7 @@ namespace CityServer.API.Services
 
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();
+                    var query = unitOfWork.clientsRepository.AsQueryable();
 
                     var user = query.Where(i => i.mobtel == request.PhoneNumber
                                                 || i.addtel == request.PhoneNumber
@@ -253,31 +253,31 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var syvivelRequest = ((UnitOfWork)unitOfWork).contact_centerRepository.Find((long)request.ContactCenterId);
+                    var syvivelRequest = unitOfWork.contact_centerRepository.Find((long)request.ContactCenterId);
                     if (syvivelRequest == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found request");
                     }
 
-                    var client = ((UnitOfWork)unitOfWork).clientsRepository.Get((int)syvivelRequest.client_id.GetValueOrDefault(-1));
+                    var client = unitOfWork.clientsRepository.Get((int)syvivelRequest.client_id.GetValueOrDefault(-1));
                     if (client == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found client");
                     }
 
-                    var dirCity = ((UnitOfWork)unitOfWork).dir_cityRepository.Get((int)syvivelRequest.city_id.GetValueOrDefault(-1));
+                    var dirCity = unitOfWork.dir_cityRepository.Get((int)syvivelRequest.city_id.GetValueOrDefault(-1));
                     if (dirCity == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found city");
                     }
 
-                    var dirStreet = ((UnitOfWork)unitOfWork).dir_streetRepository.Get((int)syvivelRequest.street_id.GetValueOrDefault(-1));
+                    var dirStreet = unitOfWork.dir_streetRepository.Get((int)syvivelRequest.street_id.GetValueOrDefault(-1));
                     if (dirStreet == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found street");
                     }
 
-                    var dirDistr = ((UnitOfWork)unitOfWork).dir_distrRepository.Get((int)dirStreet.distr.GetValueOrDefault(-1));
+                    var dirDistr = unitOfWork.dir_distrRepository.Get((int)dirStreet.distr.GetValueOrDefault(-1));
                     if (dirDistr == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found distr");
@@ -338,7 +338,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var syvivelRequest = ((UnitOfWork)unitOfWork).contact_centerRepository.Get((long)request.ContactCenterId);
+                    var syvivelRequest = unitOfWork.contact_centerRepository.Get((long)request.ContactCenterId);
 
                     var ccComment = ((UnitOfWork)unitOfWork).ccommentRepository.GetAllWhere(c => c.cc_id == syvivelRequest.id);
 
@@ -390,15 +390,15 @@ namespace CityServer.API.Services
             }
 
             var configHelper = new AppConfigHelper(this.unitOfWork);
-            var street = ((UnitOfWork)unitOfWork).dir_streetRepository.GetBoth((int)request.street_id);
+            var street = unitOfWork.dir_streetRepository.GetBoth((int)request.street_id);
             if (street == null || street.deleted == 1)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street id='{request.street_id}' not found");
 
-            var distr = ((UnitOfWork)unitOfWork).dir_distrRepository.GetBoth(street.distr.GetValueOrDefault());
+            var distr = unitOfWork.dir_distrRepository.GetBoth(street.distr.GetValueOrDefault());
             if (distr == null)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street district id='{street.distr}' not found");
 
-            var city = ((UnitOfWork)unitOfWork).dir_cityRepository.GetBoth(distr.city_id.GetValueOrDefault());
+            var city = unitOfWork.dir_cityRepository.GetBoth(distr.city_id.GetValueOrDefault());
             if (city == null)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street city id='{distr.city_id}' not found");
 
@@ -459,7 +459,7 @@ namespace CityServer.API.Services
 
             try
             {
-                ((UnitOfWork)unitOfWork).clientsRepository.Insert(newEntity, false);
+                unitOfWork.clientsRepository.Insert(newEntity, false);
 
                 var res = unitOfWork.Commit();
 
@@ -512,7 +512,7 @@ namespace CityServer.API.Services
                         return BadRequest(Core.ErrorCode.InvalidParameters, "City id is empty");
                     }
 
-                    var client = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable()
+                    var client = unitOfWork.clientsRepository.AsQueryable()
                     .FirstOrDefault(i => i.id == request.UserId.Value);
 
                     if (client == null)
@@ -531,7 +531,7 @@ namespace CityServer.API.Services
 
                     if (!ConfigHelper.Get<bool>("IsMorPort", false))
                     {
-                        street = ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
+                        street = unitOfWork.dir_streetRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == request.StreetId.Value);
 
                         if (street == null || street.deleted == 1)
@@ -539,7 +539,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Street id not found");
                         }
 
-                        streetType = ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable()
+                        streetType = unitOfWork.dir_street_typeRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.type.Value);
 
                         if (streetType == null)
@@ -547,7 +547,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Type id not found");
                         }
 
-                        distr = ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable()
+                        distr = unitOfWork.dir_distrRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.distr.Value);
 
                         if (distr == null)
@@ -557,7 +557,7 @@ namespace CityServer.API.Services
                     }
 
                     bool isMorPort = ConfigHelper.Get<bool>("IsMorPort", false);
-                    var city = ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable()
+                    var city = unitOfWork.dir_cityRepository.AsQueryable()
                         .AsEnumerable()
                         .FirstOrDefault(i =>
                         i.id == (isMorPort ? request.CityId : distr.city_id.Value));
@@ -571,7 +571,7 @@ namespace CityServer.API.Services
 
 
 
-                    var problem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable()
+                    var problem = unitOfWork.dir_cc_problemRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ProblemId.Value
                         );
@@ -583,7 +583,7 @@ namespace CityServer.API.Services
                     }
 
 
-                    var cause = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable()
+                    var cause = unitOfWork.dir_cc_causeRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ReasonId.Value
                         );
@@ -636,10 +636,10 @@ namespace CityServer.API.Services
                     #endregion
 
                     var nowDateTime = DateTime.Now;
-                    var issueReglament = ((UnitOfWork)unitOfWork).dir_reglamentRepository.GetBoth((int)cause.reglament_id);
+                    var issueReglament = unitOfWork.dir_reglamentRepository.GetBoth((int)cause.reglament_id);
                     var dateFromReglament = nowDateTime.AddHours((double)issueReglament.time);
 
-                    var dispatcher = ((UnitOfWork)unitOfWork).usersRepository.AsQueryable()
+                    var dispatcher = unitOfWork.usersRepository.AsQueryable()
                         .FirstOrDefault(e => e.role_id == 9);
 
                     Contact_centerHelper ccHelper = new Contact_centerHelper(this.unitOfWork);
@@ -649,7 +649,7 @@ namespace CityServer.API.Services
 
                     if (request.AcbboId is int)
                     {
-                        var application = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable().FirstOrDefault(x => x.acbboId == request.AcbboId);
+                        var application = unitOfWork.contact_centerRepository.AsQueryable().FirstOrDefault(x => x.acbboId == request.AcbboId);
 
                         if (application != null)
                         {
@@ -706,7 +706,7 @@ namespace CityServer.API.Services
                                 }
                             }
 
-                            ((UnitOfWork)unitOfWork).contact_centerRepository.Update(application, false);
+                            unitOfWork.contact_centerRepository.Update(application, false);
                             unitOfWork.Commit();
 
                             if (request.Photos != null)
@@ -799,7 +799,7 @@ namespace CityServer.API.Services
                         }
                     }
 
-                    ((UnitOfWork)unitOfWork).contact_centerRepository.Insert(ccContact_center, false);
+                    unitOfWork.contact_centerRepository.Insert(ccContact_center, false);
 
                     unitOfWork.Commit();
                     ((UnitOfWork)unitOfWork).ccommentRepository.Insert(new cc_comment
@@ -913,7 +913,7 @@ namespace CityServer.API.Services
                         return BadRequest(Core.ErrorCode.InvalidParameters, "City id is empty");
                     }
 
-                    var client = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable()
+                    var client = unitOfWork.clientsRepository.AsQueryable()
                     .FirstOrDefault(i => i.id == request.UserId.Value);
 
                     if (client == null)
@@ -932,7 +932,7 @@ namespace CityServer.API.Services
 
                     if (!ConfigHelper.Get<bool>("IsMorPort", false))
                     {
-                        street = ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
+                        street = unitOfWork.dir_streetRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == request.StreetId.Value);
 
                         if (street == null || street.deleted == 1)
@@ -940,7 +940,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Street id not found");
                         }
 
-                        streetType = ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable()
+                        streetType = unitOfWork.dir_street_typeRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.type.Value);
 
                         if (streetType == null)
@@ -948,7 +948,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Type id not found");
                         }
 
-                        distr = ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable()
+                        distr = unitOfWork.dir_distrRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.distr.Value);
 
                         if (distr == null)
@@ -958,7 +958,7 @@ namespace CityServer.API.Services
                     }
 
 
-                    var bps_application = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable()
+                    var bps_application = unitOfWork.contact_centerRepository.AsQueryable()
                         .FirstOrDefault(a => a.id == request.RequestId);
 
 
@@ -969,7 +969,7 @@ namespace CityServer.API.Services
 
                     //Update request
                     bool isMorPort = ConfigHelper.Get<bool>("IsMorPort", false);
-                    var city = ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable()
+                    var city = unitOfWork.dir_cityRepository.AsQueryable()
                         .AsEnumerable()
                         .FirstOrDefault(i =>
                         i.id == (isMorPort ? request.CityId : distr.city_id.Value));
@@ -983,7 +983,7 @@ namespace CityServer.API.Services
 
 
 
-                    var problem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable()
+                    var problem = unitOfWork.dir_cc_problemRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ProblemId.Value
                         );
@@ -995,7 +995,7 @@ namespace CityServer.API.Services
                     }
 
 
-                    var cause = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable()
+                    var cause = unitOfWork.dir_cc_causeRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ReasonId.Value
                         );
@@ -1045,7 +1045,7 @@ namespace CityServer.API.Services
                     #endregion
 
                     var nowDateTime = DateTime.Now;
-                    var issueReglament = ((UnitOfWork)unitOfWork).dir_reglamentRepository.GetBoth((int)cause.reglament_id);
+                    var issueReglament = unitOfWork.dir_reglamentRepository.GetBoth((int)cause.reglament_id);
                     var dateFromReglament = nowDateTime.AddHours((double)issueReglament.time);
 
                     if (request.Flat == "0")
@@ -1083,7 +1083,7 @@ namespace CityServer.API.Services
                     bps_application.token_id = 1; //1 - доступен
                     bps_application.subject_id = 1; //1 - запрос на выполнение услуги
                     bps_application.approved = 0;
-                    ((UnitOfWork)unitOfWork).contact_centerRepository.Update(bps_application, false);
+                    unitOfWork.contact_centerRepository.Update(bps_application, false);
                     unitOfWork.Commit();
 
                     return Success(new
@@ -1117,7 +1117,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var bps_application = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable()
+                    var bps_application = unitOfWork.contact_centerRepository.AsQueryable()
                         .FirstOrDefault(i => i.id == request.ContactCenterId);
 
                     if (bps_application == null)
@@ -1159,7 +1159,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable();
+                    var query = unitOfWork.contact_centerRepository.AsQueryable();
 
                     if (request.StartDate.HasValue)
                     {
@@ -1206,7 +1206,7 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetRequestsStatisticByFilters(Requests.DorlaTroGetRequestsStatisticByFilter request)
         {
-            var queryContact = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable();
+            var queryContact = unitOfWork.contact_centerRepository.AsQueryable();
             var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroGetRequestsStatisticByFilter request)");
             Logger.TraceLogST(json);
@@ -1221,7 +1221,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable();
+                    var query = unitOfWork.contact_centerRepository.AsQueryable();
                     int count = 0;
 
                     if (request.StartDate.HasValue)
@@ -1327,7 +1327,7 @@ namespace CityServer.API.Services
                 if (!Authorized)
                     return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
 
-                var query = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.GetAll()
+                var query = unitOfWork.dir_cc_problemRepository.GetAll()
                     .Where(e => (e.deleted != 1))
                     .OrderBy(e => e.id)
                             .Select(i => new Response.Item()
@@ -1388,7 +1388,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var dir_cc_problem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable()
+                    var dir_cc_problem = unitOfWork.dir_cc_problemRepository.AsQueryable()
                         .Where(i => i.id == request.ProblemId)
                         .FirstOrDefault();
                     if (dir_cc_problem == null)
@@ -1414,7 +1414,7 @@ namespace CityServer.API.Services
 
 
 
-                    var query = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable()
+                    var query = unitOfWork.dir_cc_causeRepository.AsQueryable()
                         .Where(i => i.id_problem == request.ProblemId && i.deleted != 1)
                         .Select(i => new Response.ReasonInfo()
                         {
@@ -1455,7 +1455,7 @@ namespace CityServer.API.Services
                 //ignore
             }
 
-            var query = ((UnitOfWork)unitOfWork).gcc_areaRepository.AsQueryable()
+            var query = unitOfWork.gcc_areaRepository.AsQueryable()
                 .Select(i => new ULine
                 {
                     Id = i.id,
@@ -1498,7 +1498,7 @@ namespace CityServer.API.Services
                 if (!Authorized)
                     return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
 
-                var query = ((UnitOfWork)unitOfWork).informationRepository.AsQueryable();
+                var query = unitOfWork.informationRepository.AsQueryable();
                 if (request.ParentId == null)
                     query = query.Where(x => x.parent_id == null);
                 else
@@ -1546,7 +1546,7 @@ namespace CityServer.API.Services
 
             try
             {
-                var query = ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable()
+                var query = unitOfWork.dir_cityRepository.AsQueryable()
                     .Where(i => i.area_id == request.Id)
                     .Select(i => new ULine
                     {
@@ -1574,7 +1574,7 @@ namespace CityServer.API.Services
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
             try
             {
-                var query = ((UnitOfWork)unitOfWork).dir_reglamentRepository
+                var query = unitOfWork.dir_reglamentRepository
                     .AsQueryable().ToList();
 
                 return Success(new
@@ -1596,7 +1596,7 @@ namespace CityServer.API.Services
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
 
-            var repo = ((UnitOfWork)unitOfWork).dir_kpRepository.AsQueryable()
+            var repo = unitOfWork.dir_kpRepository.AsQueryable()
                 .ToList();
 
             if (!repo.Any())
@@ -1631,8 +1631,8 @@ namespace CityServer.API.Services
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
 
-            var queryProblem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable();
-            var queryCause = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable();
+            var queryProblem = unitOfWork.dir_cc_problemRepository.AsQueryable();
+            var queryCause = unitOfWork.dir_cc_causeRepository.AsQueryable();
 
             var query = queryProblem.GroupJoin(
                     queryCause,
@@ -1681,10 +1681,10 @@ namespace CityServer.API.Services
             {
                 var search = request.Search.Trim().ToLower();
                 var ru = request.Lang == "ru";
-                var query = from street in ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
-                            join type in ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable() on street.type equals type.id
-                            join distr in ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable() on street.distr equals distr.id
-                            join city in ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable() on distr.city_id equals city.id
+                var query = from street in unitOfWork.dir_streetRepository.AsQueryable()
+                            join type in unitOfWork.dir_street_typeRepository.AsQueryable() on street.type equals type.id
+                            join distr in unitOfWork.dir_distrRepository.AsQueryable() on street.distr equals distr.id
+                            join city in unitOfWork.dir_cityRepository.AsQueryable() on distr.city_id equals city.id
                             where street.deleted != 1 && (ru ? street.name : street.name_ukr).ToLower().Contains(search)
                             orderby (ru ? street.name : street.name_ukr)
                             select new Response.Street
@@ -1714,7 +1714,7 @@ namespace CityServer.API.Services
 
         public bool isUniqUser(Requests.DorlaTroGetClientRequest request)
         {
-            var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();
+            var query = unitOfWork.clientsRepository.AsQueryable();
 
             var user = query.FirstOrDefault(i => i.mobtel == request.PhoneNumber
                                                  || i.addtel == request.PhoneNumber
