@@ -81,15 +81,13 @@ namespace CityServer.API.Services {
 			var ctx = WebOperationContext.Current;
 
 			ctx.OutgoingResponse.StatusCode = HttpStatusCode.BadRequest;
-			var result = StringExtensions.ToStream("");
 			ctx.OutgoingResponse.ContentType = "application/json";
 			var objString = JsonConvert.SerializeObject(new BotBaseErrorDetail {
 				Status = StatusFail,
 				Code = (int) code,
 				Message = message
 			});
-			result = StringExtensions.ToStream(objString);
-			return result;
+			return StringExtensions.ToStream(objString);
 		}
 
 		[SwaggerWcfTag("ChatBot")]

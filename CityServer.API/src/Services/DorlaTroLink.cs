@@ -455,21 +455,17 @@ namespace CityServer.API.Services
             newClient.accept_rules = request.accept_rules;
             newClient.messengers_flags = request.messengers_flags;
 
-            clients newEntity = newClient;
-
             try
             {
-                unitOfWork.clientsRepository.Insert(newEntity, false);
+                unitOfWork.clientsRepository.Insert(newClient, false);
 
-                var res = unitOfWork.Commit();
-
-                if (res == -1)
+                if (unitOfWork.Commit() == -1)
                     return BadRequest(Core.ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details.");
 
                 return Success(new
                 {
                     Msg = "Client was created successful",
-                    Id = newEntity.id
+                    Id = newClient.id
                 });
             }
             catch (Exception e)

@@ -81,16 +81,12 @@ namespace CityServer.API.Services
         {
             var ctx = WebOperationContext.Current;
             ctx.OutgoingResponse.StatusCode = HttpStatusCode.BadRequest;
-            Stream result = "".ToStream();
-            {
-                ctx.OutgoingResponse.ContentType = "application/json";
-                // The code is the enum's integer value, so reordering or renumbering ErrorCode
-                // changes what clients receive.
-                var error = new BotBaseErrorDetail { Status = StatusFail, Code = (int)code, Message = message };
-                var json = JsonConvert.SerializeObject(error);
-                result = json.ToStream();
-            }
-            return result;
+            ctx.OutgoingResponse.ContentType = "application/json";
+            // The code is the enum's integer value, so reordering or renumbering ErrorCode
+            // changes what clients receive.
+            var error = new BotBaseErrorDetail { Status = StatusFail, Code = (int)code, Message = message };
+            var json = JsonConvert.SerializeObject(error);
+            return json.ToStream();
         }
 
         [SwaggerWcfTag("GuestBot")]
@@ -156,8 +152,7 @@ namespace CityServer.API.Services
                 // Passing false defers saving. Nothing is written until Commit, and -1 from Commit
                 // means the save failed.
                 unitOfWork.guestRepository.Insert(guest, false);
-                var result = unitOfWork.Commit();
-                if (result == -1)
+                if (unitOfWork.Commit() == -1)
                     return BadRequest(ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details.");
                 return Success(new GuestBotRegisterResponse
                 {
@@ -218,8 +213,7 @@ namespace CityServer.API.Services
                 guest.gmlat = coords[0];
                 guest.gmlng = coords[1];
                 unitOfWork.guestRepository.Update(guest, false);
-                var result = unitOfWork.Commit();
-                if (result == -1)
+                if (unitOfWork.Commit() == -1)
                     return BadRequest(ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details.");
                 return Success(new
                 {
@@ -384,8 +378,7 @@ namespace CityServer.API.Services
                     kp_id = request.KpId,
                     guest_id = request.GuestId
                 }, false);
-                var result = unitOfWork.Commit();
-                if (result == -1)
+                if (unitOfWork.Commit() == -1)
                     return BadRequest(ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details.");
 
                 return Success(new
