@@ -587,7 +587,7 @@ namespace CityServer.API.Services {
 				if (entity == null) return (BadRequest(ErrorCode.InvalidParameters, "Request with specified id not found"));
 				if (request.Mark != null && (request.Mark < 1 || request.Mark > 5)) return (BadRequest(ErrorCode.InvalidParameters, "Mark must be within the range 1-5"));
 
-				var entityRating = ((UnitOfWork) unitOfWork).cc_score_commentRepository.Insert(new cc_score_comment {
+				((UnitOfWork) unitOfWork).cc_score_commentRepository.Insert(new cc_score_comment {
 					cc_id = entity.id,
 					client_id = entity.client_id,
 					created = DateTime.Now,
@@ -1143,7 +1143,7 @@ namespace CityServer.API.Services {
 				if (alreadyHasRate != null)
 					return (BadRequest(ErrorCode.InvalidParameters, $"Client = {request.UserId} already voted for KP = {request.KpId}!"));
 
-				var result = unitOfWork.kp_ratingRepository.Insert(new kp_rating {
+				unitOfWork.kp_ratingRepository.Insert(new kp_rating {
 					rate = request.Rate,
 					comment = request.Comment,
 					date = DateTime.Now,

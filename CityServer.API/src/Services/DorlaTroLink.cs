@@ -259,25 +259,25 @@ namespace CityServer.API.Services
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found request");
                     }
 
-                    var client = unitOfWork.clientsRepository.Get((int)syvivelRequest.client_id.GetValueOrDefault(-1));
+                    var client = unitOfWork.clientsRepository.Get(syvivelRequest.client_id.GetValueOrDefault(-1));
                     if (client == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found client");
                     }
 
-                    var dirCity = unitOfWork.dir_cityRepository.Get((int)syvivelRequest.city_id.GetValueOrDefault(-1));
+                    var dirCity = unitOfWork.dir_cityRepository.Get(syvivelRequest.city_id.GetValueOrDefault(-1));
                     if (dirCity == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found city");
                     }
 
-                    var dirStreet = unitOfWork.dir_streetRepository.Get((int)syvivelRequest.street_id.GetValueOrDefault(-1));
+                    var dirStreet = unitOfWork.dir_streetRepository.Get(syvivelRequest.street_id.GetValueOrDefault(-1));
                     if (dirStreet == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found street");
                     }
 
-                    var dirDistr = unitOfWork.dir_distrRepository.Get((int)dirStreet.distr.GetValueOrDefault(-1));
+                    var dirDistr = unitOfWork.dir_distrRepository.Get(dirStreet.distr.GetValueOrDefault(-1));
                     if (dirDistr == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found distr");
@@ -681,7 +681,7 @@ namespace CityServer.API.Services
 
                             if (street?.id is int && !string.IsNullOrEmpty(request.House))
                             {
-                                kpid = ccHelper.getkpidfromaddress((int)street.id, request.House, (int)cause.exec);
+                                kpid = ccHelper.getkpidfromaddress(street.id, request.House, (int)cause.exec);
                                 if (kpid > 0)
                                 {
                                     application.approved = 1;
@@ -774,7 +774,7 @@ namespace CityServer.API.Services
 
                     if (street?.id is int && !string.IsNullOrEmpty(request.House))
                     {
-                        kpid = ccHelper.getkpidfromaddress((int)street.id, request.House, (int)cause.exec);
+                        kpid = ccHelper.getkpidfromaddress(street.id, request.House, (int)cause.exec);
                         if (kpid > 0)
                         {
                             ccContact_center.approved = 1;
@@ -1202,7 +1202,6 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetRequestsStatisticByFilters(Requests.DorlaTroGetRequestsStatisticByFilter request)
         {
-            var queryContact = unitOfWork.contact_centerRepository.AsQueryable();
             var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroGetRequestsStatisticByFilter request)");
             Logger.TraceLogST(json);
