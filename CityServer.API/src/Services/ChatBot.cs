@@ -43,9 +43,9 @@ namespace CityServer.API.Services {
 
 		bool Authorized {
 			get {
-				var Token = WebOperationContext.Current.IncomingRequest.Headers["Token"];
+				var token = WebOperationContext.Current.IncomingRequest.Headers["Token"];
 				var uow = new UnitOfWork();
-				var user = uow.usersRepository.AsQueryable().FirstOrDefault(i => i.sid == Token);
+				var user = uow.usersRepository.AsQueryable().FirstOrDefault(i => i.sid == token);
 				return user != null;
 			}
 		}
@@ -260,9 +260,9 @@ namespace CityServer.API.Services {
 				string log = null;
 				var coord = new double?[] {0, 0};
 				if (city != null) {
-					var ds = GeoHelper.getvcomcitycoord(city.name_ukr, ref log, "uk");
-					coord[0] = ds[0];
-					coord[1] = ds[1];
+					var cityCoord = GeoHelper.getvcomcitycoord(city.name_ukr, ref log, "uk");
+					coord[0] = cityCoord[0];
+					coord[1] = cityCoord[1];
 					if (coord[0] == 0 || coord[1] == 0) {
 						coord = new double?[] {user.gmlat, user.gmlng};
 						if (!coord[0].HasValue || !coord[1].HasValue || coord[0] == 0 || coord[1] == 0)
@@ -419,9 +419,9 @@ namespace CityServer.API.Services {
 				var coord = new double?[] {0, 0};
 				if (city != null) {
 					string log = null;
-					var ds = GeoHelper.getvcomcitycoord(city?.name_ukr, ref log, "uk");
-					coord[0] = ds[0];
-					coord[1] = ds[1];
+					var cityCoord = GeoHelper.getvcomcitycoord(city?.name_ukr, ref log, "uk");
+					coord[0] = cityCoord[0];
+					coord[1] = cityCoord[1];
 				}
 
 				var userHelper = new UserHelper(unitOfWork);
@@ -451,8 +451,8 @@ namespace CityServer.API.Services {
 						SignUpJson = req
 					}, out string code);
 
-				var context = HttpContext.Current.Request;
-				var uri = context.Url;
+				var httpRequest = HttpContext.Current.Request;
+				var uri = httpRequest.Url;
 				var strLocal = uri.LocalPath;
 				var isOk = false;
 				var err = "";
@@ -465,9 +465,9 @@ namespace CityServer.API.Services {
 				link += sub;
 
 				var appConfigHelper = new AppConfigHelper(unitOfWork);
-				var ok = appConfigHelper.getname("ua");
-				string bod = string.Format(tbody, user.User.name, user.User.surname, ok, link, link, user.User.email_confirmation_date.Value.ToString("HH:mm dd.MM.yyyy"));
-				SendEmail.Send("Пiдтвердження адреси. " + ok, bod, user.User.email, true, ref isOk, ref err);
+				var appName = appConfigHelper.getname("ua");
+				string bod = string.Format(tbody, user.User.name, user.User.surname, appName, link, link, user.User.email_confirmation_date.Value.ToString("HH:mm dd.MM.yyyy"));
+				SendEmail.Send("Пiдтвердження адреси. " + appName, bod, user.User.email, true, ref isOk, ref err);
 
 				if (isOk) {
 					return Success(new BotRegisterResponse {
@@ -660,9 +660,9 @@ namespace CityServer.API.Services {
 				string log = null;
 				var coord = new double?[] {0, 0};
 				if (city != null) {
-					var ds = GeoHelper.getvcomcitycoord(city.name_ukr, ref log, "uk");
-					coord[0] = ds[0];
-					coord[1] = ds[1];
+					var cityCoord = GeoHelper.getvcomcitycoord(city.name_ukr, ref log, "uk");
+					coord[0] = cityCoord[0];
+					coord[1] = cityCoord[1];
 					if (coord[0] == 0 || coord[1] == 0) {
 						coord = new double?[] {client.gmlat, client.gmlng};
 						if (!coord[0].HasValue || !coord[1].HasValue || coord[0] == 0 || coord[1] == 0)
@@ -775,9 +775,9 @@ namespace CityServer.API.Services {
 			try {
 				var hasLetter = password?.ToArray().Intersect("abcdefghijklmnopqrstuvwxyz".ToArray()).Count() > 0;
 				var hasCapitalLetters = password?.ToArray().Intersect("ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToArray()).Count() > 0;
-				var hasSimbol = password?.ToArray().Intersect("0123456789".ToArray()).Count() > 0;
-				var hasSpecialCaharacter = password?.ToArray().Intersect(@"~!@#$%^&*()-_=+[]{}|\/?.,<>|""':;".ToArray()).Count() > 0;
-				var isGood = hasLetter && hasCapitalLetters && hasSimbol && hasSpecialCaharacter && password?.Length > 5;
+				var hasDigit = password?.ToArray().Intersect("0123456789".ToArray()).Count() > 0;
+				var hasSpecialCharacter = password?.ToArray().Intersect(@"~!@#$%^&*()-_=+[]{}|\/?.,<>|""':;".ToArray()).Count() > 0;
+				var isGood = hasLetter && hasCapitalLetters && hasDigit && hasSpecialCharacter && password?.Length > 5;
 				return Success(new {Status = isGood ? StatusOk : StatusFail});
 			} catch (Exception ex) {
 				Logger.TraceLogST("ValidatePassword");
@@ -844,8 +844,8 @@ namespace CityServer.API.Services {
 
 			try {
 				if (request.Lat != null && request.Lng != null) {
-					var x = addresByGeo(request.Lat, request.Lng, request.Lang);
-					if (x != null) return Success(x);
+					var address = addresByGeo(request.Lat, request.Lng, request.Lang);
+					if (address != null) return Success(address);
 
 					// если не вышло, то попробовать по адресу юзера
 					if (request.UserId != null) {

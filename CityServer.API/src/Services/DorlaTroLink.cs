@@ -138,9 +138,9 @@ namespace CityServer.API.Services
                     return BadRequest(Core.ErrorCode.OperationFailed, "Invalid request");
                 try
                 {
-                    var json1 = JsonConvert.SerializeObject(request);
+                    var json = JsonConvert.SerializeObject(request);
                     Logger.TraceLogST("GetUser(DorlaTroClientRequest request)");
-                    Logger.TraceLogST(json1);
+                    Logger.TraceLogST(json);
                 }
                 catch (Exception e)
                 {
@@ -188,9 +188,9 @@ namespace CityServer.API.Services
                     return BadRequest(Core.ErrorCode.OperationFailed, "Invalid request");
                 try
                 {
-                    var json1 = JsonConvert.SerializeObject(request);
+                    var json = JsonConvert.SerializeObject(request);
                     Logger.TraceLogST("GetUser(DorlaTroClientRequest request)");
-                    Logger.TraceLogST(json1);
+                    Logger.TraceLogST(json);
                 }
                 catch (Exception e)
                 {
@@ -239,9 +239,9 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetFullRequestInfo(DorlaTroGetRequest request)
         {
-            var json1 = JsonConvert.SerializeObject(request);
+            var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroUpdateRequest request)");
-            Logger.TraceLogST(json1);
+            Logger.TraceLogST(json);
 
             if (request == null)
             {
@@ -324,9 +324,9 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetRequestHistory(DorlaTroGetRequest request)
         {
-            var json1 = JsonConvert.SerializeObject(request);
+            var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroUpdateRequest request)");
-            Logger.TraceLogST(json1);
+            Logger.TraceLogST(json);
 
             if (request == null)
             {
@@ -479,9 +479,9 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream CreateRequest(DorlaTroAddRequest request)
         {
-            var json1 = JsonConvert.SerializeObject(request);
+            var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("CreateUser(DorlaTroCreateClientRequest request)");
-            Logger.TraceLogST(json1);
+            Logger.TraceLogST(json);
             if (request == null)
             {
                 return BadRequest(Core.ErrorCode.OperationFailed, "Request cant be null.");
@@ -600,9 +600,9 @@ namespace CityServer.API.Services
                     };
                     if (isMorPort)
                     {
-                        var coord1 = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
-                        coord[0] = coord1[0];
-                        coord[1] = coord1[1];
+                        var cityCoord = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
+                        coord[0] = cityCoord[0];
+                        coord[1] = cityCoord[1];
                     }
                     else
                     {
@@ -1012,9 +1012,9 @@ namespace CityServer.API.Services
                     };
                     if (isMorPort)
                     {
-                        var coord1 = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
-                        coord[0] = coord1[0];
-                        coord[1] = coord1[1];
+                        var cityCoord = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
+                        coord[0] = cityCoord[0];
+                        coord[1] = cityCoord[1];
                     }
                     else
                         coord = GeoHelper.getvcomcoord(city.name_ukr, null, street.name_ukr, request.House);
@@ -1253,9 +1253,9 @@ namespace CityServer.API.Services
 
                     return Success(count);
                 }
-                catch (Exception SQLex)
+                catch (Exception ex)
                 {
-                    Logger.TraceLogST("Error retrieving grouped requests: " + SQLex.Message);
+                    Logger.TraceLogST("Error retrieving grouped requests: " + ex.Message);
                     return BadRequest(Core.ErrorCode.OperationFailed, "Error retrieving grouped requests.");
                 }
             }
@@ -1278,10 +1278,10 @@ namespace CityServer.API.Services
                 if (!Authorized)
                     return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
 
-                var repo = ((UnitOfWork)unitOfWork).kp_problems_repository
+                var performers = ((UnitOfWork)unitOfWork).kp_problems_repository
                     .GetAllWhere(i => i.KpID > 0);
 
-                if (!repo.Any())
+                if (!performers.Any())
                 {
                     return Success(new Response.BotGetReasonsResponse()
                     {
@@ -1293,7 +1293,7 @@ namespace CityServer.API.Services
 
                 return Success(new
                 {
-                    Performers = repo,
+                    Performers = performers,
                     Status = StatusOk
                 });
             }
@@ -1591,10 +1591,10 @@ namespace CityServer.API.Services
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
 
-            var repo = unitOfWork.dir_kpRepository.AsQueryable()
+            var performers = unitOfWork.dir_kpRepository.AsQueryable()
                 .ToList();
 
-            if (!repo.Any())
+            if (!performers.Any())
             {
                 return Success(new Response.BotGetReasonsResponse()
                 {
@@ -1608,7 +1608,7 @@ namespace CityServer.API.Services
             {
                 return Success(new
                 {
-                    Performers = repo,
+                    Performers = performers,
                     Status = StatusOk
                 });
             }

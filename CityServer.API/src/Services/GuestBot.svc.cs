@@ -366,8 +366,8 @@ namespace CityServer.API.Services
                 // This enforces one rating per guest per provider within the same one-month window
                 // used by GetKps. KpId and Rate are stored as sent, with no check that the
                 // provider exists or is rateable.
-                var kp = unitOfWork.kp_ratingRepository.AsQueryable().Where(x => x.guest_id == request.GuestId && x.kp_id == request.KpId && x.date >= beginDate).FirstOrDefault();
-                if (kp != null)
+                var existingRate = unitOfWork.kp_ratingRepository.AsQueryable().Where(x => x.guest_id == request.GuestId && x.kp_id == request.KpId && x.date >= beginDate).FirstOrDefault();
+                if (existingRate != null)
                     return BadRequest(ErrorCode.InvalidParameters, $"Client = {request.GuestId} already voted for KP = {request.KpId}!");
 
                 unitOfWork.kp_ratingRepository.Insert(new kp_rating
