@@ -795,7 +795,7 @@ namespace CityServer.API.Services {
 			});
 		}
 
-		private BotGeoLocationResponse addresByGeo(float? lat, float? lng, string lang) {
+		private BotGeoLocationResponse addressByGeo(float? lat, float? lng, string lang) {
 			var response = GeoHelper.GetVcomAddress(lat.Value, lng.Value, false);
 			dynamic jsonObject = JsonConvert.DeserializeObject(response);
 
@@ -844,7 +844,7 @@ namespace CityServer.API.Services {
 
 			try {
 				if (request.Lat != null && request.Lng != null) {
-					var address = addresByGeo(request.Lat, request.Lng, request.Lang);
+					var address = addressByGeo(request.Lat, request.Lng, request.Lang);
 					if (address != null) return Success(address);
 
 					// если не вышло, то попробовать по адресу юзера
@@ -863,7 +863,7 @@ namespace CityServer.API.Services {
 						}
 					}
 
-					var area = addresByGeo(ConfigHelper.Get<float?>("lat", 0f), ConfigHelper.Get<float?>("lng", 0f), request.Lang);
+					var area = addressByGeo(ConfigHelper.Get<float?>("lat", 0f), ConfigHelper.Get<float?>("lng", 0f), request.Lang);
 					if (area == null) return BadRequest(ErrorCode.InvalidParameters, "Cannot define address");
 					return Success(area);
 				}

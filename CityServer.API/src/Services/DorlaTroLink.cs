@@ -378,7 +378,7 @@ namespace CityServer.API.Services
             if (request.mobtel.StartsWith("+380"))
                 request.mobtel = request.mobtel.Substring(4);
 
-            if (!isUniqUser(new Requests.DorlaTroGetClientRequest
+            if (!IsUniqueUser(new Requests.DorlaTroGetClientRequest
             {
                 Middlename = request.middle_name,
                 Name = request.name,
@@ -1707,7 +1707,7 @@ namespace CityServer.API.Services
             }
         }
 
-        public bool isUniqUser(Requests.DorlaTroGetClientRequest request)
+        public bool IsUniqueUser(Requests.DorlaTroGetClientRequest request)
         {
             var query = unitOfWork.clientsRepository.AsQueryable();
 
