@@ -138,9 +138,9 @@ namespace CityServer.API.Services
                     return BadRequest(Core.ErrorCode.OperationFailed, "Invalid request");
                 try
                 {
-                    var json1 = JsonConvert.SerializeObject(request);
+                    var json = JsonConvert.SerializeObject(request);
                     Logger.TraceLogST("GetUser(DorlaTroClientRequest request)");
-                    Logger.TraceLogST(json1);
+                    Logger.TraceLogST(json);
                 }
                 catch (Exception e)
                 {
@@ -149,7 +149,7 @@ namespace CityServer.API.Services
 
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();
+                    var query = unitOfWork.clientsRepository.AsQueryable();
 
                     var user = query.FirstOrDefault(i => i.mobtel == request.PhoneNumber
                                  || i.addtel == request.PhoneNumber
@@ -188,9 +188,9 @@ namespace CityServer.API.Services
                     return BadRequest(Core.ErrorCode.OperationFailed, "Invalid request");
                 try
                 {
-                    var json1 = JsonConvert.SerializeObject(request);
+                    var json = JsonConvert.SerializeObject(request);
                     Logger.TraceLogST("GetUser(DorlaTroClientRequest request)");
-                    Logger.TraceLogST(json1);
+                    Logger.TraceLogST(json);
                 }
                 catch (Exception e)
                 {
@@ -199,7 +199,7 @@ namespace CityServer.API.Services
 
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();
+                    var query = unitOfWork.clientsRepository.AsQueryable();
 
                     var user = query.Where(i => i.mobtel == request.PhoneNumber
                                                 || i.addtel == request.PhoneNumber
@@ -239,9 +239,9 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetFullRequestInfo(DorlaTroGetRequest request)
         {
-            var json1 = JsonConvert.SerializeObject(request);
+            var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroUpdateRequest request)");
-            Logger.TraceLogST(json1);
+            Logger.TraceLogST(json);
 
             if (request == null)
             {
@@ -253,31 +253,31 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var syvivelRequest = ((UnitOfWork)unitOfWork).contact_centerRepository.Find((long)request.ContactCenterId);
+                    var syvivelRequest = unitOfWork.contact_centerRepository.Find((long)request.ContactCenterId);
                     if (syvivelRequest == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found request");
                     }
 
-                    var client = ((UnitOfWork)unitOfWork).clientsRepository.Get((int)syvivelRequest.client_id.GetValueOrDefault(-1));
+                    var client = unitOfWork.clientsRepository.Get(syvivelRequest.client_id.GetValueOrDefault(-1));
                     if (client == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found client");
                     }
 
-                    var dirCity = ((UnitOfWork)unitOfWork).dir_cityRepository.Get((int)syvivelRequest.city_id.GetValueOrDefault(-1));
+                    var dirCity = unitOfWork.dir_cityRepository.Get(syvivelRequest.city_id.GetValueOrDefault(-1));
                     if (dirCity == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found city");
                     }
 
-                    var dirStreet = ((UnitOfWork)unitOfWork).dir_streetRepository.Get((int)syvivelRequest.street_id.GetValueOrDefault(-1));
+                    var dirStreet = unitOfWork.dir_streetRepository.Get(syvivelRequest.street_id.GetValueOrDefault(-1));
                     if (dirStreet == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found street");
                     }
 
-                    var dirDistr = ((UnitOfWork)unitOfWork).dir_distrRepository.Get((int)dirStreet.distr.GetValueOrDefault(-1));
+                    var dirDistr = unitOfWork.dir_distrRepository.Get(dirStreet.distr.GetValueOrDefault(-1));
                     if (dirDistr == null)
                     {
                         return BadRequest(Core.ErrorCode.ElementNotFound, "Not found distr");
@@ -324,9 +324,9 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetRequestHistory(DorlaTroGetRequest request)
         {
-            var json1 = JsonConvert.SerializeObject(request);
+            var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroUpdateRequest request)");
-            Logger.TraceLogST(json1);
+            Logger.TraceLogST(json);
 
             if (request == null)
             {
@@ -338,7 +338,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var syvivelRequest = ((UnitOfWork)unitOfWork).contact_centerRepository.Get((long)request.ContactCenterId);
+                    var syvivelRequest = unitOfWork.contact_centerRepository.Get((long)request.ContactCenterId);
 
                     var ccComment = ((UnitOfWork)unitOfWork).ccommentRepository.GetAllWhere(c => c.cc_id == syvivelRequest.id);
 
@@ -378,7 +378,7 @@ namespace CityServer.API.Services
             if (request.mobtel.StartsWith("+380"))
                 request.mobtel = request.mobtel.Substring(4);
 
-            if (!isUniqUser(new Requests.DorlaTroGetClientRequest
+            if (!IsUniqueUser(new Requests.DorlaTroGetClientRequest
             {
                 Middlename = request.middle_name,
                 Name = request.name,
@@ -390,15 +390,15 @@ namespace CityServer.API.Services
             }
 
             var configHelper = new AppConfigHelper(this.unitOfWork);
-            var street = ((UnitOfWork)unitOfWork).dir_streetRepository.GetBoth((int)request.street_id);
+            var street = unitOfWork.dir_streetRepository.GetBoth((int)request.street_id);
             if (street == null || street.deleted == 1)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street id='{request.street_id}' not found");
 
-            var distr = ((UnitOfWork)unitOfWork).dir_distrRepository.GetBoth(street.distr.GetValueOrDefault());
+            var distr = unitOfWork.dir_distrRepository.GetBoth(street.distr.GetValueOrDefault());
             if (distr == null)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street district id='{street.distr}' not found");
 
-            var city = ((UnitOfWork)unitOfWork).dir_cityRepository.GetBoth(distr.city_id.GetValueOrDefault());
+            var city = unitOfWork.dir_cityRepository.GetBoth(distr.city_id.GetValueOrDefault());
             if (city == null)
                 return BadRequest(Core.ErrorCode.InvalidParameters, $"Street city id='{distr.city_id}' not found");
 
@@ -455,21 +455,17 @@ namespace CityServer.API.Services
             newClient.accept_rules = request.accept_rules;
             newClient.messengers_flags = request.messengers_flags;
 
-            clients newEntity = newClient;
-
             try
             {
-                ((UnitOfWork)unitOfWork).clientsRepository.Insert(newEntity, false);
+                unitOfWork.clientsRepository.Insert(newClient, false);
 
-                var res = unitOfWork.Commit();
-
-                if (res == -1)
+                if (unitOfWork.Commit() == -1)
                     return BadRequest(Core.ErrorCode.OperationFailed, "An unknown error occurred during data commit. See server log file for details.");
 
                 return Success(new
                 {
                     Msg = "Client was created successful",
-                    Id = newEntity.id
+                    Id = newClient.id
                 });
             }
             catch (Exception e)
@@ -483,9 +479,9 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream CreateRequest(DorlaTroAddRequest request)
         {
-            var json1 = JsonConvert.SerializeObject(request);
+            var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("CreateUser(DorlaTroCreateClientRequest request)");
-            Logger.TraceLogST(json1);
+            Logger.TraceLogST(json);
             if (request == null)
             {
                 return BadRequest(Core.ErrorCode.OperationFailed, "Request cant be null.");
@@ -512,7 +508,7 @@ namespace CityServer.API.Services
                         return BadRequest(Core.ErrorCode.InvalidParameters, "City id is empty");
                     }
 
-                    var client = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable()
+                    var client = unitOfWork.clientsRepository.AsQueryable()
                     .FirstOrDefault(i => i.id == request.UserId.Value);
 
                     if (client == null)
@@ -531,7 +527,7 @@ namespace CityServer.API.Services
 
                     if (!ConfigHelper.Get<bool>("IsMorPort", false))
                     {
-                        street = ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
+                        street = unitOfWork.dir_streetRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == request.StreetId.Value);
 
                         if (street == null || street.deleted == 1)
@@ -539,7 +535,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Street id not found");
                         }
 
-                        streetType = ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable()
+                        streetType = unitOfWork.dir_street_typeRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.type.Value);
 
                         if (streetType == null)
@@ -547,7 +543,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Type id not found");
                         }
 
-                        distr = ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable()
+                        distr = unitOfWork.dir_distrRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.distr.Value);
 
                         if (distr == null)
@@ -557,7 +553,7 @@ namespace CityServer.API.Services
                     }
 
                     bool isMorPort = ConfigHelper.Get<bool>("IsMorPort", false);
-                    var city = ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable()
+                    var city = unitOfWork.dir_cityRepository.AsQueryable()
                         .AsEnumerable()
                         .FirstOrDefault(i =>
                         i.id == (isMorPort ? request.CityId : distr.city_id.Value));
@@ -571,7 +567,7 @@ namespace CityServer.API.Services
 
 
 
-                    var problem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable()
+                    var problem = unitOfWork.dir_cc_problemRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ProblemId.Value
                         );
@@ -583,7 +579,7 @@ namespace CityServer.API.Services
                     }
 
 
-                    var cause = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable()
+                    var cause = unitOfWork.dir_cc_causeRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ReasonId.Value
                         );
@@ -604,9 +600,9 @@ namespace CityServer.API.Services
                     };
                     if (isMorPort)
                     {
-                        var coord1 = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
-                        coord[0] = coord1[0];
-                        coord[1] = coord1[1];
+                        var cityCoord = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
+                        coord[0] = cityCoord[0];
+                        coord[1] = cityCoord[1];
                     }
                     else
                     {
@@ -636,10 +632,10 @@ namespace CityServer.API.Services
                     #endregion
 
                     var nowDateTime = DateTime.Now;
-                    var issueReglament = ((UnitOfWork)unitOfWork).dir_reglamentRepository.GetBoth((int)cause.reglament_id);
+                    var issueReglament = unitOfWork.dir_reglamentRepository.GetBoth((int)cause.reglament_id);
                     var dateFromReglament = nowDateTime.AddHours((double)issueReglament.time);
 
-                    var dispatcher = ((UnitOfWork)unitOfWork).usersRepository.AsQueryable()
+                    var dispatcher = unitOfWork.usersRepository.AsQueryable()
                         .FirstOrDefault(e => e.role_id == 9);
 
                     Contact_centerHelper ccHelper = new Contact_centerHelper(this.unitOfWork);
@@ -649,7 +645,7 @@ namespace CityServer.API.Services
 
                     if (request.AcbboId is int)
                     {
-                        var application = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable().FirstOrDefault(x => x.acbboId == request.AcbboId);
+                        var application = unitOfWork.contact_centerRepository.AsQueryable().FirstOrDefault(x => x.acbboId == request.AcbboId);
 
                         if (application != null)
                         {
@@ -685,7 +681,7 @@ namespace CityServer.API.Services
 
                             if (street?.id is int && !string.IsNullOrEmpty(request.House))
                             {
-                                kpid = ccHelper.getkpidfromaddress((int)street.id, request.House, (int)cause.exec);
+                                kpid = ccHelper.getkpidfromaddress(street.id, request.House, (int)cause.exec);
                                 if (kpid > 0)
                                 {
                                     application.approved = 1;
@@ -706,7 +702,7 @@ namespace CityServer.API.Services
                                 }
                             }
 
-                            ((UnitOfWork)unitOfWork).contact_centerRepository.Update(application, false);
+                            unitOfWork.contact_centerRepository.Update(application, false);
                             unitOfWork.Commit();
 
                             if (request.Photos != null)
@@ -778,7 +774,7 @@ namespace CityServer.API.Services
 
                     if (street?.id is int && !string.IsNullOrEmpty(request.House))
                     {
-                        kpid = ccHelper.getkpidfromaddress((int)street.id, request.House, (int)cause.exec);
+                        kpid = ccHelper.getkpidfromaddress(street.id, request.House, (int)cause.exec);
                         if (kpid > 0)
                         {
                             ccContact_center.approved = 1;
@@ -799,7 +795,7 @@ namespace CityServer.API.Services
                         }
                     }
 
-                    ((UnitOfWork)unitOfWork).contact_centerRepository.Insert(ccContact_center, false);
+                    unitOfWork.contact_centerRepository.Insert(ccContact_center, false);
 
                     unitOfWork.Commit();
                     ((UnitOfWork)unitOfWork).ccommentRepository.Insert(new cc_comment
@@ -913,7 +909,7 @@ namespace CityServer.API.Services
                         return BadRequest(Core.ErrorCode.InvalidParameters, "City id is empty");
                     }
 
-                    var client = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable()
+                    var client = unitOfWork.clientsRepository.AsQueryable()
                     .FirstOrDefault(i => i.id == request.UserId.Value);
 
                     if (client == null)
@@ -932,7 +928,7 @@ namespace CityServer.API.Services
 
                     if (!ConfigHelper.Get<bool>("IsMorPort", false))
                     {
-                        street = ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
+                        street = unitOfWork.dir_streetRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == request.StreetId.Value);
 
                         if (street == null || street.deleted == 1)
@@ -940,7 +936,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Street id not found");
                         }
 
-                        streetType = ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable()
+                        streetType = unitOfWork.dir_street_typeRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.type.Value);
 
                         if (streetType == null)
@@ -948,7 +944,7 @@ namespace CityServer.API.Services
                             return BadRequest(Core.ErrorCode.OperationFailed, "Type id not found");
                         }
 
-                        distr = ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable()
+                        distr = unitOfWork.dir_distrRepository.AsQueryable()
                             .FirstOrDefault(i => i.id == street.distr.Value);
 
                         if (distr == null)
@@ -958,7 +954,7 @@ namespace CityServer.API.Services
                     }
 
 
-                    var bps_application = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable()
+                    var bps_application = unitOfWork.contact_centerRepository.AsQueryable()
                         .FirstOrDefault(a => a.id == request.RequestId);
 
 
@@ -969,7 +965,7 @@ namespace CityServer.API.Services
 
                     //Update request
                     bool isMorPort = ConfigHelper.Get<bool>("IsMorPort", false);
-                    var city = ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable()
+                    var city = unitOfWork.dir_cityRepository.AsQueryable()
                         .AsEnumerable()
                         .FirstOrDefault(i =>
                         i.id == (isMorPort ? request.CityId : distr.city_id.Value));
@@ -983,7 +979,7 @@ namespace CityServer.API.Services
 
 
 
-                    var problem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable()
+                    var problem = unitOfWork.dir_cc_problemRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ProblemId.Value
                         );
@@ -995,7 +991,7 @@ namespace CityServer.API.Services
                     }
 
 
-                    var cause = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable()
+                    var cause = unitOfWork.dir_cc_causeRepository.AsQueryable()
                         .FirstOrDefault(i =>
                         i.id == request.ReasonId.Value
                         );
@@ -1016,9 +1012,9 @@ namespace CityServer.API.Services
                     };
                     if (isMorPort)
                     {
-                        var coord1 = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
-                        coord[0] = coord1[0];
-                        coord[1] = coord1[1];
+                        var cityCoord = GeoHelper.getvcomcitycoord(city.name_ukr, ref city_op);
+                        coord[0] = cityCoord[0];
+                        coord[1] = cityCoord[1];
                     }
                     else
                         coord = GeoHelper.getvcomcoord(city.name_ukr, null, street.name_ukr, request.House);
@@ -1045,7 +1041,7 @@ namespace CityServer.API.Services
                     #endregion
 
                     var nowDateTime = DateTime.Now;
-                    var issueReglament = ((UnitOfWork)unitOfWork).dir_reglamentRepository.GetBoth((int)cause.reglament_id);
+                    var issueReglament = unitOfWork.dir_reglamentRepository.GetBoth((int)cause.reglament_id);
                     var dateFromReglament = nowDateTime.AddHours((double)issueReglament.time);
 
                     if (request.Flat == "0")
@@ -1083,7 +1079,7 @@ namespace CityServer.API.Services
                     bps_application.token_id = 1; //1 - доступен
                     bps_application.subject_id = 1; //1 - запрос на выполнение услуги
                     bps_application.approved = 0;
-                    ((UnitOfWork)unitOfWork).contact_centerRepository.Update(bps_application, false);
+                    unitOfWork.contact_centerRepository.Update(bps_application, false);
                     unitOfWork.Commit();
 
                     return Success(new
@@ -1117,7 +1113,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var bps_application = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable()
+                    var bps_application = unitOfWork.contact_centerRepository.AsQueryable()
                         .FirstOrDefault(i => i.id == request.ContactCenterId);
 
                     if (bps_application == null)
@@ -1159,7 +1155,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable();
+                    var query = unitOfWork.contact_centerRepository.AsQueryable();
 
                     if (request.StartDate.HasValue)
                     {
@@ -1206,7 +1202,6 @@ namespace CityServer.API.Services
         [SwaggerWcfTag("DorlaTroLink")]
         public Stream GetRequestsStatisticByFilters(Requests.DorlaTroGetRequestsStatisticByFilter request)
         {
-            var queryContact = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable();
             var json = JsonConvert.SerializeObject(request);
             Logger.TraceLogST("UpdateRequest(DorlaTroGetRequestsStatisticByFilter request)");
             Logger.TraceLogST(json);
@@ -1221,7 +1216,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var query = ((UnitOfWork)unitOfWork).contact_centerRepository.AsQueryable();
+                    var query = unitOfWork.contact_centerRepository.AsQueryable();
                     int count = 0;
 
                     if (request.StartDate.HasValue)
@@ -1258,9 +1253,9 @@ namespace CityServer.API.Services
 
                     return Success(count);
                 }
-                catch (Exception SQLex)
+                catch (Exception ex)
                 {
-                    Logger.TraceLogST("Error retrieving grouped requests: " + SQLex.Message);
+                    Logger.TraceLogST("Error retrieving grouped requests: " + ex.Message);
                     return BadRequest(Core.ErrorCode.OperationFailed, "Error retrieving grouped requests.");
                 }
             }
@@ -1283,10 +1278,10 @@ namespace CityServer.API.Services
                 if (!Authorized)
                     return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
 
-                var repo = ((UnitOfWork)unitOfWork).kp_problems_repository
+                var performers = ((UnitOfWork)unitOfWork).kp_problems_repository
                     .GetAllWhere(i => i.KpID > 0);
 
-                if (!repo.Any())
+                if (!performers.Any())
                 {
                     return Success(new Response.BotGetReasonsResponse()
                     {
@@ -1298,7 +1293,7 @@ namespace CityServer.API.Services
 
                 return Success(new
                 {
-                    Performers = repo,
+                    Performers = performers,
                     Status = StatusOk
                 });
             }
@@ -1327,7 +1322,7 @@ namespace CityServer.API.Services
                 if (!Authorized)
                     return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
 
-                var query = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.GetAll()
+                var query = unitOfWork.dir_cc_problemRepository.GetAll()
                     .Where(e => (e.deleted != 1))
                     .OrderBy(e => e.id)
                             .Select(i => new Response.Item()
@@ -1388,7 +1383,7 @@ namespace CityServer.API.Services
             {
                 try
                 {
-                    var dir_cc_problem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable()
+                    var dir_cc_problem = unitOfWork.dir_cc_problemRepository.AsQueryable()
                         .Where(i => i.id == request.ProblemId)
                         .FirstOrDefault();
                     if (dir_cc_problem == null)
@@ -1414,7 +1409,7 @@ namespace CityServer.API.Services
 
 
 
-                    var query = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable()
+                    var query = unitOfWork.dir_cc_causeRepository.AsQueryable()
                         .Where(i => i.id_problem == request.ProblemId && i.deleted != 1)
                         .Select(i => new Response.ReasonInfo()
                         {
@@ -1455,7 +1450,7 @@ namespace CityServer.API.Services
                 //ignore
             }
 
-            var query = ((UnitOfWork)unitOfWork).gcc_areaRepository.AsQueryable()
+            var query = unitOfWork.gcc_areaRepository.AsQueryable()
                 .Select(i => new ULine
                 {
                     Id = i.id,
@@ -1498,7 +1493,7 @@ namespace CityServer.API.Services
                 if (!Authorized)
                     return BadRequest(Core.ErrorCode.AuthenticationFailed, "Unauthorized, you need token to access");
 
-                var query = ((UnitOfWork)unitOfWork).informationRepository.AsQueryable();
+                var query = unitOfWork.informationRepository.AsQueryable();
                 if (request.ParentId == null)
                     query = query.Where(x => x.parent_id == null);
                 else
@@ -1546,7 +1541,7 @@ namespace CityServer.API.Services
 
             try
             {
-                var query = ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable()
+                var query = unitOfWork.dir_cityRepository.AsQueryable()
                     .Where(i => i.area_id == request.Id)
                     .Select(i => new ULine
                     {
@@ -1574,7 +1569,7 @@ namespace CityServer.API.Services
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
             try
             {
-                var query = ((UnitOfWork)unitOfWork).dir_reglamentRepository
+                var query = unitOfWork.dir_reglamentRepository
                     .AsQueryable().ToList();
 
                 return Success(new
@@ -1596,10 +1591,10 @@ namespace CityServer.API.Services
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
 
-            var repo = ((UnitOfWork)unitOfWork).dir_kpRepository.AsQueryable()
+            var performers = unitOfWork.dir_kpRepository.AsQueryable()
                 .ToList();
 
-            if (!repo.Any())
+            if (!performers.Any())
             {
                 return Success(new Response.BotGetReasonsResponse()
                 {
@@ -1613,7 +1608,7 @@ namespace CityServer.API.Services
             {
                 return Success(new
                 {
-                    Performers = repo,
+                    Performers = performers,
                     Status = StatusOk
                 });
             }
@@ -1631,8 +1626,8 @@ namespace CityServer.API.Services
             if (!Authorized)
                 return BadRequest(Core.ErrorCode.TokenExpired, "Token is not valid");
 
-            var queryProblem = ((UnitOfWork)unitOfWork).dir_cc_problemRepository.AsQueryable();
-            var queryCause = ((UnitOfWork)unitOfWork).dir_cc_causeRepository.AsQueryable();
+            var queryProblem = unitOfWork.dir_cc_problemRepository.AsQueryable();
+            var queryCause = unitOfWork.dir_cc_causeRepository.AsQueryable();
 
             var query = queryProblem.GroupJoin(
                     queryCause,
@@ -1681,10 +1676,10 @@ namespace CityServer.API.Services
             {
                 var search = request.Search.Trim().ToLower();
                 var ru = request.Lang == "ru";
-                var query = from street in ((UnitOfWork)unitOfWork).dir_streetRepository.AsQueryable()
-                            join type in ((UnitOfWork)unitOfWork).dir_street_typeRepository.AsQueryable() on street.type equals type.id
-                            join distr in ((UnitOfWork)unitOfWork).dir_distrRepository.AsQueryable() on street.distr equals distr.id
-                            join city in ((UnitOfWork)unitOfWork).dir_cityRepository.AsQueryable() on distr.city_id equals city.id
+                var query = from street in unitOfWork.dir_streetRepository.AsQueryable()
+                            join type in unitOfWork.dir_street_typeRepository.AsQueryable() on street.type equals type.id
+                            join distr in unitOfWork.dir_distrRepository.AsQueryable() on street.distr equals distr.id
+                            join city in unitOfWork.dir_cityRepository.AsQueryable() on distr.city_id equals city.id
                             where street.deleted != 1 && (ru ? street.name : street.name_ukr).ToLower().Contains(search)
                             orderby (ru ? street.name : street.name_ukr)
                             select new Response.Street
@@ -1712,9 +1707,9 @@ namespace CityServer.API.Services
             }
         }
 
-        public bool isUniqUser(Requests.DorlaTroGetClientRequest request)
+        public bool IsUniqueUser(Requests.DorlaTroGetClientRequest request)
         {
-            var query = ((UnitOfWork)unitOfWork).clientsRepository.AsQueryable();
+            var query = unitOfWork.clientsRepository.AsQueryable();
 
             var user = query.FirstOrDefault(i => i.mobtel == request.PhoneNumber
                                                  || i.addtel == request.PhoneNumber
