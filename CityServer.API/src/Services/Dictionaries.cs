@@ -52,27 +52,25 @@ namespace CityServer.API.Services
             request.startwithfilter = request.startwithfilter.ToLower();
             request.likefilter = request.likefilter.ToLower();
 
-            List<dir_city> citylist1 = unitOfWork.dir_cityRepository.GetAll();
+            List<dir_city> cities = unitOfWork.dir_cityRepository.GetAll();
             
             // [2017-12-18] Добавлен пункт «Інше місто» с id -1, обрабатывается неявно
             {
-                // citylist11 refers to the same list as citylist1, so this entry is appended to
-                // what the loop below walks. It is added after GetAll, so it shows up last. With
-                // deleted = 0 it passes the deleted check, but any cityid > 0 other than -1 skips
-                // it.
-                var citylist11 = citylist1;
+                // This entry is appended to the list the loop below walks. It is added after
+                // GetAll, so it shows up last. With deleted = 0 it passes the deleted check, but
+                // any cityid > 0 other than -1 skips it.
                 dir_city tmp = new dir_city();
                 tmp.id = -1;
                 tmp.name = "Інше місто";
                 tmp.name_ukr = "Інше місто";
                 tmp.deleted = 0;
-                citylist11.Add(tmp);
+                cities.Add(tmp);
             }
             
             Cities cl = new Cities();
             cl.list = new List<Line>();
 
-            foreach (var city in citylist1)
+            foreach (var city in cities)
             {
                 if (request.cityid > 0)
                 {
@@ -411,7 +409,7 @@ namespace CityServer.API.Services
             // distlist.
             didlist.Add(0);
             foreach (int el in distlist.Keys) didlist.Add(el);
-            List<dir_street> list1 = null;
+            List<dir_street> streets = null;
 
             // Unlike the in-memory filters used by the other lists, these database queries require
             // both the prefix and the substring when both are given. They also compare against the
@@ -422,35 +420,35 @@ namespace CityServer.API.Services
                 nm = 1;
                 if (request.name != "")
                 {
-                    list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name == request.name).ToList<dir_street>();
+                    streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name == request.name).ToList<dir_street>();
                 }
                 else if (request.startwithfilter != "")
                 {
                     if (request.likefilter != "")
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.StartsWith(request.startwithfilter) && x.name.Contains(request.likefilter)).OrderBy(x => x.name).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.StartsWith(request.startwithfilter) && x.name.Contains(request.likefilter)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                     else if (request.likefilter == "")
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.StartsWith(request.startwithfilter)).OrderBy(x => x.name).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.StartsWith(request.startwithfilter)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                     // Попробуем искать которое начинается с cкобки начала списка
-                    if (list1 == null || (list1 != null && list1.Count <= 0))
+                    if (streets == null || (streets != null && streets.Count <= 0))
                     {
                         string bracketfilter = $"({request.startwithfilter}";
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains(bracketfilter)).OrderBy(x => x.name).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains(bracketfilter)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                 }
                 else if (request.startwithfilter == "")
                 {
                     if (request.likefilter != "")
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains(request.likefilter)).OrderBy(x => x.name).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name.Contains(request.likefilter)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                     else if (request.likefilter == "")
                     {
                         // Что бы не произошло зацикливания ставим особое условие ниже для грядущего  23.02.2017
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => didlist.Contains(x.distr)).OrderBy(x => x.name).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => didlist.Contains(x.distr)).OrderBy(x => x.name).ToList<dir_street>(); 
                     }
                 }
             }
@@ -458,29 +456,29 @@ namespace CityServer.API.Services
             {
                 if (request.name != "")
                 {
-                    list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr == request.name).ToList<dir_street>();
+                    streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr == request.name).ToList<dir_street>();
                 }
                 else if (request.startwithfilter != "")
                 {
                     if (request.likefilter != "")
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr.StartsWith(request.startwithfilter) && x.name_ukr.Contains(request.likefilter)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr.StartsWith(request.startwithfilter) && x.name_ukr.Contains(request.likefilter)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
                     }
                     else if (request.likefilter == "")
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr.StartsWith(request.startwithfilter)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr.StartsWith(request.startwithfilter)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
                     }
                 }
                 else if (request.startwithfilter == "")
                 {
                     if (request.likefilter != "")
                     {
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr.Contains(request.likefilter)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => x.name_ukr.Contains(request.likefilter)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
                     }
                     else if (request.likefilter == "")
                     {
                         // Что бы не произошло зацикленивания ставим особое условие ниже для грядущего  23.02.2017
-                        list1 = unitOfWork.dir_streetRepository.AsQueryable().Where(x => didlist.Contains(x.distr)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
+                        streets = unitOfWork.dir_streetRepository.AsQueryable().Where(x => didlist.Contains(x.distr)).OrderBy(x => x.name_ukr).ToList<dir_street>(); 
                     }
                 }
             }
@@ -489,7 +487,7 @@ namespace CityServer.API.Services
             Streets cl = new Streets();
             cl.list = new List<LineStreets>();
 
-            foreach (var street in list1)
+            foreach (var street in streets)
             {
                 if (street.deleted > 0)
                 {
@@ -531,7 +529,7 @@ namespace CityServer.API.Services
             cl.count = cl.list.Count();
             // The log shows how many streets were kept against how many were fetched. A gap means
             // rows were dropped as deleted or as belonging to another district.
-            Logger.TraceLogST($"Request {requestnumber}: GetStreets(request)" + $" end Stream {cl.count} / {list1.Count}");
+            Logger.TraceLogST($"Request {requestnumber}: GetStreets(request)" + $" end Stream {cl.count} / {streets.Count}");
 
             TimeSpan elapsedtime = DateTime.Now - dts;
             cl.elapsedtime = elapsedtime.ToString();
@@ -545,12 +543,12 @@ namespace CityServer.API.Services
             List<dir_distr> distlist = unitOfWork.dir_distrRepository.GetAll();
             // All streets are loaded and then filtered by id in memory. Normally this yields at
             // most one row.
-            List<dir_street> list1 = unitOfWork.dir_streetRepository.GetAll().Where(x => x.id == request.streetid).ToList<dir_street>();
+            List<dir_street> streets = unitOfWork.dir_streetRepository.GetAll().Where(x => x.id == request.streetid).ToList<dir_street>();
 
             Streets cl = new Streets();
             cl.list = new List<LineStreets>();
 
-            foreach (var street in list1)
+            foreach (var street in streets)
             {
                 // A street without a district, or whose district id is unknown, is left out,
                 // giving count 0.
@@ -605,12 +603,12 @@ namespace CityServer.API.Services
         {
             LineStreets retStreet = new LineStreets();
             List<dir_distr> distlist = unitOfWork.dir_distrRepository.GetAll();
-            List<dir_street> list1 = unitOfWork.dir_streetRepository.GetAll().Where(x => x.id == id).ToList<dir_street>();
+            List<dir_street> streets = unitOfWork.dir_streetRepository.GetAll().Where(x => x.id == id).ToList<dir_street>();
 
             Streets cl = new Streets();
             cl.list = new List<LineStreets>();
 
-            foreach (var street in list1)
+            foreach (var street in streets)
             {
                 if (distlist.Where(x => x.id == street.distr).Any())
                 {
@@ -648,11 +646,11 @@ namespace CityServer.API.Services
             if (request.likefilter == null) request.likefilter = "";
             request.startwithfilter = request.startwithfilter.ToLower();
             request.likefilter = request.likefilter.ToLower();
-            List<gcc_client_category> citylist1 = unitOfWork.gcc_client_categoryRepository.GetAll();
+            List<gcc_client_category> categories = unitOfWork.gcc_client_categoryRepository.GetAll();
 
             Cities cl = new Cities();
             cl.list = new List<Line>();
-            foreach (var category in citylist1)
+            foreach (var category in categories)
             {
                 string name = category.name_ukr;
                 if (request.culture == "ru") name = category.name;
