@@ -243,8 +243,7 @@ namespace CityServer.API.Services
         /// </summary>
         public dir_city _getCityById(int id)
         {
-            dir_city ret = unitOfWork.dir_cityRepository.AsQueryable().Where(x => x.id == id).FirstOrDefault();
-            return ret;
+            return unitOfWork.dir_cityRepository.AsQueryable().Where(x => x.id == id).FirstOrDefault();
         }
         /// <summary>
         /// Returns the cached districts for the city when distr has them. Otherwise it builds the
@@ -278,12 +277,11 @@ namespace CityServer.API.Services
             lock (streettype)
             {
                 if (streettype.Count > 0) return;
-                SortedList<int, string[]> ret = streettype;
                 var strType = unitOfWork.dir_street_typeRepository.AsQueryable().ToList();
                 foreach (var item in strType)
                 {
                     string[] names = { item.name_short_ukr, item.name_short };
-                    ret[item.id] = names;
+                    streettype[item.id] = names;
                 }
             }
         }
@@ -533,9 +531,7 @@ namespace CityServer.API.Services
 
             TimeSpan elapsedtime = DateTime.Now - dts;
             cl.elapsedtime = elapsedtime.ToString();
-            Stream ret = Success(cl, ResponseType.Json);
-
-            return ret;
+            return Success(cl, ResponseType.Json);
         }
         [SwaggerWcfTag("Dictionary")]
         public Stream GetStreetById(StreetRequest request)
@@ -589,9 +585,7 @@ namespace CityServer.API.Services
             cl.count = cl.list.Count();
             TimeSpan elapsedtime = DateTime.Now - dts;
             cl.elapsedtime = elapsedtime.ToString();
-            Stream ret = Success(cl, ResponseType.Json);
-
-            return ret;
+            return Success(cl, ResponseType.Json);
         }
 
         /// <summary>
@@ -604,9 +598,6 @@ namespace CityServer.API.Services
             LineStreets retStreet = new LineStreets();
             List<dir_distr> distlist = unitOfWork.dir_distrRepository.GetAll();
             List<dir_street> streets = unitOfWork.dir_streetRepository.GetAll().Where(x => x.id == id).ToList<dir_street>();
-
-            Streets cl = new Streets();
-            cl.list = new List<LineStreets>();
 
             foreach (var street in streets)
             {
@@ -813,19 +804,16 @@ namespace CityServer.API.Services
             cl.count = cl.list.Count();
             TimeSpan elapsedtime = DateTime.Now - dts;
             cl.elapsedtime = elapsedtime.ToString();
-            Stream ret = Success(cl, ResponseType.Json);
-            return ret;
+            return Success(cl, ResponseType.Json);
         }
 
         public dir_cc_problem _getProblemById(int id)
         {
-            dir_cc_problem ret = unitOfWork.dir_cc_problemRepository.AsQueryable().Where(x => x.id == id).FirstOrDefault();
-            return ret;
+            return unitOfWork.dir_cc_problemRepository.AsQueryable().Where(x => x.id == id).FirstOrDefault();
         }
         public dir_cc_cause _getCauseById(int id)
         {
-            dir_cc_cause ret = unitOfWork.dir_cc_causeRepository.AsQueryable().Where(x => x.id == id).FirstOrDefault();
-            return ret;
+            return unitOfWork.dir_cc_causeRepository.AsQueryable().Where(x => x.id == id).FirstOrDefault();
         }
 
         [SwaggerWcfTag("Dictionary")]
@@ -888,8 +876,7 @@ namespace CityServer.API.Services
             cl.count = cl.list.Count();
             TimeSpan elapsedtime = DateTime.Now - dts;
             cl.elapsedtime = elapsedtime.ToString();
-            Stream ret = Success(cl, ResponseType.Json);
-            return ret;
+            return Success(cl, ResponseType.Json);
         }
 
         [SwaggerWcfTag("Dictionary")]
@@ -948,8 +935,7 @@ namespace CityServer.API.Services
             cl.count = cl.list.Count();
             TimeSpan elapsedtime = DateTime.Now - dts;
             cl.elapsedtime = elapsedtime.ToString();
-            Stream ret = Success(cl, ResponseType.Json);
-            return ret;
+            return Success(cl, ResponseType.Json);
         }
 
         [SwaggerWcfTag("Dictionary")]
