@@ -518,7 +518,7 @@ namespace CityServer.API.Services
                     ll.typename = type;
                     // The null branch cannot be reached here, because the check above already skips
                     // streets without a district.
-                    ll.distr = (int)(street.distr ?? -1);
+                    ll.distr = street.distr ?? -1;
                     ll.distrname = distrname;
                     ll.city = request.cityid;
                     cl.list.Add(ll);
