@@ -383,17 +383,16 @@ namespace CityServer.API.Services
             new_client.street_id = (user.streetid > 0) ? user.streetid : null;
             new_client.city_id = (user.cityid > 0) ? user.cityid : null;
 
-            var cln = new_client;
-            if (cln.street_id > 0)
+            if (new_client.street_id > 0)
             {
-                var street = unitOfWork.dir_streetRepository.GetBoth(cln.street_id.Value);
+                var street = unitOfWork.dir_streetRepository.GetBoth(new_client.street_id.Value);
                 if (street == null)
                 {
                     return BadRequest(ErrorCode.OperationFailed, "Street not found");
                 }
             }
 
-            unitOfWork.clientsRepository.Insert(cln, false);
+            unitOfWork.clientsRepository.Insert(new_client, false);
             unitOfWork.Commit();
 
             SmsHelper.SendSmsCode(user.PhoneNumber, vercode);
@@ -644,7 +643,6 @@ namespace CityServer.API.Services
 
 
                 string scity = "";
-                string scity2 = "";
                 if (!cc.city_id.HasValue || cc.city_id == 0)
                     cc.city_id = cl.city_id;
                 if (cc.city_id.HasValue && cc.city_id > 0)
@@ -653,7 +651,6 @@ namespace CityServer.API.Services
                     if (cit != null)
                     {
                         scity = " " + cit.name_ukr;
-                        scity2 = cit.id_visicom;
                     }
                 }
                 else
