@@ -690,7 +690,7 @@ namespace CityServer.API.Services
                         cc.flat = cl.flat;
                 }
 
-                string sstreet2 = "";
+                string sstreet = "";
                 if (cc.street_id.HasValue && cc.street_id.HasValue)
                 {
                     if (cc.street_id.Value > 0)
@@ -702,7 +702,7 @@ namespace CityServer.API.Services
                             if (sttype != null)
                             {
                                 cc.address = sttype.name_full + " " + st.name;
-                                sstreet2 = sttype.name_short_ukr + " " + st.name_ukr;
+                                sstreet = sttype.name_short_ukr + " " + st.name_ukr;
                             }
                         }
                     }
@@ -764,13 +764,13 @@ namespace CityServer.API.Services
 
                 //geocoding
 
-                if (!string.IsNullOrEmpty(scity) && !string.IsNullOrEmpty(sstreet2) &&
+                if (!string.IsNullOrEmpty(scity) && !string.IsNullOrEmpty(sstreet) &&
                     (!cc.lat.HasValue || !cc.lng.HasValue))
                 {
-                    double[] cords = UserHelper.GetGeoCoords(scity + ", " + sstreet2 + ", " + cc.house);
+                    double[] cords = UserHelper.GetGeoCoords(scity + ", " + sstreet + ", " + cc.house);
                     cc.lat = cords[0];
                     cc.lng = cords[1];
-                    Logger.TraceLogST("geocode " + scity + ", " + sstreet2 + ", " + cc.house);
+                    Logger.TraceLogST("geocode " + scity + ", " + sstreet + ", " + cc.house);
                 }
 
 
