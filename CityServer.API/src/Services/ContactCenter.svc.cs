@@ -86,9 +86,7 @@ namespace CityServer.API.Services
 
         public int _getCountOfContacts()
         {
-            var result = new Count();
-            result.count = cchelper.GetCountOfContacts(CurrentLoggedUser.UserId.Value);
-            return result.count;
+            return cchelper.GetCountOfContacts(CurrentLoggedUser.UserId.Value);
         }
         [SwaggerWcfTag("ContactCenter")]
         public Stream VerifySms(SmsUserRequest user)
@@ -582,8 +580,7 @@ namespace CityServer.API.Services
             contact_center cc = cchelper.GetContactById(id);
             if (cc != null)
             {
-                var cnt = Mapper.Map<Contact>(cc);
-                return cnt;
+                return Mapper.Map<Contact>(cc);
             }
             else
                 return null;
@@ -1040,8 +1037,7 @@ namespace CityServer.API.Services
         {
 
             var ccid = Int64.Parse(id);
-            var result = cchelper.getccresult(ccid);
-            return result;
+            return cchelper.getccresult(ccid);
         }
 
         [SwaggerWcfTag("ContactCenter")]
@@ -1105,9 +1101,7 @@ namespace CityServer.API.Services
             if (!request.cc_id.HasValue)
                 return -1;
 
-            long id;
-            id = cchelper.setscore(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.score, null);
-            return id;
+            return cchelper.setscore(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.score, null);
         }
 
         [SwaggerWcfTag("ContactCenter")]
@@ -1205,22 +1199,14 @@ namespace CityServer.API.Services
             if (!request.cc_id.HasValue)
                 return -1;
 
-            long id;
-
-            id = cchelper.setreview(request.cc_id.Value, request.review);
-
-
-            return id;
+            return cchelper.setreview(request.cc_id.Value, request.review);
         }
         public long _setCCResultComment(CommentRequest request)
         {
             if (!request.cc_id.HasValue)
                 return -1;
 
-            long id;
-            id = cchelper.setcomment(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.comment, request.parent_id);
-
-            return id;
+            return cchelper.setcomment(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.comment, request.parent_id);
         }
 
 
