@@ -205,13 +205,13 @@ namespace CityServer.API.Services
                     List<survey_variant> vrs = sshelper.GetVariants(sfo.id);
                     foreach (survey_variant sv in vrs)
                     {
-                        SurveyVariant sv1 = Mapper.Map<SurveyVariant>(sv);
+                        SurveyVariant variant = Mapper.Map<SurveyVariant>(sv);
 
                         survey_answer ans = sshelper.GetAnswerVariant(CurrentLoggedUser.UserId.Value, sscv.parentid.Value, sf.id, sv.id);
                         // A variant counts as chosen only when an answer row exists and check_it
                         // is above zero; a null or zero check_it means not chosen.
-                        sv1.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
-                        sfo.variants.Add(sv1);
+                        variant.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
+                        sfo.variants.Add(variant);
                     }
                     result.fields.Add(sfo);
                 }
@@ -246,11 +246,11 @@ namespace CityServer.API.Services
                     List<survey_variant> vrs = sshelper.GetVariants(sfo.id);
                     foreach (survey_variant sv in vrs)
                     {
-                        SurveyVariant sv1 = Mapper.Map<SurveyVariant>(sv);
+                        SurveyVariant variant = Mapper.Map<SurveyVariant>(sv);
 
                         survey_answer ans = sshelper.GetAnswerVariant(CurrentLoggedUser.UserId.Value, tt, sf.id, sv.id);
-                        sv1.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
-                        sfo.variants.Add(sv1);
+                        variant.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
+                        sfo.variants.Add(variant);
                     }
                     result.fields.Add(sfo);
                 }
@@ -280,10 +280,10 @@ namespace CityServer.API.Services
                     List<survey_variant> vrs = sshelper.GetVariants(sfo.id);
                     foreach (survey_variant sv in vrs)
                     {
-                        SurveyVariant sv1 = Mapper.Map<SurveyVariant>(sv);
+                        SurveyVariant variant = Mapper.Map<SurveyVariant>(sv);
                         survey_answer ans = sshelper.GetAnswerVariant(clid, tt, sf.id, sv.id);
-                        sv1.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
-                        sfo.variants.Add(sv1);
+                        variant.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
+                        sfo.variants.Add(variant);
                     }
                     result.fields.Add(sfo);
                 }
@@ -317,14 +317,14 @@ namespace CityServer.API.Services
                     List<survey_variant> vrs = sshelper.GetVariants(sfo.id);
                     foreach (survey_variant sv in vrs)
                     {
-                        SurveyVariant sv1 = Mapper.Map<SurveyVariant>(sv);
+                        SurveyVariant variant = Mapper.Map<SurveyVariant>(sv);
                         try
                         {
                             survey_answer ans = sshelper.GetAnswerVariant(clid, tt, sf.id, sv.id);
-                            sv1.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
+                            variant.is_checked = ans != null && ans.check_it.HasValue && ans.check_it.Value > 0;
                         }
                         catch { }
-                        sfo.variants.Add(sv1);
+                        sfo.variants.Add(variant);
                     }
                     result.fields.Add(sfo);
                 }
