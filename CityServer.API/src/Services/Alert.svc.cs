@@ -368,8 +368,7 @@ namespace CityServer.API.Services
             if (city == null) return -2;
             var ri = Mapper.Map<alert>(r);
             ri.client_id = cl_id;
-            var newid = aahelper.addalert(ri);
-            return newid;
+            return aahelper.addalert(ri);
         }
     }
 

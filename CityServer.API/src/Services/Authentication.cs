@@ -383,8 +383,6 @@ namespace CityServer.API.Services
         }
         RawUserProfile GetApiUser(not_confirmed_clients user)
         {
-            var apiSesHelper = new ApiSessHelper(this.unitOfWork);
-
             RawUserProfile retUser = new RawUserProfile()
             {
                 Id = user.id,

@@ -359,8 +359,7 @@ namespace CityServer.API.Services
 
         public long _startUseSurvey(int clid, long idrequest)
         {
-            long res = sshelper.AddSurveyInUse(clid, idrequest);
-            return res;
+            return sshelper.AddSurveyInUse(clid, idrequest);
         }
 
         //----------------------------------------------
@@ -405,8 +404,7 @@ namespace CityServer.API.Services
         public long _addAnswersOnSurvey(int clid, int cityid, SurveyModel request)
         {
             if (request.complete == null) request.complete = false;
-            long result = sshelper.AddAnswer(clid, cityid, request, request.complete.Value);
-            return result;
+            return sshelper.AddAnswer(clid, cityid, request, request.complete.Value);
         }
     }
 }
