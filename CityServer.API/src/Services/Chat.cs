@@ -886,11 +886,11 @@ namespace CityServer.API.Services
 
             if (xroom != null && xroom.moderator == xcl?.id)
             {
-                var messagem = unitOfWork.chatlineRepository.AsQueryable().Where(x => x.room_id == xroom.id).ToList();
+                var chatlines = unitOfWork.chatlineRepository.AsQueryable().Where(x => x.room_id == xroom.id).ToList();
 
-                if (messagem.Count > 0)
+                if (chatlines.Count > 0)
                 {
-                    foreach (var chat in messagem)
+                    foreach (var chat in chatlines)
                     {
                         unitOfWork.chatlineRepository.Delete(chat);
                     }
