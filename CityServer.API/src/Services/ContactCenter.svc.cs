@@ -86,9 +86,7 @@ namespace CityServer.API.Services
 
         public int _getCountOfContacts()
         {
-            var result = new Count();
-            result.count = cchelper.GetCountOfContacts(CurrentLoggedUser.UserId.Value);
-            return result.count;
+            return cchelper.GetCountOfContacts(CurrentLoggedUser.UserId.Value);
         }
         [SwaggerWcfTag("ContactCenter")]
         public Stream VerifySms(SmsUserRequest user)
@@ -383,17 +381,16 @@ namespace CityServer.API.Services
             new_client.street_id = (user.streetid > 0) ? user.streetid : null;
             new_client.city_id = (user.cityid > 0) ? user.cityid : null;
 
-            var cln = new_client;
-            if (cln.street_id > 0)
+            if (new_client.street_id > 0)
             {
-                var street = unitOfWork.dir_streetRepository.GetBoth(cln.street_id.Value);
+                var street = unitOfWork.dir_streetRepository.GetBoth(new_client.street_id.Value);
                 if (street == null)
                 {
                     return BadRequest(ErrorCode.OperationFailed, "Street not found");
                 }
             }
 
-            unitOfWork.clientsRepository.Insert(cln, false);
+            unitOfWork.clientsRepository.Insert(new_client, false);
             unitOfWork.Commit();
 
             SmsHelper.SendSmsCode(user.PhoneNumber, vercode);
@@ -583,8 +580,7 @@ namespace CityServer.API.Services
             contact_center cc = cchelper.GetContactById(id);
             if (cc != null)
             {
-                var cnt = Mapper.Map<Contact>(cc);
-                return cnt;
+                return Mapper.Map<Contact>(cc);
             }
             else
                 return null;
@@ -644,7 +640,6 @@ namespace CityServer.API.Services
 
 
                 string scity = "";
-                string scity2 = "";
                 if (!cc.city_id.HasValue || cc.city_id == 0)
                     cc.city_id = cl.city_id;
                 if (cc.city_id.HasValue && cc.city_id > 0)
@@ -653,7 +648,6 @@ namespace CityServer.API.Services
                     if (cit != null)
                     {
                         scity = " " + cit.name_ukr;
-                        scity2 = cit.id_visicom;
                     }
                 }
                 else
@@ -693,7 +687,7 @@ namespace CityServer.API.Services
                         cc.flat = cl.flat;
                 }
 
-                string sstreet2 = "";
+                string sstreet = "";
                 if (cc.street_id.HasValue && cc.street_id.HasValue)
                 {
                     if (cc.street_id.Value > 0)
@@ -705,7 +699,7 @@ namespace CityServer.API.Services
                             if (sttype != null)
                             {
                                 cc.address = sttype.name_full + " " + st.name;
-                                sstreet2 = sttype.name_short_ukr + " " + st.name_ukr;
+                                sstreet = sttype.name_short_ukr + " " + st.name_ukr;
                             }
                         }
                     }
@@ -767,13 +761,13 @@ namespace CityServer.API.Services
 
                 //geocoding
 
-                if (!string.IsNullOrEmpty(scity) && !string.IsNullOrEmpty(sstreet2) &&
+                if (!string.IsNullOrEmpty(scity) && !string.IsNullOrEmpty(sstreet) &&
                     (!cc.lat.HasValue || !cc.lng.HasValue))
                 {
-                    double[] cords = UserHelper.GetGeoCoords(scity + ", " + sstreet2 + ", " + cc.house);
+                    double[] cords = UserHelper.GetGeoCoords(scity + ", " + sstreet + ", " + cc.house);
                     cc.lat = cords[0];
                     cc.lng = cords[1];
-                    Logger.TraceLogST("geocode " + scity + ", " + sstreet2 + ", " + cc.house);
+                    Logger.TraceLogST("geocode " + scity + ", " + sstreet + ", " + cc.house);
                 }
 
 
@@ -1043,8 +1037,7 @@ namespace CityServer.API.Services
         {
 
             var ccid = Int64.Parse(id);
-            var result = cchelper.getccresult(ccid);
-            return result;
+            return cchelper.getccresult(ccid);
         }
 
         [SwaggerWcfTag("ContactCenter")]
@@ -1108,9 +1101,7 @@ namespace CityServer.API.Services
             if (!request.cc_id.HasValue)
                 return -1;
 
-            long id;
-            id = cchelper.setscore(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.score, null);
-            return id;
+            return cchelper.setscore(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.score, null);
         }
 
         [SwaggerWcfTag("ContactCenter")]
@@ -1208,22 +1199,14 @@ namespace CityServer.API.Services
             if (!request.cc_id.HasValue)
                 return -1;
 
-            long id;
-
-            id = cchelper.setreview(request.cc_id.Value, request.review);
-
-
-            return id;
+            return cchelper.setreview(request.cc_id.Value, request.review);
         }
         public long _setCCResultComment(CommentRequest request)
         {
             if (!request.cc_id.HasValue)
                 return -1;
 
-            long id;
-            id = cchelper.setcomment(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.comment, request.parent_id);
-
-            return id;
+            return cchelper.setcomment(request.cc_id.Value, CurrentLoggedUser.UserId.Value, request.comment, request.parent_id);
         }
 
 
