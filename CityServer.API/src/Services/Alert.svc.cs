@@ -26,10 +26,10 @@ namespace CityServer.API.Services
         }
 
         /// <summary>
-        /// Lets the base class be built with its xlib flag; the helper is still created over the
+        /// Lets the base class be built with its withoutRequest flag; the helper is still created over the
         /// same unitOfWork.
         /// </summary>
-        public Alert(bool xlib) : base(xlib)
+        public Alert(bool withoutRequest) : base(withoutRequest)
         {
             aahelper = new AlertHelper(unitOfWork);
         }

@@ -25,7 +25,7 @@ namespace CityServer.API.Services
             ch_helper = new ChatHelper(unitOfWork);
         }
 
-        public Chat(bool xlib) : base(xlib)
+        public Chat(bool withoutRequest) : base(withoutRequest)
         {
             ch_helper = new ChatHelper(unitOfWork);
         }

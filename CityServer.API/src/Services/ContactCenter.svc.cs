@@ -37,7 +37,7 @@ namespace CityServer.API.Services
 
 
         }
-        public ContactCenter(bool xlib) : base(xlib)
+        public ContactCenter(bool withoutRequest) : base(withoutRequest)
         {
             cchelper = new Contact_centerHelper(unitOfWork);
         }

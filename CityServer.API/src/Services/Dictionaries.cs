@@ -26,7 +26,7 @@ namespace CityServer.API.Services
         /// requestnumber and the response helpers.
         /// </summary>
         public Dictionaries() : base() { }
-        public Dictionaries(bool xlib) : base(xlib) { }
+        public Dictionaries(bool withoutRequest) : base(withoutRequest) { }
 
         /// <summary>
         /// Static, so it is shared by every instance and request. It maps a city id to a map of

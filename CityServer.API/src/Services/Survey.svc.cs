@@ -26,7 +26,7 @@ namespace CityServer.API.Services
         /// it shares that unit of work with the rest of the request.
         /// </summary>
         public Survey() { sshelper = new SurveyHelper(unitOfWork); }
-        public Survey(bool xlib) : base(xlib) { sshelper = new SurveyHelper(unitOfWork); }
+        public Survey(bool withoutRequest) : base(withoutRequest) { sshelper = new SurveyHelper(unitOfWork); }
         
         SurveyHelper sshelper; 
 
