@@ -12,10 +12,5 @@ namespace CityServer.API
         {
             return new MemoryStream(Encoding.UTF8.GetBytes(s ?? string.Empty));
         }
-
-        public static Stream StrToStream(this string s)
-        {
-            return s.ToStream();
-        }
     }
 }

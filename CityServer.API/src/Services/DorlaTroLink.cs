@@ -63,7 +63,7 @@ namespace CityServer.API.Services
             };
             var json = JsonConvert.SerializeObject(result);
 
-            return json.StrToStream();
+            return json.ToStream();
         }
 
         private Stream GetResponse(object obj)
