@@ -563,7 +563,7 @@ namespace CityServer.DAL.Code
                         }
                         catch (Exception ex)
                         {
-                            Logger.TraceLogST(@"imageFormat.Value.Sufix: '" + imageFormat.Value.Suffix + "'");
+                            Logger.TraceLogST(@"imageFormat.Value.Suffix: '" + imageFormat.Value.Suffix + "'");
                             Logger.TraceLogST(ex.ToString());
                         }
                     }
