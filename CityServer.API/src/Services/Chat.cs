@@ -558,33 +558,33 @@ namespace CityServer.API.Services
                 if (psize < 1)
                     psize = 10;
 
-                DateTime? ITA_DATE = null;
+                DateTime? afterDate = null;
                 try
                 {
                     if (request.after_date != null)
-                        ITA_DATE = Convert.ToDateTime(request.after_date);
+                        afterDate = Convert.ToDateTime(request.after_date);
                 }
                 catch
                 {
                     return BadRequest(ErrorCode.InvalidParameters, "after_date is not a date");
                 }
 
-                List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, npage, psize, ITA_DATE);
+                List<chatline> chatlines = ch_helper.GetPageMessages(xcl, request.room_id.Value, npage, psize, afterDate);
                 var result = new MessageList();
                 result.list = new List<ChatLine>();
                 foreach (var chat in chatlines)
                 {
-                    var messagem = Mapper.Map<ChatLine>(chat);
+                    var message = Mapper.Map<ChatLine>(chat);
                     var client = LoggedUser.GetUserST(_getUnitOfWork(), chat.client_id);
                     if (client != null)
-                        messagem.clientname = client.name + " " + client.surname;
+                        message.clientname = client.name + " " + client.surname;
                     else
                     {
                         var user = LoggedUser.GetUserUsersST(_getUnitOfWork(), chat.client_id);
                         if (user != null)
-                            messagem.clientname = user.name + " " + user.surname;
+                            message.clientname = user.name + " " + user.surname;
                     }
-                    result.list.Insert(0, messagem);
+                    result.list.Insert(0, message);
                     
                 }
                 result.count = result.list.Count;
@@ -622,19 +622,19 @@ namespace CityServer.API.Services
 
                 foreach (var chat in chatlines)
                 {
-                    var messagem = Mapper.Map<ChatLine>(chat);
+                    var message = Mapper.Map<ChatLine>(chat);
                     var client = LoggedUser.GetUserST(_getUnitOfWork(), chat.client_id);
 
                     if (client != null)
-                        messagem.clientname = client.name + " " + client.surname;
+                        message.clientname = client.name + " " + client.surname;
                     else
                     {
                         var user = LoggedUser.GetUserUsersST(_getUnitOfWork(), chat.client_id);
 
                         if (user != null)
-                            messagem.clientname = user.name + " " + user.surname;
+                            message.clientname = user.name + " " + user.surname;
                     }
-                    result.list.Insert(0, messagem);
+                    result.list.Insert(0, message);
 
 
                 }
@@ -663,17 +663,17 @@ namespace CityServer.API.Services
 
                 foreach (var chat in chatlines)
                 {
-                    var messagem = Mapper.Map<ChatLine>(chat);
+                    var message = Mapper.Map<ChatLine>(chat);
                     var client = LoggedUser.GetUserST(_getUnitOfWork(), chat.client_id);
                     if (client != null)
-                        messagem.clientname = client.name + " " + client.surname;
+                        message.clientname = client.name + " " + client.surname;
                     else
                     {
                         var user = LoggedUser.GetUserUsersST(_getUnitOfWork(), chat.client_id);
                         if (user != null)
-                            messagem.clientname = user.name + " " + user.surname;
+                            message.clientname = user.name + " " + user.surname;
                     }
-                    result.list.Insert(0, messagem);
+                    result.list.Insert(0, message);
                 }
 
                 result.count = result.list.Count;
@@ -700,17 +700,17 @@ namespace CityServer.API.Services
 
                 foreach (var chat in chatlines)
                 {
-                    var messagem = Mapper.Map<ChatLine>(chat);
+                    var message = Mapper.Map<ChatLine>(chat);
                     var client = LoggedUser.GetUserST(_getUnitOfWork(), chat.client_id);
                     if (client != null)
-                        messagem.clientname = client.name + " " + client.surname;
+                        message.clientname = client.name + " " + client.surname;
                     else
                     {
                         var user = LoggedUser.GetUserUsersST(_getUnitOfWork(), chat.client_id);
                         if (user != null)
-                            messagem.clientname = user.name + " " + user.surname;
+                            message.clientname = user.name + " " + user.surname;
                     }
-                    result.list.Insert(0, messagem);
+                    result.list.Insert(0, message);
                 }
 
                 result.count = result.list.Count;
@@ -732,7 +732,7 @@ namespace CityServer.API.Services
                 if (request.room_id.Value == 0)
                     return BadRequest(ErrorCode.InvalidParameters, "Chat_Room Id==0");
 
-                var messagem = new chatline
+                var message = new chatline
                 {
                     room_id = request.room_id.Value,
                     client_id = CurrentLoggedUser.UserId.Value,
@@ -740,7 +740,7 @@ namespace CityServer.API.Services
                     create_date = DateTime.Now
                 };
 
-                long chatlineId = ch_helper.AddNewMessage(messagem);
+                long chatlineId = ch_helper.AddNewMessage(message);
 
 
                 if (chatlineId > 0)
@@ -755,17 +755,17 @@ namespace CityServer.API.Services
 
                         foreach (var chat in chatlines)
                         {
-                            var messagem1 = Mapper.Map<ChatLine>(chat);
+                            var mess = Mapper.Map<ChatLine>(chat);
                             var client = CurrentLoggedUser.GetUser(chat.client_id);
                             if (client != null)
-                                messagem1.clientname = client.name + " " + client.surname;
+                                mess.clientname = client.name + " " + client.surname;
                             else
                             {
                                 var user = LoggedUser.GetUserUsersST(_getUnitOfWork(), chat.client_id);
                                 if (user != null)
-                                    messagem1.clientname = user.name + " " + user.surname;
+                                    mess.clientname = user.name + " " + user.surname;
                             }
-                            result.list.Insert(0, messagem1);
+                            result.list.Insert(0, mess);
                            
                         }
                         result.count = result.list.Count;
@@ -785,7 +785,7 @@ namespace CityServer.API.Services
             var psize = request.pagesize ?? 10;
             if (xcl != null && request.room_id.HasValue && !string.IsNullOrEmpty(request.text))
             {
-                var messagem = new chatline
+                var message = new chatline
                 {
                     room_id = request.room_id.Value,
                     client_id = xcl.id,
@@ -793,7 +793,7 @@ namespace CityServer.API.Services
                     create_date = DateTime.Now
                 };
 
-                long chatlineId = ch_helper.AddNewMessage(messagem);
+                long chatlineId = ch_helper.AddNewMessage(message);
 
 
                 if (chatlineId > 0)
@@ -831,7 +831,7 @@ namespace CityServer.API.Services
             var psize = request.pagesize ?? 10;
             if (xcl != null && request.room_id.HasValue && !string.IsNullOrEmpty(request.text))
             {
-                var messagem = new chatline
+                var message = new chatline
                 {
                     room_id = request.room_id.Value,
                     client_id = xcl.id,
@@ -839,7 +839,7 @@ namespace CityServer.API.Services
                     create_date = DateTime.Now
                 };
 
-                long chatlineId = ch_helper.AddNewMessage(messagem);
+                long chatlineId = ch_helper.AddNewMessage(message);
 
 
                 if (chatlineId > 0)

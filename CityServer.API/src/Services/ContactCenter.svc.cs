@@ -892,9 +892,9 @@ namespace CityServer.API.Services
             Logger.TraceLogST("-------- !!!!!!!!!!!!!!!!! -------------------");
             var ccid = Int64.Parse(id);
 
-            var cenry = unitOfWork.contact_centerRepository.GetBoth(ccid);
-            if (cenry != null && !string.IsNullOrEmpty(cenry.temp_folder))
-                id = cenry.temp_folder;
+            var appeal = unitOfWork.contact_centerRepository.GetBoth(ccid);
+            if (appeal != null && !string.IsNullOrEmpty(appeal.temp_folder))
+                id = appeal.temp_folder;
             else
                 id = "0";
 
@@ -1216,9 +1216,9 @@ namespace CityServer.API.Services
 
 
 
-            var cenry = unitOfWork.contact_centerRepository.GetBoth(ccid);
-            if (cenry != null && !string.IsNullOrEmpty(cenry.temp_folder))
-                id = cenry.temp_folder;
+            var appeal = unitOfWork.contact_centerRepository.GetBoth(ccid);
+            if (appeal != null && !string.IsNullOrEmpty(appeal.temp_folder))
+                id = appeal.temp_folder;
             else
                 id = "0";
 
